@@ -1,0 +1,9 @@
+namespace SeldaLio.Services
+{
+    public interface ICloseApplication
+    {
+        void closeApplication();
+        void onHomePressed();
+        void onHomeLongPressed();
+    }
+}

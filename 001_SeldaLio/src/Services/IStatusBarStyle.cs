@@ -1,0 +1,7 @@
+namespace SeldaLio.Services
+{
+    public interface IStatusBarStyle
+    {
+        void ChangeTextColor(bool darkTheme);
+    }
+}

@@ -1,0 +1,679 @@
+using Acr.UserDialogs;
+using SeldaLio.DependencyServices;
+using SeldaLio.Helpers;
+using SeldaLio.Models;
+using SeldaLio.Services;
+using Plugin.FilePicker.Abstractions;
+using Plugin.Media;
+using Plugin.Media.Abstractions;
+using Refit;
+using Rg.Plugins.Popup.Extensions;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SeldaLio.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ChatPage : Rg.Plugins.Popup.Pages.PopupPage
+    {
+        string BaseURl = BaseURL.BaseAPIURL;
+        #region upload docs
+        byte[] ImageByteCode;
+        public string _FileName;
+        string FileFormat;
+        string NewFile;
+        byte[] filearray;
+        string FileFormat1;
+        string NewFile1;
+        byte[] filearray1;
+        string FileFormat2;
+        string NewFile2;
+        byte[] filearray2;
+        FileData filedata = new FileData();
+        #endregion
+        public ChatPage()
+        {
+            InitializeComponent();
+            GroupName.Text = SeldaLio.Helpers.Settings.StoreGroupName;
+            PhotoUrll.Source = SeldaLio.Helpers.Settings.StorePhotoUrl;
+            GetMessages();
+            Device.StartTimer(TimeSpan.FromSeconds(15), () =>
+            {
+                GetMessages();
+                return true;
+            });
+            UploadDocsVis.IsVisible = false;
+        }
+        public void ClosePopup(object sender, EventArgs e)
+        {
+            Navigation.PopPopupAsync();
+        }
+        public void OpenPopUpCommand(object sender, EventArgs e)
+        {
+            UploadDocsVis.IsVisible = true;
+
+        }
+        public async void GetMessages()
+        {
+            try
+            {
+                var newlist = new List<ChatModel>();
+
+                ObservableCollection<ChatModel> Items = await RestService.For<IAPIServices>(BaseURl).GetMessages(Settings.StoreGroupID);
+                if (Items.Count() == 0)
+                {
+                    MessagesList.ItemsSource = null;
+                    UserDialogs.Instance.HideLoading();
+                    return;
+                }
+                foreach (var item in Items)
+                {
+                    if (item.PDFUrl == null
+                       && item.PhotoUrl == null
+                       && item.ExcelURL == null
+                       && item.WordURL == null
+                        //Samemessages
+                        && item.UserID == Settings.UserID)
+                    {
+
+
+                        item.SameUser = true;
+                        item.DiffUser = false;
+
+                        item.SameUserPhoto = false;
+                        item.DiffUserPhoto = false;
+
+                        item.SameUserDoc = false;
+
+                        item.DiffUserDoc = false;
+
+                    }
+                    else if (item.PDFUrl == null
+                     && item.PhotoUrl == null
+                     && item.ExcelURL == null
+                       && item.WordURL == null
+                        //Diffmessages
+                        && item.UserID != Settings.UserID)
+                    {
+
+
+                        item.SameUser = false;
+                        item.DiffUser = true;
+                        item.SameUserPhoto = false;
+                        item.DiffUserPhoto = false;
+
+                        item.SameUserDoc = false;
+                        item.DiffUserDoc = false;
+
+                    }
+                    else if (item.PDFUrl == null
+                        && item.ExcelURL == null
+                       && item.WordURL == null
+                     && item.PhotoUrl != null
+                        //Diffmessages
+                        && item.UserID != Settings.UserID)
+                    {
+
+                        item.SameUser = false;
+                        item.DiffUser = false;
+                        item.SameUserPhoto = false;
+                        item.DiffUserPhoto = true;
+
+                        item.SameUserDoc = false;
+                        item.DiffUserDoc = false;
+
+                    }
+                    else if (item.PDFUrl == null
+                       && item.ExcelURL == null
+                       && item.WordURL == null
+                     && item.PhotoUrl != null
+                        //Samemessages
+                        && item.UserID == Settings.UserID)
+                    {
+
+
+                        item.SameUser = false;
+                        item.DiffUser = false;
+                        item.SameUserPhoto = true;
+                        item.DiffUserPhoto = false;
+
+                        item.SameUserDoc = false;
+                        item.DiffUserDoc = false;
+                    }
+
+                    else if (item.PDFUrl != null
+                    && item.ExcelURL == null
+                     && item.WordURL == null
+                     && item.PhotoUrl == null
+                        //Diffmessages
+                        && item.UserID != Settings.UserID)
+                    {
+                        item.DiffUserDoc = true;
+                        item.pdfvis = true;
+                    }
+                    else if (item.PDFUrl == null
+                   && item.ExcelURL != null
+                   && item.WordURL == null
+                    && item.PhotoUrl == null
+                       //Diffmessages
+                       && item.UserID != Settings.UserID)
+                    {
+                        item.DiffUserDoc = true;
+                        item.excelvis = true;
+                    }
+                    else if (item.PDFUrl == null
+                 && item.ExcelURL == null
+                    && item.WordURL != null
+                    && item.PhotoUrl == null
+                        //Diffmessages
+                        && item.UserID != Settings.UserID)
+                    {
+                        item.DiffUserDoc = true;
+                        item.wordvis = true;
+                    }
+                    else if (item.PDFUrl != null
+                  && item.ExcelURL == null
+                  && item.WordURL == null
+                  && item.PhotoUrl == null
+                      //Samemessages
+                      && item.UserID == Settings.UserID)
+
+                    {
+                        item.SameUserDoc = true;
+                        item.pdfvis = true;
+                    }
+                    else if (item.PDFUrl == null
+                  && item.ExcelURL != null
+                  && item.WordURL == null
+                  && item.PhotoUrl == null
+                      //Samemessages
+                      && item.UserID == Settings.UserID)
+
+                    {
+                        item.SameUserDoc = true;
+                        item.excelvis = true;
+                    }
+                    else if (item.PDFUrl == null
+                      && item.ExcelURL == null
+                      && item.WordURL != null
+                      && item.PhotoUrl == null
+                          //Samemessages
+                          && item.UserID == Settings.UserID)
+
+                    {
+                        item.SameUserDoc = true;
+                        item.wordvis = true;
+                    }
+
+                    newlist.Add(item);
+                }
+
+                MessagesList.ItemsSource = new ObservableCollection<ChatModel>(newlist);
+                UserDialogs.Instance.HideLoading();
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.HideLoading();
+            }
+        }
+
+
+        public async void pickAPhotoFromGalleryTappedCommandFunc()
+        {
+            try
+            {
+                if (!CrossMedia.Current.IsPickPhotoSupported)
+                {
+                    return;
+                }
+                var file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+                {
+                    PhotoSize = Plugin.Media.Abstractions.PhotoSize.Medium
+                });
+                if (file == null)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    return;
+                }
+                SharePhoto = ImageSource.FromStream(() =>
+                {
+                    var stream = file.GetStream();
+                    return stream;
+                });
+                using (var memoryStream = new MemoryStream())
+                {
+                    file.GetStream().CopyTo(memoryStream);
+                    ImageByteCode = memoryStream.ToArray();
+                }
+                UploadDocsVis.IsVisible = false;
+                chatSendCommandFunc();
+
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+
+        public async void takeAPhotoFromCameraTappedCommandFunc()
+        {
+            try
+            {
+                if (!CrossMedia.Current.IsCameraAvailable)
+                {
+                    UserDialogs.Instance.Alert("No Camera", ":( No camera avaialble.", "OK");
+                    return;
+                }
+                var file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
+                {
+                    CompressionQuality = 92,
+                    PhotoSize = Plugin.Media.Abstractions.PhotoSize.Medium
+
+                });
+
+                if (file == null)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    return;
+                }
+                SharePhoto = ImageSource.FromStream(() =>
+                {
+                    var stream = file.GetStream();
+                    return stream;
+                });
+                using (var memoryStream = new MemoryStream())
+                {
+                    file.GetStream().CopyTo(memoryStream);
+                    ImageByteCode = memoryStream.ToArray();
+                }
+
+                UploadDocsVis.IsVisible = false;
+                chatSendCommandFunc();
+            }
+            catch (Exception)
+            {
+            }
+
+        }
+        public async void OnUploadPDFRecordTappedCommandfunc()
+        {
+            try
+            {
+                await GetFile();
+
+            }
+            catch (Exception)
+            {
+            }
+
+        }
+        public async void OnUploadExcelTappedCommandfunc()
+        {
+            try
+            {
+                await GetFile1();
+
+            }
+            catch (Exception)
+            {
+            }
+
+        }
+        public async void OnUploadWordTappedCommandfunc()
+        {
+            try
+            {
+                await GetFile2();
+
+            }
+            catch (Exception)
+            {
+            }
+
+        }
+        public string FileName
+        {
+            get { return _FileName; }
+            set
+            {
+                _FileName = value;
+                OnPropertyChanged(null);
+            }
+        }
+        async Task GetFile()
+        {
+            try
+            {
+                UserDialogs.Instance.ShowLoading();
+                var filedata = await Plugin.FilePicker.CrossFilePicker.Current.PickFile();
+                FileName = filedata.FileName;
+                var name = filedata.FilePath;
+                NewFile = Path.GetFileName(name);
+                string extension = Path.GetExtension(name);
+                FileFormat = FileName.Substring(FileName.Length - 4, 4);
+
+                if (FileFormat == ".pdf" || FileFormat == "pptx")
+                {
+                    this.filedata = filedata;
+                    filearray = this.filedata.DataArray;
+                    await InsertClaimsSurvey_PDFRecords();
+                    UploadDocsVis.IsVisible = false;
+                }
+                else
+                {
+                    UploadDocsVis.IsVisible = false;
+                    this.filedata = null;
+                    UserDialogs.Instance.HideLoading();
+                }
+
+                UserDialogs.Instance.HideLoading();
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
+                UserDialogs.Instance.HideLoading();
+            }
+        }
+        async Task GetFile1()
+        {
+            try
+            {
+                UserDialogs.Instance.ShowLoading();
+                var filedata = await Plugin.FilePicker.CrossFilePicker.Current.PickFile();
+                FileName = filedata.FileName;
+                var name = filedata.FilePath;
+                NewFile1 = Path.GetFileName(name);
+                string extension = Path.GetExtension(name);
+                FileFormat1 = FileName.Substring(FileName.Length - 4, 4);
+
+                if (FileFormat1 == "xlsx" || FileFormat1 == ".xls")
+                {
+                    this.filedata = filedata;
+                    filearray1 = this.filedata.DataArray;
+                    await InsertClaimsSurvey_PDFRecords1();
+                    UploadDocsVis.IsVisible = false;
+                }
+                else
+                {
+                    UploadDocsVis.IsVisible = false;
+                    this.filedata = null;
+                    UserDialogs.Instance.HideLoading();
+                }
+
+                UserDialogs.Instance.HideLoading();
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
+                UserDialogs.Instance.HideLoading();
+            }
+        }
+        async Task GetFile2()
+        {
+            try
+            {
+                UserDialogs.Instance.ShowLoading();
+                var filedata = await Plugin.FilePicker.CrossFilePicker.Current.PickFile();
+                FileName = filedata.FileName;
+                var name = filedata.FilePath;
+                NewFile2 = Path.GetFileName(name);
+                string extension = Path.GetExtension(name);
+                FileFormat2 = FileName.Substring(FileName.Length - 4, 4);
+
+                if (FileFormat2 == "docx" || FileFormat2 == ".doc")
+                {
+                    this.filedata = filedata;
+                    filearray2 = this.filedata.DataArray;
+                    await InsertClaimsSurvey_PDFRecords2();
+                    UploadDocsVis.IsVisible = false;
+                }
+                else
+                {
+                    UploadDocsVis.IsVisible = false;
+                    this.filedata = null;
+                    UserDialogs.Instance.HideLoading();
+                }
+
+                UserDialogs.Instance.HideLoading();
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
+                UserDialogs.Instance.HideLoading();
+            }
+        }
+        public ImageSource SharePhoto
+        {
+            get;
+            private set;
+        }
+
+        async Task InsertClaimsSurvey_PDFRecords()
+        {
+            MultipartFormDataContent form = new MultipartFormDataContent();
+
+            try
+            {
+                if (filedata == null)
+                {
+                    UploadDocsVis.IsVisible = false;
+                    UserDialogs.Instance.Alert("Upload .pdf/.pptx Formated Files");
+                    UserDialogs.Instance.HideLoading();
+                    return;
+                }
+
+                if (Settings.StoreCompanyText == "1001") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientFmsApi"; }
+                else if (Settings.StoreCompanyText == "1002") { Settings.StoreInsertURLText = "    https://203.0.113.20/ClientDocsApi"; }
+                else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientTestApi"; }
+
+                UserDialogs.Instance.ShowLoading();
+                var stream = new MemoryStream(filearray);
+                var streamContent = new StreamContent(stream);
+                form.Add(streamContent, "\"file\"", "\"" + this.FileFormat + "\"");
+
+
+                var baseUrl = new BaseURL();
+                string apiURl = Settings.StoreInsertURLText;
+                var uri = apiURl + "/MobileUser/InsertMessages_PDFRecords?" + "GroupID="
+                    + Settings.StoreGroupID.ToString() + "&UserID="
+                + Settings.UserID.ToString() + "&FileName=" + this.FileFormat;
+                var client = new HttpClient();
+                var response = await client.PostAsync(uri, form);
+                if (response.IsSuccessStatusCode)
+
+                {
+
+                    UploadDocsVis.IsVisible = false;
+                    GetMessages();
+                    UserDialogs.Instance.HideLoading();
+                }
+                else
+                {
+                    UploadDocsVis.IsVisible = false;
+                    UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
+                    UserDialogs.Instance.HideLoading();
+                }
+
+            }
+            catch (Exception exception)
+            {
+
+                UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
+                UserDialogs.Instance.HideLoading();
+            }
+        }
+        async Task InsertClaimsSurvey_PDFRecords1()
+        {
+            MultipartFormDataContent form = new MultipartFormDataContent();
+
+            try
+            {
+                if (filedata == null)
+                {
+                    UploadDocsVis.IsVisible = false;
+                    UserDialogs.Instance.Alert("Upload .xlsx/.xls Formated Files");
+                    UserDialogs.Instance.HideLoading();
+                    return;
+                }
+
+                if (Settings.StoreCompanyText == "1001") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientFmsApi"; }
+                else if (Settings.StoreCompanyText == "1002") { Settings.StoreInsertURLText = "    https://203.0.113.20/ClientDocsApi"; }
+                else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientTestApi"; }
+
+                UserDialogs.Instance.ShowLoading();
+
+                var stream = new MemoryStream(filearray1);
+                var streamContent = new StreamContent(stream);
+                form.Add(streamContent, "\"file\"", "\"" + this.FileFormat1 + "\"");
+
+
+                var baseUrl = new BaseURL();
+                string apiURl = Settings.StoreInsertURLText;
+                var uri = apiURl + "/MobileUser/InsertMessages_ExcelFiles?" + "GroupID="
+                    + Settings.StoreGroupID.ToString() + "&UserID="
+                + Settings.UserID.ToString() + "&FileName=" + this.FileFormat1;
+
+                var client = new HttpClient();
+                var response = await client.PostAsync(uri, form);
+                if (response.IsSuccessStatusCode)
+                {
+                    UploadDocsVis.IsVisible = false;
+                    GetMessages();
+                    UserDialogs.Instance.HideLoading();
+                }
+                else
+                {
+                    UploadDocsVis.IsVisible = false;
+                    UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
+                    UserDialogs.Instance.HideLoading();
+                }
+
+            }
+            catch (Exception exception)
+            {
+                UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
+                UserDialogs.Instance.HideLoading();
+            }
+        }
+        async Task InsertClaimsSurvey_PDFRecords2()
+        {
+            MultipartFormDataContent form = new MultipartFormDataContent();
+
+            try
+            {
+                if (filedata == null)
+                {
+                    UploadDocsVis.IsVisible = false;
+                    UserDialogs.Instance.Alert("Upload .docx Formated Files");
+                    UserDialogs.Instance.HideLoading();
+                    return;
+                }
+
+                if (Settings.StoreCompanyText == "1001") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientFmsApi"; }
+                else if (Settings.StoreCompanyText == "1002") { Settings.StoreInsertURLText = "    https://203.0.113.20/ClientDocsApi"; }
+                else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientTestApi"; }
+
+                UserDialogs.Instance.ShowLoading();
+
+                var stream = new MemoryStream(filearray2);
+                var streamContent = new StreamContent(stream);
+                form.Add(streamContent, "\"file\"", "\"" + this.FileFormat2 + "\"");
+
+
+                var baseUrl = new BaseURL();
+                string apiURl = Settings.StoreInsertURLText;
+                var uri = apiURl + "/MobileUser/InsertMessages_WordDocument?" + "GroupID="
+                    + Settings.StoreGroupID.ToString() + "&UserID="
+                + Settings.UserID.ToString() + "&FileName=" + this.FileFormat2;
+                var client = new HttpClient();
+                var response = await client.PostAsync(uri, form);
+                if (response.IsSuccessStatusCode)
+                {
+                    UploadDocsVis.IsVisible = false;
+                    GetMessages();
+                    UserDialogs.Instance.HideLoading();
+                }
+                else
+                {
+                    UploadDocsVis.IsVisible = false;
+                    UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
+                    UserDialogs.Instance.HideLoading();
+                }
+
+            }
+            catch (Exception exception)
+            {
+                UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
+                UserDialogs.Instance.HideLoading();
+            }
+        }
+        public async void chatSendCommandFunc()
+        {
+            try
+            {
+                var date = DateTime.Now;
+                var formatDate = date.ToString("yyyyMMddHHmmss");
+                ChatModel chatModel = new ChatModel()
+                {
+                    UserID = Settings.UserID,
+                    GroupID = Settings.StoreGroupID,
+                    Messages = LiveChatText.Text,
+                    ImageByteCode = ImageByteCode == null ? null : ImageByteCode,
+                    FileName = Settings.StoreGroupName + DateTime.Now.ToString("yyyyMMddHHmmss"),
+                };
+                var data = chatModel;
+
+
+
+                if (data.Messages != null || data.ImageByteCode != null)
+                {
+
+                    var returnResponse = await RestService.For<IAPIServices>(BaseURl).InsertMessages_Table(data);
+                    bool result = returnResponse == 0 ? false : true;
+                    if (result == false)
+                    {
+                        UserDialogs.Instance.HideLoading();
+                        return;
+                    }
+
+                    LiveChatText.Text = null;
+                    ImageByteCode = null;
+                    GetMessages();
+
+                    UserDialogs.Instance.HideLoading();
+                }
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Error while saving data, Please contact us at support@appsupport.example");
+            }
+            catch (WebException w)
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
+            }
+            catch (HttpRequestException w)
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
+            }
+            catch (ApiException a)
+            {
+
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Error while saving data, Please contact us at support@appsupport.example");
+            }
+        }
+    }
+
+}

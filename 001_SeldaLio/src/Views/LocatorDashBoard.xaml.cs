@@ -1,0 +1,243 @@
+using Acr.UserDialogs;
+using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Pages;
+using SeldaLio.Models;
+using SeldaLio.Services;
+using Plugin.Settings;
+using Plugin.Settings.Abstractions;
+using Refit;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Prism;
+using Prism.Ioc;
+using Prism.Navigation;
+using SeldaLio.Views;
+using SeldaLio.Helpers;
+
+namespace SeldaLio.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LocatorDashBoard : PopupPage
+    {
+        INavigationService _navigationService;
+        string BaseURl = BaseURL.BaseAPIURL;
+        public LocatorDashBoard()
+        {
+            InitializeComponent();
+            // This call is not awaited, so the popup appears while the request is still loading
+            // and the loading dialog covers it.
+            GetLocatorDashboardMob();
+
+
+        }
+        
+        public void ClosePopup(Object sender, System.EventArgs e)
+        {
+
+            Navigation.PopPopupAsync(true);
+
+        }
+
+        public async Task GetLocatorDashboardMob()
+        {
+
+            try
+            {
+                UserDialogs.Instance.ShowLoading();
+                List<LocatorModel> newlist = new List<LocatorModel>();
+                ObservableCollection<LocatorModel> Detail = await RestService.For<IAPIServices>(BaseURl).GetLocatorDashboardMob(Settings.UserID);
+                // An empty result clears the list and shows a toast rather than keeping the cards
+                // from an earlier load.
+                if (Detail.Count() == 0)
+                {
+
+                    LocatorList.ItemsSource = null;
+                    UserDialogs.Instance.Toast("No New Locator Requests Applied");
+                    UserDialogs.Instance.HideLoading();
+                }
+                else
+                {
+
+                    foreach (var ze in Detail)
+                    {
+
+                        // Branch order matters: a request whose ClaimNotes is anything other than
+                        // "NA" always lands here, whatever its ApproveStatus, so the later
+                        // branches only see requests with ClaimNotes "NA".
+                        if (ze.ApproveStatus == "Not Yet Approved" || ze.ClaimNotes != "NA")
+                        {
+
+                            ze.color = "#fc8105";
+                            ze.HoldVis = false;
+                            ze.NotesVis = false;
+                            ze.ClaimNotesVis = true;
+
+                        }
+                        else if (ze.ApproveStatus == "Approved" || ze.ClaimNotes != "NA")
+                        {
+
+                            ze.color = "#0e8c00";
+                            ze.HoldVis = false;
+                            ze.NotesVis = false;
+                            ze.ClaimNotesVis = true;
+
+                        }
+                        else if (ze.ApproveStatus == "Rejected")
+                        {
+
+                            ze.color = "#fc0000";
+                            ze.HoldVis = false;
+                            ze.NotesVis = true;
+                            ze.ClaimNotesVis = false;
+
+                        }
+                        else if (ze.ApproveStatus == "Hold" || ze.ClaimNotes != "NA")
+                        {
+
+                            ze.color = "#00d7fc";
+                            ze.HoldVis = true;
+                            ze.NotesVis = true;
+                            ze.ClaimNotesVis = true;
+
+                        }
+                        else if (ze.ApproveStatus == "Closed")
+                        {
+
+                            ze.color = "#fc0000";
+                            ze.HoldVis = false;
+                            ze.NotesVis = false;
+                            ze.ClaimNotesVis = false;
+
+                        }
+
+                        newlist.Add(ze);
+                        UserDialogs.Instance.HideLoading();
+
+                    }
+                    // The list is replaced with a new collection, so a refresh after a cancel
+                    // rebinds every card.
+                    LocatorList.ItemsSource = new ObservableCollection<LocatorModel>(newlist);
+
+
+
+                    UserDialogs.Instance.HideLoading();
+                }
+            }
+            catch (Exception ex)
+            {
+                // Every failure, including a server or parsing error, is reported to the user as a
+                // connectivity problem.
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Please check your Internet connection");
+
+
+            }
+        }
+
+
+        public void Onbuttonclicked(Object Sender, System.EventArgs args)
+        {
+            
+            var http = Sender as Button;
+            
+            string id = (http.CommandParameter).ToString();
+            // CommandParameter is bound to the card's ID in the XAML, so its text form parses back
+            // to the long ID.
+            var med1 = long.Parse(id);
+            var api = RestService.For<IAPIServices>(BaseURl);
+
+
+            // The confirmation dialog is queued on the UI thread; the request is cancelled only
+            // when the user answers "Yes".
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
+            {
+
+                bool answer = await this.DisplayAlert("Cancel Locator Request!", "Do you really want to cancel the Request you have applied ", "Yes", "No");
+                if (answer == true)
+                {
+                    await CancelLocatorRequest(med1);
+
+                }
+            });
+
+        }
+
+        public void TapCliente(Object sender, ItemTappedEventArgs e)
+        {
+
+            LocatorModel clt = e.Item as LocatorModel;
+            // Only these fields are copied from the tapped card. Fields such as Name, Purpose and
+            // the status are not carried over.
+            LocatorModel cltgre = new LocatorModel()
+            {
+                ID = clt.ID,
+                Project = clt.Project,
+                Destination = clt.Destination,
+                Supervisor = clt.Supervisor,
+                Date = clt.Date,
+                ExpenseTypeText = clt.ExpenseTypeText
+
+
+
+            };
+
+            // These settings keep the last tapped request for later use. Each tap overwrites the
+            // previous values.
+            Settings.StoreLocatorID = cltgre.ID;
+            Settings.StoreAnyText = cltgre.ExpenseTypeText;
+            Settings.StoreLocatorDateText = cltgre.Date.ToString();
+            // The "purpose" setting is filled from Supervisor, not from the Purpose property shown
+            // on the card.
+            Settings.StoreLocatorPurposeText = cltgre.Supervisor;
+            Settings.StoreLocatorDestinationText = cltgre.Destination;
+            Settings.StoreProjectNameText = cltgre.Project;
+
+
+
+        }
+
+
+
+        public async Task CancelLocatorRequest(long ID)
+        {
+
+            try
+            {
+                UserDialogs.Instance.ShowLoading();
+                long med1 = ID;
+                LocatorModel md = new LocatorModel();
+                md.ID = med1;
+
+
+                var api = RestService.For<IAPIServices>(BaseURl);
+
+                var returnvalue = await api.CancelLocatorRequest(ID);
+
+                // A zero result means nothing was cancelled, so the list is left as it is. Any
+                // other value reloads the list to show the new status.
+                if (returnvalue != 0)
+                {
+
+                    GetLocatorDashboardMob();
+                }
+
+                UserDialogs.Instance.HideLoading();
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.Toast("Please Try Again");
+                UserDialogs.Instance.HideLoading();
+
+            }
+        }
+
+
+
+    }
+}

@@ -1,0 +1,16 @@
+using Prism.Mvvm;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SeldaLio.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RequestApprovalDetailsPage : ContentPage
+    {
+        public RequestApprovalDetailsPage()
+        {
+            // Builds the compiled XAML, whose Prism setting also attaches the view model.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using SeldaLio.Models;
+using SeldaLio.Services;
+using System.Linq;
+using Rg.Plugins.Popup.Pages;
+using System;
+using Xamarin.Forms.Xaml;
+using Xamarin.Forms;
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Rg.Plugins.Popup.Services;
+
+namespace SeldaLio.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class UploadTimeSheetsPage : PopupPage
+    {
+        private string PackageKeyword;
+
+        public UploadTimeSheetsPage()
+        {
+            InitializeComponent();
+        }
+
+        private bool MatchesKeyword(LocatorModel name)
+        {
+            return name.ProjectName.ToLower().Contains(PackageKeyword.ToLower());
+        }
+
+        private async void ModifyCart_Clicked(object sender, EventArgs e)
+        {
+            try
+            {
+                var str = sender as Button;
+                string pk = str.CommandParameter.ToString();
+                // The button's CommandParameter is parsed as a 16-bit row index. The value -30
+                // means no row is removed.
+                MID = Convert.ToInt16(pk);
+                if (MID != -30)
+                {
+                    // A new ObservableCollection is built from list3 so the list view shows the
+                    // row removal.
+                    list3.RemoveAt(MID);
+                    CartItemsList.ItemsSource = new ObservableCollection<TimeSheetModel>(list3);
+                }
+            }
+            catch (Exception)
+            {
+                // On any failure, the pending rows are cleared and the price area is hidden.
+                list3.Clear();
+                CartItemsList = null;
+                TestandPackagePriceVis.IsVisible = false;
+            }
+        }
+
+        private async Task SearchString_SearchButtonPressed(string SearchString)
+        {
+            try
+            {
+                // A null search string gives a null keyword, which the next check handles.
+                PackageKeyword = SearchString?.ToUpper();
+                // An empty or whitespace-only search restores the full project list and hides the
+                // search bar.
+                if (string.IsNullOrWhiteSpace(PackageKeyword))
+                {
+                    this.ProjectList.ItemsSource = searchChatList;
+                    this.SearchBarVis = false;
+                    return;
+                }
+                // Both sides are lowered, so matching ignores case, e.g. "tower" matches "North
+                // Tower".
+                var r = newsearchChatList.Where(name => name.ProjectName.ToLower().Contains(PackageKeyword.ToLower())).ToList();
+                if (r.Count() > 0)
+                {
+                    ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(r);
+                }
+                else
+                {
+                    // When nothing matches, a toast is shown and the list is emptied.
+                    UserDialogs.Instance.Toast("No result found");
+                    ProjectList.ItemsSource = null;
+                }
+            }
+            catch (Exception)
+            {
+                ProjectList.ItemsSource = null;
+            }
+        }
+    }
+}
