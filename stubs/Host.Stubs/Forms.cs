@@ -1,0 +1,111 @@
+// Stand-in for the host's part of Xamarin.Forms on Android (Xamarin.Forms.Platform.Android's Forms.Init):
+// a headless platform with no renderer. Timers run on the thread pool, main-thread calls run inline,
+// animations jump to their end, and nothing is drawn.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms
+{
+    public static class Forms
+    {
+        public static void Init()
+        {
+            Device.PlatformServices = new HeadlessPlatformServices();
+            Device.Info = new HeadlessDeviceInfo();
+            DependencyService.Register<ISystemResourcesProvider, HeadlessResources>();
+        }
+
+        class HeadlessPlatformServices : IPlatformServices
+        {
+            static readonly HttpClient Http = new HttpClient();
+
+            public bool IsInvokeRequired => false;
+
+            public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
+            public string RuntimePlatform => Device.Android;
+
+            public void BeginInvokeOnMainThread(Action action) => action();
+
+            public Ticker CreateTicker() => new HeadlessTicker();
+
+            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+            public string GetHash(string input) => GetMD5Hash(input);
+
+            public string GetMD5Hash(string input) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input)));
+
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+            {
+                switch (size)
+                {
+                    case NamedSize.Micro: return 10;
+                    case NamedSize.Small:
+                    case NamedSize.Caption: return 12;
+                    case NamedSize.Medium:
+                    case NamedSize.Body:
+                    case NamedSize.Subtitle: return 16;
+                    case NamedSize.Large: return 20;
+                    case NamedSize.Title: return 24;
+                    default: return 14;
+                }
+            }
+
+            public Color GetNamedColor(string name) => Color.Default;
+
+            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Http.GetStreamAsync(uri, cancellationToken);
+
+            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+
+            public void OpenUriAction(Uri uri) => Console.WriteLine($"[open] {uri}");
+
+            public void StartTimer(TimeSpan interval, Func<bool> callback)
+            {
+                Task.Run(async () =>
+                {
+                    do await Task.Delay(interval);
+                    while (callback());
+                });
+            }
+
+            public void QuitApplication() => Console.WriteLine("[quit]");
+
+            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
+                new SizeRequest(new Size(Math.Max(0, view.WidthRequest), Math.Max(0, view.HeightRequest)));
+        }
+
+        class HeadlessTicker : Ticker
+        {
+            public override bool SystemEnabled => false;
+
+            protected override void EnableTimer()
+            {
+            }
+
+            protected override void DisableTimer()
+            {
+            }
+        }
+
+        class HeadlessDeviceInfo : DeviceInfo
+        {
+            public override Size PixelScreenSize => new Size(1080, 2340);
+
+            public override Size ScaledScreenSize => new Size(392.7, 850.9);
+
+            public override double ScalingFactor => 2.75;
+        }
+
+        class HeadlessResources : ISystemResourcesProvider
+        {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
+    }
+}

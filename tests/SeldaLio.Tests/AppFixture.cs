@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Api;
+using Microsoft.AspNetCore.Builder;
+using Plugin.Settings;
+using SeldaLio.Droid;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SeldaLio.Tests
+{
+    /// <summary>The backend stand-in on a free loopback port, for the whole test run.</summary>
+    public class Backend : IDisposable
+    {
+        public Backend()
+        {
+            Server = Api.Backend.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            Server.StartAsync().GetAwaiter().GetResult();
+            Url = Server.Urls.First();
+        }
+
+        public WebApplication Server { get; }
+
+        public string Url { get; }
+
+        public void Dispose() => Server.StopAsync().GetAwaiter().GetResult();
+    }
+
+    [CollectionDefinition("app")]
+    public class AppCollection : ICollectionFixture<Backend>
+    {
+    }
+
+    /// <summary>Starts the app as the start does, on fresh settings, and drives its pages.</summary>
+    [Collection("app")]
+    public abstract class AppTest
+    {
+        protected AppTest(Backend backend)
+        {
+            CrossSettings.FilePath = Path.Combine(Path.GetTempPath(), "seldalio-tests", Guid.NewGuid() + ".json");
+            UserDialogs.LastAlert = UserDialogs.LastToast = null;
+            App = MainActivity.Start(backend.Url);
+        }
+
+        protected App App { get; }
+
+        protected Page Shown => App.MainPage is NavigationPage navigationPage ? navigationPage.CurrentPage : App.MainPage;
+
+        protected static T Find<T>(Element root, Func<T, bool> match) where T : Element =>
+            Descendants(root).OfType<T>().First(match);
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element element) =>
+            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
+
+        protected static async Task Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++) await Task.Delay(50);
+            Assert.True(condition(), "timed out");
+        }
+    }
+}
