@@ -7,7 +7,8 @@ namespace SeldaLio.Droid
 {
     /// <summary>
     /// What MainActivity does on a device, where Android starts it and Forms.Init binds the renderers:
-    /// here the stand-in platform is initialised instead. Takes the backend address as its argument.
+    /// here the stand-in platform is initialised instead. Takes the backend address as its argument;
+    /// uploads and push notifications go to the same address.
     /// </summary>
     public class MainActivity
     {
@@ -16,7 +17,11 @@ namespace SeldaLio.Droid
             Forms.Init();
             DependencyService.Register<INotificationManager, AndroidNotificationManager>();
             Settings.StoreBaseAPIURLText = baseAPIURL;
-            return new App();
+            Settings.StoreInsertURLText = baseAPIURL;
+            Settings.StorePushNotificationURLText = baseAPIURL;
+            var app = new App();
+            Forms.LoadApplication(app);
+            return app;
         }
 
         static void Main(string[] args)

@@ -1,70 +1,120 @@
 // Stand-in for SeldaLio's backend, which can't be had: a minimal API on loopback that answers the routes
-// of Services/IAPIServices.cs that the app's jobs call. Users come from seed.json; what the app sends is
-// kept in memory.
+// of Services/IAPIServices.cs that the app's jobs call. Rows are JSON objects, kept in memory in tables
+// that start from seed.json; property names are matched without regard to case, as the app's JSON is.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Api
 {
-    public class User
-    {
-        public long ID { get; set; }
-        public string Name { get; set; }
-        public string Password { get; set; }
-        public string FullName { get; set; }
-        public long Building { get; set; }
-        public string BuildingName { get; set; }
-        public string Approver { get; set; }
-        public long ApproverID { get; set; }
-        public string PhoneNo { get; set; }
-        public long Type { get; set; }
-        public long StaffID { get; set; }
-    }
-
-    /// <summary>The seed and the tables the app writes to.</summary>
+    /// <summary>The tables: seeded master lists and users, and what the app writes.</summary>
     public class Store
     {
-        public List<User> Users { get; set; } = new List<User>();
+        static readonly JsonNodeOptions Options = new JsonNodeOptions { PropertyNameCaseInsensitive = true };
+        readonly Dictionary<string, List<JsonObject>> _tables = new Dictionary<string, List<JsonObject>>(StringComparer.OrdinalIgnoreCase);
+        readonly JsonObject _seed;
+        long _lastId = 1000;
 
-        public static Store Load() =>
-            JsonSerializer.Deserialize<Store>(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "seed.json")));
+        public Store(string seedJson)
+        {
+            _seed = JsonNode.Parse(seedJson, Options).AsObject();
+        }
+
+        /// <summary>The rows of a table; a table that the seed doesn't hold starts empty.</summary>
+        public List<JsonObject> Table(string name)
+        {
+            lock (_tables)
+            {
+                if (!_tables.TryGetValue(name, out var rows))
+                    _tables[name] = rows = (_seed[name]?.AsArray() ?? new JsonArray())
+                        .Select(row => Parse(row.ToJsonString())).ToList();
+                return rows;
+            }
+        }
+
+        /// <summary>Stores the row under a new ID and returns that ID.</summary>
+        public long Insert(string table, JsonObject row)
+        {
+            var rows = Table(table);
+            lock (_tables)
+            {
+                row["ID"] = ++_lastId;
+                rows.Add(row);
+                return _lastId;
+            }
+        }
+
+        public static JsonObject Parse(string json) => JsonNode.Parse(json, Options).AsObject();
+
+        public static string Text(JsonObject row, string name) => row[name]?.ToString();
+
+        public static long Number(JsonObject row, string name) => long.TryParse(Text(row, name), out var value) ? value : 0;
     }
 
-    public static class Backend
+    public static partial class Backend
     {
         public static WebApplication Build(string[] args)
         {
             var builder = WebApplication.CreateBuilder(args);
-            var store = Store.Load();
+            var store = new Store(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
             builder.Services.AddSingleton(store);
             var app = builder.Build();
+            MapLogin(app, store);
+            MapNotifications(app, store);
+            MapMasters(app, store);
+            return app;
+        }
 
+        static IResult Null() => Results.Text("null", "application/json");
+
+        static async Task<JsonObject> Body(HttpRequest request) =>
+            Store.Parse(await new StreamReader(request.Body).ReadToEndAsync());
+
+        static void MapLogin(WebApplication app, Store store)
+        {
             // A null body tells the app that the name and password don't match.
             app.MapGet("/User/GetUsersdetailsMob", (string Name, string Password) =>
             {
-                var user = store.Users.FirstOrDefault(u => u.Name == Name && u.Password == Password);
-                return user == null ? Results.Text("null", "application/json") : Results.Json(new
-                {
-                    user.ID, user.Name, UserName = user.Name, user.Building, user.BuildingName,
-                    user.Approver, user.ApproverID, user.PhoneNo
-                });
+                var user = store.Table("Users").FirstOrDefault(u => Store.Text(u, "Name") == Name && Store.Text(u, "Password") == Password);
+                if (user == null) return Null();
+                var reply = Store.Parse(user.ToJsonString());
+                reply.Remove("Password");
+                reply.Remove("Profile");
+                return Results.Json(reply);
             });
 
             app.MapGet("/MobileUser/GetUserProfileMob", (long UserID) =>
             {
-                var user = store.Users.FirstOrDefault(u => u.ID == UserID);
-                return user == null ? Results.Text("null", "application/json") : Results.Json(new
-                {
-                    user.ID, Name = user.FullName, UserName = user.Name, user.Type, user.StaffID
-                });
+                var user = store.Table("Users").FirstOrDefault(u => Store.Number(u, "ID") == UserID);
+                return user == null ? Null() : Results.Json(Store.Parse(user["Profile"].ToJsonString()));
             });
+        }
 
-            return app;
+        static void MapNotifications(WebApplication app, Store store)
+        {
+            app.MapPost("/User/InsertNotification", async (HttpRequest request) => store.Insert("Notifications", await Body(request)));
+
+            // The push notification server: what it was asked to send is kept.
+            app.MapPost("/{service}/Notifications/Post", (HttpRequest request) =>
+            {
+                store.Insert("Pushes", new JsonObject
+                {
+                    ["Message"] = request.Query["message"].ToString(),
+                    ["To"] = request.Query["to_tag"].ToString()
+                });
+                return Results.Ok();
+            });
+        }
+
+        static void MapMasters(WebApplication app, Store store)
+        {
+            app.MapGet("/MobileUser/GetProjectMasterList", () => store.Table("Projects"));
         }
 
         static void Main(string[] args) => Build(args).Run();

@@ -1,6 +1,7 @@
 // Stand-in for the host's part of Xamarin.Forms on Android (Xamarin.Forms.Platform.Android's Forms.Init):
 // a headless platform with no renderer. Timers run on the thread pool, main-thread calls run inline,
-// animations jump to their end, and nothing is drawn.
+// animations jump to their end, and nothing is drawn. An alert is printed and answered by the public
+// static AcceptAlerts: its accept button unless a test or the start says otherwise.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -15,11 +16,41 @@ namespace Xamarin.Forms
 {
     public static class Forms
     {
+        static readonly object Subscriber = new object();
+
+        /// <summary>Whether the user answers an alert with its accept button.</summary>
+        public static bool AcceptAlerts { get; set; } = true;
+
+        /// <summary>The message of the last alert shown.</summary>
+        public static string LastAlert { get; set; }
+
         public static void Init()
         {
             Device.PlatformServices = new HeadlessPlatformServices();
             Device.Info = new HeadlessDeviceInfo();
             DependencyService.Register<ISystemResourcesProvider, HeadlessResources>();
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
+            MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, alert) =>
+            {
+                LastAlert = alert.Message;
+                var answer = alert.Accept != null && AcceptAlerts;
+                Console.WriteLine($"[alert] {alert.Title}: {alert.Message} -> {(answer ? alert.Accept : alert.Cancel)}");
+                alert.SetResult(answer);
+            });
+        }
+
+        /// <summary>Shows the app: every page it shows is enabled as a renderer would enable it.</summary>
+        public static void LoadApplication(Application application)
+        {
+            application.DescendantAdded += (sender, e) => Enable(e.Element);
+            Enable(application.MainPage);
+        }
+
+        static void Enable(Element element)
+        {
+            if (element is Page page) page.IsPlatformEnabled = true;
+            if (element == null) return;
+            foreach (var child in ((IElementController)element).LogicalChildren) Enable(child);
         }
 
         class HeadlessPlatformServices : IPlatformServices

@@ -12,5 +12,11 @@ namespace Xamarin.Forms.PancakeView
             get => (CornerRadius)GetValue(CornerRadiusProperty);
             set => SetValue(CornerRadiusProperty, value);
         }
+
+        public bool HasShadow { get; set; }
+
+        public Color BorderColor { get; set; }
+
+        public float BorderThickness { get; set; }
     }
 }

@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Api;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Plugin.Settings;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
 using SeldaLio.Droid;
 using Xamarin.Forms;
 using Xunit;
@@ -28,6 +32,8 @@ namespace SeldaLio.Tests
 
         public string Url { get; }
 
+        public Store Store => Server.Services.GetRequiredService<Store>();
+
         public void Dispose() => Server.StopAsync().GetAwaiter().GetResult();
     }
 
@@ -36,25 +42,33 @@ namespace SeldaLio.Tests
     {
     }
 
-    /// <summary>Starts the app as the start does, on fresh settings, and drives its pages.</summary>
+    /// <summary>Starts the app as the start does, on fresh settings and device answers, and drives its pages.</summary>
     [Collection("app")]
     public abstract class AppTest
     {
         protected AppTest(Backend backend)
         {
+            Server = backend;
             CrossSettings.FilePath = Path.Combine(Path.GetTempPath(), "seldalio-tests", Guid.NewGuid() + ".json");
-            UserDialogs.LastAlert = UserDialogs.LastToast = null;
+            UserDialogs.LastAlert = UserDialogs.LastToast = Forms.LastAlert = null;
+            Forms.AcceptAlerts = true;
+            PopupNavigation.Instance.PopAllAsync().Wait();
             App = MainActivity.Start(backend.Url);
         }
+
+        protected Backend Server { get; }
 
         protected App App { get; }
 
         protected Page Shown => App.MainPage is NavigationPage navigationPage ? navigationPage.CurrentPage : App.MainPage;
 
+        /// <summary>The popup on top of the popup stack.</summary>
+        protected static PopupPage Popup => PopupNavigation.Instance.PopupStack.LastOrDefault();
+
         protected static T Find<T>(Element root, Func<T, bool> match) where T : Element =>
             Descendants(root).OfType<T>().First(match);
 
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element element) =>
+        protected static IEnumerable<Element> Descendants(Element element) =>
             new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
 
         protected static async Task Until(Func<bool> condition)

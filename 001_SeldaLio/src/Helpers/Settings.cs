@@ -293,6 +293,9 @@ namespace SeldaLio.Helpers
         private const string InsertURLText = "InsertURLText_key";
         private static readonly string SettingsInsertURLText;
 
+        private const string PushNotificationURLText = "PushNotificationURLText_key";
+        private static readonly string SettingsPushNotificationURLText;
+
         private const string ProjectNameText = "ProjectNameText_key";
         private static readonly string SettingsProjectNameText;
 
@@ -553,6 +556,15 @@ namespace SeldaLio.Helpers
         {
             get => AppSettings.GetValueOrDefault(InsertURLText, SettingsInsertURLText);
             set => AppSettings.AddOrUpdateValue(InsertURLText, value);
+        }
+
+        /// <summary>
+        /// The address of the push notification server, without a trailing slash.
+        /// </summary>
+        public static string StorePushNotificationURLText
+        {
+            get => AppSettings.GetValueOrDefault(PushNotificationURLText, SettingsPushNotificationURLText);
+            set => AppSettings.AddOrUpdateValue(PushNotificationURLText, value);
         }
 
         public static string StoreBaseAPIURLText
