@@ -66,8 +66,9 @@ namespace SeldaLio.Views
                 return (string)value;
             // Falls back to application-wide resources when the page has none or lacks the key;
             // the indexer throws if the key is missing there too, and the cast fails if the value
-            // is not a string.
-            return (string)Application.Current.Resources[key];
+            // is neither a string nor an OnPlatform of string (as the theme's fonts are).
+            var font = Application.Current.Resources[key];
+            return font is OnPlatform<string> onPlatform ? onPlatform : (string)font;
         }
     }
 }

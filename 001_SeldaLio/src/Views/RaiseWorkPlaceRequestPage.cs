@@ -13,18 +13,24 @@ using Acr.UserDialogs;
 using FFImageLoading.Forms;
 using Xamarin.Forms.PancakeView;
 
+#if WORKPLACE_NATIVE_API
 using SeldaLio.CommonClasses;
+#endif
 using SeldaLio.Controls;
+#if WORKPLACE_NATIVE_API
 using SeldaLio.CustomClasses;
 using SeldaLio.ApiInterface;
 using SeldaLio.ObjectClasses;
+#endif
 using SeldaLio.Helpers;
 
 namespace SeldaLio.Views
 {
-   [XamlCompilation(XamlCompilationOptions.Compile)]
    public partial class RaiseWorkPlaceRequestPage : PopupPage
 	{
+#if WORKPLACE_NATIVE_API
+        // The same page written against another backend (API_Interfaces, APIToken, ...) that this
+        // project does not hold; RaiseWorkPlaceRequestPage.xaml.cs is the one built, on IAPIServices.
         API_Interfaces ApiServices;
         ConfigBuilder Config;
         ApiServicesInfo APIInfo;
@@ -306,6 +312,7 @@ namespace SeldaLio.Views
         {
                 await PopupNavigation.Instance.PopAsync(true);
         }
+#endif
 
         // Page layout
 
@@ -584,12 +591,13 @@ namespace SeldaLio.Views
         }
 
         /// <summary>
-        /// The key must exist in the application resources and hold a value of type T, or the
-        /// lookup or the cast throws.
+        /// The key must exist in the application resources and hold a value of type T, or an
+        /// OnPlatform of T (as the theme's fonts are), or the lookup or the cast throws.
         /// </summary>
         private static T StaticResource<T>(string key)
         {
-            return (T)Application.Current.Resources[key];
+            var value = Application.Current.Resources[key];
+            return value is OnPlatform<T> onPlatform ? onPlatform : (T)value;
         }
 
         private static TapGestureRecognizer CreateTap(EventHandler handler)

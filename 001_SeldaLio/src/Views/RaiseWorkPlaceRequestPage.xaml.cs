@@ -120,9 +120,8 @@ namespace SeldaLio.Views
                         picker.Items.Add(req.WorkSpaceID);
                         newlist.Add(req);
                     }
-                    // RoomList and List1 get separate collections built from the same items.
-                    // Later, RoomList may be replaced with bookings while List1 keeps the master
-                    // order.
+                    // RoomList and List1 get separate collections built from the same items, in
+                    // the same order.
                     RoomList.ItemsSource = new ObservableCollection<WorkplaceRequestModel>(newlist);
                     List1 = new ObservableCollection<WorkplaceRequestModel>(newlist);
                     UserDialogs.Instance.HideLoading();
@@ -146,6 +145,7 @@ namespace SeldaLio.Views
                 // order the service returned it. The picker's items must therefore follow the same
                 // order for the ID to be correct.
                 LeaveTypeID = List1[selectedIndex].ID;
+                Settings.StoreFloor = List1[selectedIndex].FloorID;
 
             }
         }
@@ -170,12 +170,10 @@ namespace SeldaLio.Views
                 // so the request goes straight to submission.
                 if (leaveTypes.Count() == 0)
                 {
-                    RoomList.ItemsSource = null;                    
                     OnLoginTappedCommandFunc();
                 }
                 else
                 {
-                    RoomList.ItemsSource = leaveTypes;
                     int Value = 0;
 
                     foreach (var item in leaveTypes)
@@ -183,16 +181,14 @@ namespace SeldaLio.Views
 
                         // Overlap test against each booking returned for the day: a clash is a
                         // start time strictly inside an existing slot (here), an end time strictly
-                        // inside one, or a start or end matching exactly. With a booking from
-                        // 10:00 to 11:00, a request from 09:00 to 12:00 fails none of the three
-                        // tests and goes on to submission.
+                        // inside one, a start or end matching exactly, or a slot lying inside the
+                        // requested time.
                         if (item.StartTime < StartTime.Time && StartTime.Time < (item.EndTime))
                         {
                             Value = 1;
                             UserDialogs.Instance.Alert("You Cannot Book Meeting Room on these selected days!!! As the room is already booked");
-                            // Reloading the master list puts RoomList back to all rooms, because
-                            // ItemsSource was just replaced with the day's bookings. The return
-                            // stops the loop at the first clash, so only one alert is shown.
+                            // The master list is reloaded. The return stops the loop at the first
+                            // clash, so only one alert is shown.
                             GetWorkStationTypeMaster();
                              return;
                         }
@@ -203,7 +199,7 @@ namespace SeldaLio.Views
                             GetWorkStationTypeMaster();
                             return;
                         }
-                        else if (((item.StartTime == StartTime.Time) || (item.EndTime == EndTime.Time)))
+                        else if (((item.StartTime == StartTime.Time) || (item.EndTime == EndTime.Time)) || (StartTime.Time < item.StartTime && item.EndTime < EndTime.Time))
                         {
                             Value = 1;
                             UserDialogs.Instance.Alert("You Cannot Book Meeting Room on these selected days!!! As the room is already booked");
@@ -220,7 +216,9 @@ namespace SeldaLio.Views
                 }
             }
             catch (Exception)
-            { }
+            {
+                UserDialogs.Instance.Alert("Please check your Internet Connection");
+            }
         }
 
         public async void OnLoginTappedCommandFunc()

@@ -93,13 +93,18 @@ namespace SeldaLio.Views
         }
         private async void CancelWorkplaceRequest(Int64 ID, Int64 WorkStationID)
         {
+            try
+            {
+                await RestService.For<IAPIServices>(BaseURl).CancelWorkplaceRequest(ID, WorkStationID);
 
-            await RestService.For<IAPIServices>(BaseURl).CancelWorkplaceRequest(ID, WorkStationID);
-            
-            // Reloads from the service after the cancel call completes, so the list matches the
-            // server state.
-            GetWorkplaceRequestDashboard();
-
+                // Reloads from the service after the cancel call completes, so the list matches the
+                // server state.
+                GetWorkplaceRequestDashboard();
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.Alert("Please check your Internet connection");
+            }
 
         }
     }
