@@ -28,7 +28,7 @@ namespace SeldaLio.Views
         public EditTimeSheet()
         {
             InitializeComponent();
-            var x = Settings.StoreAnyText;
+            TaskID = Settings.StoreAnyText;
             // The picker opens on the day after the stored timesheet date, so a stored date of the
             // 3rd shows the 4th.
             DatePic.Date = Settings.StoreTimeSheetDate.AddDays(1);

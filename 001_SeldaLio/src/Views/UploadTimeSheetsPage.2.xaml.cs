@@ -14,10 +14,21 @@ namespace SeldaLio.Views
 {
     public partial class UploadTimeSheetsPage : Rg.Plugins.Popup.Pages.PopupPage
     {
-        public UploadTimeSheetsPage()
-        {
-            InitializeComponent();
-        }
+        private UploadTimeSheetsPage This;
+        private CustomEntry UserName;
+        private CustomEntry Building;
+        private CustomEntry Floor;
+        private BorderlessDatePicker DatePic;
+        private Label NameProject;
+        private CustomEntry NoOfHrs;
+        private BorderlessPicker TaskList;
+        private CustomEntry Approval;
+        private CustomEditor Comments;
+        private ListView CartItemsList;
+        private StackLayout TestandPackagePriceVis;
+        private SearchBar SearchString;
+        private ListView ProjectList;
+        private Grid ProjectListPopupVis;
 
         /// <summary>
         /// Builds the page in code; the project popup is added to the root after the form, so it
@@ -25,8 +36,8 @@ namespace SeldaLio.Views
         /// </summary>
         private void InitializeComponent()
         {
-            var fontAvenir = (string)Application.Current.Resources["FontAvenir"];
-            var fontGilroyMedium = (string)Application.Current.Resources["FontGilroyMedium"];
+            var fontAvenir = (OnPlatform<string>)Application.Current.Resources["FontAvenir"];
+            var fontGilroyMedium = (OnPlatform<string>)Application.Current.Resources["FontGilroyMedium"];
             var accentColor = Color.FromRgb(231, 39, 68);
 
             void OnTap(View view, EventHandler handler)
@@ -95,6 +106,8 @@ namespace SeldaLio.Views
             }
 
             This = this;
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
+            Xamarin.Forms.Internals.NameScope.GetNameScope(this).RegisterName("This", this);
             BackgroundColor = Color.White;
             CloseWhenBackgroundIsClicked = false;
             HasSystemPadding = true;
@@ -171,7 +184,7 @@ namespace SeldaLio.Views
                 Padding = new Thickness(10)
             };
             Grid.SetRow(formGrid, 1);
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < 14; i++)
                 formGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
@@ -216,12 +229,12 @@ namespace SeldaLio.Views
                 FontSize = 15
             };
             OnTap(NameProject, FrameRequestCommand);
-            var projectFrame = FieldFrame(4, NameProject);
+            var projectFrame = FieldFrame(7, NameProject);
             projectFrame.HeightRequest = 40;
             formGrid.Children.Add(projectFrame);
 
             NoOfHrs = FieldEntry("No. of Hours");
-            formGrid.Children.Add(FieldFrame(7, NoOfHrs));
+            formGrid.Children.Add(FieldFrame(8, NoOfHrs));
 
             TaskList = new BorderlessPicker
             {
@@ -234,11 +247,11 @@ namespace SeldaLio.Views
             TaskList.SetBinding(Picker.ItemsSourceProperty, "TaskList");
             TaskList.ItemDisplayBinding = new Binding("Task");
             TaskList.SetBinding(Picker.SelectedItemProperty, "Task");
-            formGrid.Children.Add(FieldFrame(8, TaskList));
+            formGrid.Children.Add(FieldFrame(9, TaskList));
 
             Approval = FieldEntry("Approver");
             Approval.IsReadOnly = true;
-            formGrid.Children.Add(FieldFrame(9, Approval));
+            formGrid.Children.Add(FieldFrame(10, Approval));
 
             Comments = new CustomEditor
             {
@@ -247,7 +260,7 @@ namespace SeldaLio.Views
                 FontFamily = fontAvenir,
                 FontSize = 14
             };
-            formGrid.Children.Add(FieldFrame(10, Comments));
+            formGrid.Children.Add(FieldFrame(11, Comments));
 
             var addButton = new Button
             {
@@ -257,7 +270,7 @@ namespace SeldaLio.Views
                 Text = "Add"
             };
             addButton.Clicked += OnbuttonSaveclicked;
-            Grid.SetRow(addButton, 11);
+            Grid.SetRow(addButton, 12);
             Grid.SetColumn(addButton, 0);
             Grid.SetColumnSpan(addButton, 2);
             formGrid.Children.Add(addButton);
@@ -337,7 +350,7 @@ namespace SeldaLio.Views
             };
             Grid.SetColumn(TestandPackagePriceVis, 0);
             Grid.SetColumnSpan(TestandPackagePriceVis, 2);
-            Grid.SetRow(TestandPackagePriceVis, 12);
+            Grid.SetRow(TestandPackagePriceVis, 13);
             formGrid.Children.Add(TestandPackagePriceVis);
 
             var contentGrid = new Grid();
@@ -448,7 +461,7 @@ namespace SeldaLio.Views
             ProjectList = new ListView
             {
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(new ProjectItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(CreateProjectCell)
             };
             ProjectList.ItemTapped += onProjectTappedCommand;
 

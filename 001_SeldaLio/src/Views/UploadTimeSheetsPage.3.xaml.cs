@@ -12,16 +12,8 @@ using Rg.Plugins.Popup.Services;
 
 namespace SeldaLio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UploadTimeSheetsPage : PopupPage
     {
-        private string PackageKeyword;
-
-        public UploadTimeSheetsPage()
-        {
-            InitializeComponent();
-        }
-
         private bool MatchesKeyword(LocatorModel name)
         {
             return name.ProjectName.ToLower().Contains(PackageKeyword.ToLower());

@@ -2,7 +2,8 @@ namespace SeldaLio.Views
 {
 	public partial class UploadTimeSheetsPage : global::Rg.Plugins.Popup.Pages.PopupPage
 	{
-		private sealed partial class es {
+		private sealed partial class CartItemTemplate {
+			internal UploadTimeSheetsPage root;
 			/// <summary>
 			/// Builds one list cell per timesheet entry: a padded card holding a one-row grid of
 			/// project, task, hours and a remove button. Each call returns a fresh cell, so no view

@@ -160,7 +160,7 @@ namespace SeldaLio.Views
                 {
                     ProjectList.ItemsSource = newList;
                     searchChatList = newList;
-                    newsearchChatList = newList;
+                    newsearchChatList = new ObservableCollection<LocatorModel>();
 
                     UserDialogs.Instance.HideLoading();
                 }
@@ -272,9 +272,8 @@ namespace SeldaLio.Views
             }
             else
             {
-                // The ID is the list size before this entry is added: the first entry gets 0, and
-                // with three entries already listed the new one gets 3.
-                iTEMid = list3.Count;
+                // The ID is one more than the highest listed ID, so it stays unique after a removal.
+                iTEMid = list3.Max(x => x.ID) + 1;
             }
             // StartTime and EndTime are offsets added to today's midnight, so 09:30 becomes today
             // at 09:30 whatever date is picked in DatePic.
@@ -327,7 +326,7 @@ namespace SeldaLio.Views
 
             var button = Sender as Xamarin.Forms.Button;
             var label = button?.BindingContext as TimeSheetModel;
-            // Entries are found by ID. SingleOrDefault throws if two entries share the same ID.
+            // Entries are found by ID, which is unique within the list.
             var item2 = list3.SingleOrDefault(x => x.ID == label.ID);
 
             list3.Remove(item2);
@@ -354,6 +353,7 @@ namespace SeldaLio.Views
 
                 try
                 {
+                    bool accepted = false;
 
                     foreach (var item in list3)
                     {
@@ -372,26 +372,28 @@ namespace SeldaLio.Views
                         }
                         else
                         {
-
-                            // This branch runs for every entry that is accepted, so the message
-                            // post, the alerts, closing the popup and opening the dashboard can
-                            // all happen more than once in a single upload.
-                            var client = new HttpClient();
-
-                            await client.PostAsync(@"http://203.0.113.10/AzureNotificationService/Notifications/Post?pns=gcm&message=Your Time Sheet For The Day has been Sent For Approval Successfully ||http://203.0.113.10/PromotionalNotificationImages/ArtistMaster/BalloonSculpting/login.png|&to_tag=" + Settings.StoreUserPhoneNo, null);
-
-
-                            UserDialogs.Instance.Alert("Your TimeSheet For the Day Uploaded Successfully", null, null);
-                            notificationManager.SendNotification("TimeSheet Request", "Your TimeSheet For the Day Uploaded Successfully");
-
-                            UserDialogs.Instance.HideLoading();
-
-                            Navigation.PopPopupAsync(false);
-
-                            Navigation.PushPopupAsync(new TimeSheetDashBoard() { });
-
-
+                            accepted = true;
                         }
+                    }
+                    // Once any entry is accepted, the message post, the alerts, closing the popup
+                    // and opening the dashboard happen once for the whole upload.
+                    if (accepted)
+                    {
+                        var client = new HttpClient();
+
+                        await client.PostAsync(Settings.StorePushNotificationURLText + @"/AzureNotificationService/Notifications/Post?pns=gcm&message=Your Time Sheet For The Day has been Sent For Approval Successfully ||http://203.0.113.10/PromotionalNotificationImages/ArtistMaster/BalloonSculpting/login.png|&to_tag=" + Settings.StoreUserPhoneNo, null);
+
+
+                        UserDialogs.Instance.Alert("Your TimeSheet For the Day Uploaded Successfully", null, null);
+                        notificationManager.SendNotification("TimeSheet Request", "Your TimeSheet For the Day Uploaded Successfully");
+
+                        UserDialogs.Instance.HideLoading();
+
+                        Navigation.PopPopupAsync(false);
+
+                        Navigation.PushPopupAsync(new TimeSheetDashBoard() { });
+
+
                     }
 
                 }
