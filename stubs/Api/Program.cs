@@ -69,6 +69,7 @@ namespace Api
             MapNotifications(app, store);
             MapMasters(app, store);
             MapWorkplace(app, store);
+            MapTimeSheets(app, store);
             return app;
         }
 
