@@ -29,6 +29,9 @@ namespace SeldaLio
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<MainPage>();
             containerRegistry.RegisterForNavigation<LoginPage>();
+            containerRegistry.RegisterForNavigation<GroupPage>();
+            containerRegistry.RegisterForNavigation<SlackChatsPage>();
+            containerRegistry.RegisterForNavigation<StaffContactsPage>();
         }
     }
 }

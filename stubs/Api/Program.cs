@@ -68,6 +68,8 @@ namespace Api
             MapLogin(app, store);
             MapNotifications(app, store);
             MapMasters(app, store);
+            MapChat(app, store);
+            MapStaff(app, store);
             return app;
         }
 

@@ -2,6 +2,7 @@
 // a headless platform with no renderer. Timers run on the thread pool, main-thread calls run inline,
 // animations jump to their end, and nothing is drawn. An alert is printed and answered by the public
 // static AcceptAlerts: its accept button unless a test or the start says otherwise.
+// An address the app opens (a document, a phone number) is printed and kept in LastOpenedUri.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -23,6 +24,9 @@ namespace Xamarin.Forms
 
         /// <summary>The message of the last alert shown.</summary>
         public static string LastAlert { get; set; }
+
+        /// <summary>The last address the app opened (a document, a phone number).</summary>
+        public static Uri LastOpenedUri { get; set; }
 
         public static void Init()
         {
@@ -93,9 +97,13 @@ namespace Xamarin.Forms
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Http.GetStreamAsync(uri, cancellationToken);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStorage();
 
-            public void OpenUriAction(Uri uri) => Console.WriteLine($"[open] {uri}");
+            public void OpenUriAction(Uri uri)
+            {
+                LastOpenedUri = uri;
+                Console.WriteLine($"[open] {uri}");
+            }
 
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
@@ -110,6 +118,25 @@ namespace Xamarin.Forms
 
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
                 new SizeRequest(new Size(Math.Max(0, view.WidthRequest), Math.Max(0, view.HeightRequest)));
+        }
+
+        /// <summary>The app's own storage (an image from an address keeps its cache there): a folder in the temp directory.</summary>
+        class FolderStorage : IIsolatedStorageFile
+        {
+            static string Full(string path) => Path.Combine(Path.GetTempPath(), "SeldaLio.Storage", path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
         }
 
         class HeadlessTicker : Ticker

@@ -9,12 +9,10 @@ using Prism.Navigation;
 using System.Collections.ObjectModel;
 using SeldaLio.Services;
 using SeldaLio.Models;
-using SeldaLio.Validations;
 using SeldaLio.Helpers;
 using Refit;
 using Acr.UserDialogs;
 using System.Net;
-using Acr.UserDialogs.Infrastructure;
 using System.Net.Http;
 using System.IO;
 using SeldaLio.Views;
@@ -659,18 +657,17 @@ namespace SeldaLio.ViewModels
                 UserDialogs.Instance.ShowLoading();
                 var stream = new MemoryStream(filearray);
                 var streamContent = new StreamContent(stream);
-                // Both the part name and the file name are wrapped in literal quotes. The file
-                // name sent is FileFormat, the four-character ending, not the full name.
-                multiContentPost.Add(streamContent, "\"file\"", "\"" + FileFormat + "\"");
+                // Both the part name and the file name are wrapped in literal quotes.
+                multiContentPost.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
                 string url = BaseURl;
 
                 // The query string is concatenated without encoding. GroupID and UserID go through
-                // ToString, and FileName again carries only the four-character ending.
+                // ToString.
                 var PostURL = url + "/MobileUser/InsertMessages_PDFRecords?GroupID="
            + Settings.StoreGroupID.ToString()
            + "&UserID=" + Settings.UserID.ToString()
-           + "&FileName=" + FileFormat;
+           + "&FileName=" + FileName;
 
                 var httpClient = new HttpClient();
                 var response = await httpClient.PostAsync(PostURL, multiContentPost);
@@ -698,7 +695,7 @@ namespace SeldaLio.ViewModels
         }
 
         /// <summary>
-        /// Excel variant of InsertClaimsSurvey_PDFRecords. It uses filearray1 and FileFormat1 and
+        /// Excel variant of InsertClaimsSurvey_PDFRecords. It uses filearray1 and
         /// posts to the Excel endpoint.
         /// </summary>
         private async Task InsertClaimsSurvey_PDFRecords1()
@@ -718,7 +715,7 @@ namespace SeldaLio.ViewModels
                 UserDialogs.Instance.ShowLoading();
                 var stream = new MemoryStream(filearray1);
                 var streamContent = new StreamContent(stream);
-                multiContentPost.Add(streamContent, "\"file\"", "\"" + FileFormat1 + "\"");
+                multiContentPost.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
                 new BaseURL();
                 string url = BaseURl;
@@ -726,7 +723,7 @@ namespace SeldaLio.ViewModels
                 var PostURL = url + "/MobileUser/InsertMessages_ExcelFiles?GroupID="
            + Settings.StoreGroupID.ToString()
            + "&UserID=" + Settings.UserID.ToString()
-           + "&FileName=" + FileFormat1;
+           + "&FileName=" + FileName;
 
                 var httpClient = new HttpClient();
                 var response = await httpClient.PostAsync(PostURL, multiContentPost);
@@ -752,7 +749,7 @@ namespace SeldaLio.ViewModels
         }
 
         /// <summary>
-        /// Word variant of InsertClaimsSurvey_PDFRecords. It uses filearray2 and FileFormat2 and
+        /// Word variant of InsertClaimsSurvey_PDFRecords. It uses filearray2 and
         /// posts to the Word document endpoint.
         /// </summary>
         private async Task InsertClaimsSurvey_PDFRecords2()
@@ -772,7 +769,7 @@ namespace SeldaLio.ViewModels
                 UserDialogs.Instance.ShowLoading();
                 var stream = new MemoryStream(filearray2);
                 var streamContent = new StreamContent(stream);
-                multiContentPost.Add(streamContent, "\"file\"", "\"" + FileFormat2 + "\"");
+                multiContentPost.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
                 new BaseURL();
                 string url = BaseURl;
@@ -780,7 +777,7 @@ namespace SeldaLio.ViewModels
                 var PostURL = url + "/MobileUser/InsertMessages_WordDocument?GroupID="
            + Settings.StoreGroupID.ToString()
            + "&UserID=" + Settings.UserID.ToString()
-           + "&FileName=" + FileFormat2;
+           + "&FileName=" + FileName;
 
                 var httpClient = new HttpClient();
                 var response = await httpClient.PostAsync(PostURL, multiContentPost);

@@ -130,7 +130,7 @@ namespace SeldaLio.ViewModels
 
 
         /// <summary>
-        /// Fetches staff for the stored building type. PhotoURL decides which of the two visibility
+        /// Fetches staff of the type stored at login. PhotoURL decides which of the two visibility
         /// flags is set on each item.
         /// </summary>
         public async Task GetChatListMobUsers()
@@ -138,7 +138,7 @@ namespace SeldaLio.ViewModels
             try
             {
                 List<StaffModel> Chatnewlist = new List<StaffModel>();
-                ObservableCollection<StaffModel> lists = await RestService.For<IAPIServices>(BaseURl).GetChatListMobUsers(Settings.StoreBuildingTypeID);
+                ObservableCollection<StaffModel> lists = await RestService.For<IAPIServices>(BaseURl).GetChatListMobUsers(Settings.TypeID);
 
                 // An empty result leaves searchChatList and newsearchChatList unset, so any later
                 // search ends in the catch.

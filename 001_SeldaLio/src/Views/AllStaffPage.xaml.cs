@@ -12,7 +12,6 @@ using SeldaLio.Models;
 using FFImageLoading.Transformations;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SeldaLio.ViewModel;
 
 namespace SeldaLio.Views
 {

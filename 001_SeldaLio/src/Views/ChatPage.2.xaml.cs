@@ -2,7 +2,6 @@ using System;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using SeldaLio.ViewModels;
-using SeldaLio.ViewModels.PopUp;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -10,31 +9,20 @@ using Xamarin.Forms.Xaml;
 
 namespace SeldaLio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChatPage : PopupPage
     {
+        private ChatPage This;
+        private CachedImage PhotoUrll;
+        private Label GroupName;
+        private ListView MessagesList;
+        private Entry LiveChatText;
+        private Grid UploadDocsVis;
+
         /// <summary>
-        /// Throws InvalidCastException if BindingContext is set to anything other than an
-        /// ImportDocsPopUpViewModel; returns null while no context is set.
+        /// Throws InvalidCastException if BindingContext is set to anything other than a
+        /// SlackChatsPageViewModel; returns null while no context is set.
         /// </summary>
-        public ImportDocsPopUpViewModel ImportDocsPopUpViewModel => (ImportDocsPopUpViewModel)BindingContext;
-        public ChatPage()
-        {
-            InitializeComponent();
-            // Unsubscribing first keeps a repeated subscription for this instance from running the
-            // clear handler twice on one "clearText" message.
-            MessagingCenter.Unsubscribe<ChatPage>(this, "clearText");
-            MessagingCenter.Subscribe<ChatPage>(this, "clearText", (sender) =>
-            {
-                LiveChatText.Text = string.Empty;
-            });
-        }
-        private void OpenPopUpCommand(object sender, EventArgs e)
-        {
-            // Only shows the overlay; nothing in this page sets IsVisible back to false, so hiding
-            // relies on the bound close command.
-            UploadDocsVis.IsVisible = true;
-        }
+        public SlackChatsPageViewModel ImportDocsPopUpViewModel => (SlackChatsPageViewModel)BindingContext;
         public async void Back(object sender, EventArgs e)
         {
             await PopupNavigation.Instance.PopAsync();
@@ -110,7 +98,7 @@ namespace SeldaLio.Views
             {
                 HasUnevenRows = true,
                 SeparatorVisibility = SeparatorVisibility.None,
-                ItemTemplate = new DataTemplate(LoadMessageTemplate)
+                ItemTemplate = new DataTemplate(CreateMessageCell)
             };
             chatLayout.Children.Add(MessagesList);
 
@@ -175,13 +163,13 @@ namespace SeldaLio.Views
             var sendLayout = new StackLayout { Padding = new Thickness(3, 0, 0, 0) };
             Grid.SetRow(sendLayout, 0);
             Grid.SetColumn(sendLayout, 1);
-            var sendButton = new RalnoZa.Controls.ImageButton
+            var sendButton = new ImageButton
             {
                 Source = "sendicon",
                 HeightRequest = 40,
                 WidthRequest = 40
             };
-            sendButton.SetBinding(RalnoZa.Controls.ImageButton.CommandProperty, "chatSendCommand");
+            sendButton.SetBinding(ImageButton.CommandProperty, "chatSendCommand");
             sendLayout.Children.Add(sendButton);
             inputGrid.Children.Add(sendLayout);
 

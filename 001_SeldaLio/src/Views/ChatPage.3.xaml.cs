@@ -5,16 +5,10 @@ using Xamarin.Forms.Xaml;
 
 namespace SeldaLio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChatPage : PopupPage
     {
         private static readonly Color BubbleGray = Color.FromHex("#DBDBDB");
         private static readonly Color NameGreen = Color.FromHex("#206102");
-
-        public ChatPage()
-        {
-            InitializeComponent();
-        }
 
         private ViewCell CreateMessageCell()
         {

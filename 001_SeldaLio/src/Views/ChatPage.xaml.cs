@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using SeldaLio.DependencyServices;
 using SeldaLio.Helpers;
 using SeldaLio.Models;
 using SeldaLio.Services;
@@ -52,6 +51,13 @@ namespace SeldaLio.Views
                 return true;
             });
             UploadDocsVis.IsVisible = false;
+            // Unsubscribing first keeps a repeated subscription for this instance from running the
+            // clear handler twice on one "clearText" message.
+            MessagingCenter.Unsubscribe<ChatPage>(this, "clearText");
+            MessagingCenter.Subscribe<ChatPage>(this, "clearText", (sender) =>
+            {
+                LiveChatText.Text = string.Empty;
+            });
         }
         public void ClosePopup(object sender, EventArgs e)
         {

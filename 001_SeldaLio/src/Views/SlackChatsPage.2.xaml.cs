@@ -186,7 +186,7 @@ namespace SeldaLio.Views
             };
             // This formats the bound Time value as hours and minutes followed by the AM/PM
             // designator.
-            label.SetBinding(Label.TextProperty, new Binding("Time", stringFormat: "{0:HH:mm tt}"));
+            label.SetBinding(Label.TextProperty, new Binding("Time", stringFormat: "{0:hh:mm tt}"));
             Grid.SetRow(label, 2);
             return label;
         }

@@ -11,9 +11,22 @@ namespace SeldaLio.Views
 {
     public partial class SlackChatsPage : ContentPage
     {
+        private SlackChatsPage This;
+
         public SlackChatsPage()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Builds a message row from the page's item template, CreateChatItemTemplate.
+        /// </summary>
+        private sealed class MessageTemplateLoader
+        {
+            internal object[] parentValues;
+            internal SlackChatsPage root;
+
+            internal object LoadDataTemplate() => root.CreateChatItemTemplate().CreateContent();
         }
 
         /// <summary>
@@ -203,7 +216,7 @@ namespace SeldaLio.Views
             Grid.SetRow(sendLayout, 0);
             Grid.SetColumn(sendLayout, 1);
 
-            var sendButton = new FMSMob.Controls.ImageButton
+            var sendButton = new ImageButton
             {
                 Source = "sendicon",
                 HeightRequest = 40,
@@ -211,7 +224,7 @@ namespace SeldaLio.Views
             };
             // Binding paths are case-sensitive, so this must match the view model's lower-case
             // "chatSendCommand" exactly.
-            sendButton.SetBinding(FMSMob.Controls.ImageButton.CommandProperty, "chatSendCommand");
+            sendButton.SetBinding(ImageButton.CommandProperty, "chatSendCommand");
             sendLayout.Children.Add(sendButton);
             inputGrid.Children.Add(sendLayout);
 
@@ -377,7 +390,7 @@ namespace SeldaLio.Views
                 Text = text,
                 TextColor = Color.Black,
                 FontSize = 16,
-                FontFamily = (string)Application.Current.Resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAvenir"],
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalTextAlignment = TextAlignment.Center
             };
