@@ -70,6 +70,8 @@ namespace Api
             MapMasters(app, store);
             MapWorkplace(app, store);
             MapTimeSheets(app, store);
+            MapChat(app, store);
+            MapStaff(app, store);
             return app;
         }
 
