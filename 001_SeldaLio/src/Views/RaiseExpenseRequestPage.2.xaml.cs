@@ -1,8 +1,6 @@
 using FFImageLoading;
 using SeldaLio.Controls;
 using SeldaLio.Models;
-using SeldaLio.Services.ApiService;
-using SeldaLio.Services.Xamarin.Extensions;
 using Plugin.FilePicker;
 using Plugin.FilePicker.Abstractions;
 using Plugin.Media;
@@ -23,7 +21,7 @@ namespace SeldaLio.Views
 {
     public partial class RaiseExpenseRequestPage : PopupPage
     {
-        private async Task UploadPdfFile()
+        private async void UploadPdfFile(object sender, EventArgs e)
         {
             try
             {

@@ -89,7 +89,7 @@ namespace SeldaLio.Views
         }
         public async Task OnSearchTappedCommand(string SearchString)
         {
-
+            await FilterProjectList(SearchString);
         }
 
 
@@ -494,10 +494,10 @@ namespace SeldaLio.Views
                             notificationManager.SendNotification("Expense Request", "Your Expense Request has been sent for Approval Successfully");
                             Navigation.PopPopupAsync(false);
 
-                            Settings.StoreProjectNameText = null;
-                            Settings.StoreExpencesID = 0;
                             InsertNotification();
                             InsertNotification1();
+                            Settings.StoreProjectNameText = null;
+                            Settings.StoreExpencesID = 0;
                         }
                     }
 
@@ -574,10 +574,10 @@ namespace SeldaLio.Views
                             notificationManager.SendNotification("Expense Request", "Your Expense Request has been sent for Approval Successfully");
                             Navigation.PopPopupAsync(false);
 
-                            Settings.StoreProjectNameText = null;
-                            Settings.StoreExpencesID = 0;
                             InsertNotification();
                             InsertNotification1();
+                            Settings.StoreProjectNameText = null;
+                            Settings.StoreExpencesID = 0;
                         }
 
                     }
