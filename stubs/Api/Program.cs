@@ -72,6 +72,7 @@ namespace Api
             MapTimeSheets(app, store);
             MapChat(app, store);
             MapStaff(app, store);
+            MapExpense(app, store);
             return app;
         }
 
