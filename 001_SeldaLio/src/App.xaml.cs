@@ -29,6 +29,8 @@ namespace SeldaLio
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<MainPage>();
             containerRegistry.RegisterForNavigation<LoginPage>();
+            containerRegistry.RegisterForNavigation<VendorScheduledCompletePage>();
+            containerRegistry.RegisterForNavigation<VendorScheduledCompletedPage>();
         }
     }
 }

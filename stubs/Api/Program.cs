@@ -68,6 +68,8 @@ namespace Api
             MapLogin(app, store);
             MapNotifications(app, store);
             MapMasters(app, store);
+            MapLocatorVisitor(app, store);
+            MapTripClaim(app, store);
             return app;
         }
 

@@ -523,7 +523,7 @@ namespace SeldaLio.ViewModels
                     UserDialogs.Instance.Alert("Your Expense Report Sent For Approval Successfully", null, null);
                     // An absolute URI replaces the navigation stack, so Back cannot return to this
                     // page.
-                    await _navigationService.NavigateAsync(new Uri("/HomeMasterDetailPage/NavigationPage/ExpensesDashboard", UriKind.Absolute));
+                    await _navigationService.NavigateAsync(new Uri("/NavigationPage/HomePage", UriKind.Absolute));
                     FileNameText = null;
                     UserDialogs.Instance.HideLoading();
                 }
@@ -613,7 +613,7 @@ namespace SeldaLio.ViewModels
                     var client = new HttpClient();
                     // Targets the push at the user's phone number as tag. The message and image
                     // address are joined into the query as shown.
-                    var apiurl = "http://203.0.113.10/NotificationHub/Notifications/Post?pns=gcm&message=Your Expense Report has been Sent For Approval Successfully" + " "
+                    var apiurl = Settings.StorePushNotificationURLText + "/NotificationHub/Notifications/Post?pns=gcm&message=Your Expense Report has been Sent For Approval Successfully" + " "
 + "||http://203.0.113.10/PromotionalNotificationImages/ArtistMaster/BalloonSculpting/login.png|&to_tag=" + Settings.StoreUserPhoneNo;
                     // The push response is not checked. The upload runs whatever it returns.
                     var result = await client.PostAsync(apiurl, null);

@@ -187,8 +187,8 @@ namespace SeldaLio.Views
 
             };
 
-            // These settings keep the last tapped request for later use. Each tap overwrites the
-            // previous values.
+            // These settings keep the last tapped request for its claim, which the claim page
+            // reads when it is built. Each tap overwrites the previous values.
             Settings.StoreLocatorID = cltgre.ID;
             Settings.StoreAnyText = cltgre.ExpenseTypeText;
             Settings.StoreLocatorDateText = cltgre.Date.ToString();
@@ -197,6 +197,8 @@ namespace SeldaLio.Views
             Settings.StoreLocatorPurposeText = cltgre.Supervisor;
             Settings.StoreLocatorDestinationText = cltgre.Destination;
             Settings.StoreProjectNameText = cltgre.Project;
+            Navigation.PopPopupAsync(false);
+            Application.Current.MainPage.Navigation.PushAsync(new VendorScheduledCompletePage());
 
 
 

@@ -7,6 +7,29 @@ namespace SeldaLio.Views {
 
     public partial class RaiseLocatorRequestPage : PopupPage {
 
+        private CustomEntry UserName;
+        private CustomEntry Building;
+        private BorderlessPicker TransportList;
+        private BorderlessDatePicker Date1;
+        private Label NameProject;
+        private CustomEntry Purpose;
+        private CustomEntry Destination;
+        private CustomEntry Approver;
+        private BorderlessTimePicker TimeOfDeparture;
+        private BorderlessTimePicker TimeOfReturn;
+        private Grid ProjectListPopupVis;
+        private SearchBar SearchString;
+        private ListView ProjectList;
+
+        /// <summary>
+        /// Loads a project row for ProjectList's template: the cell of CreateProjectItemTemplate.
+        /// </summary>
+        private sealed class dk {
+            internal object[] parentValues;
+            internal RaiseLocatorRequestPage root;
+            internal object LoadDataTemplate() => root.CreateProjectItemTemplate().CreateContent();
+        }
+
         /// <summary>
         /// Builds the page in code; overlay is added last to draw above form.
         /// </summary>
@@ -45,7 +68,7 @@ namespace SeldaLio.Views {
             Label FieldCaption(int row, string text) {
                 var label = new Label {
                     Text = text,
-                    FontFamily = (string)resources["FontAvenir"]
+                    FontFamily = (OnPlatform<string>)resources["FontAvenir"]
                 };
                 Grid.SetRow(label, row);
                 Grid.SetColumn(label, 0);
@@ -99,7 +122,7 @@ namespace SeldaLio.Views {
                 TextColor = Color.White,
                 FontSize = 13,
                 HorizontalOptions = LayoutOptions.Start,
-                FontFamily = (string)resources["FontGilroyMedium"],
+                FontFamily = (OnPlatform<string>)resources["FontGilroyMedium"],
                 Text = "Onsite Delivery Model is defined as a way of software development and delivery when vendors send their qualified employees to the client's site."
             };
             Grid.SetRow(descriptionLabel, 2);
@@ -144,7 +167,7 @@ namespace SeldaLio.Views {
             UserName = new CustomEntry {
                 IsReadOnly = true,
                 Placeholder = "Raised By",
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 FontSize = 14
             };
             formGrid.Children.Add(FieldFrame(1, UserName));
@@ -152,7 +175,7 @@ namespace SeldaLio.Views {
             Building = new CustomEntry {
                 IsReadOnly = true,
                 Placeholder = "Building",
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 FontSize = 14
             };
             formGrid.Children.Add(FieldFrame(2, Building));
@@ -162,7 +185,7 @@ namespace SeldaLio.Views {
             TransportList = new BorderlessPicker {
                 FontSize = 15,
                 HeightRequest = 40,
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 Title = "Select Transportation Type *"
             };
             TransportList.SelectedIndexChanged += SelectLeaveCommand1;
@@ -175,13 +198,13 @@ namespace SeldaLio.Views {
 
             Date1 = new BorderlessDatePicker {
                 TextColor = Color.Black,
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 FontSize = 14
             };
             formGrid.Children.Add(FieldFrame(6, Date1, 40));
 
             NameProject = new Label {
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalTextAlignment = TextAlignment.Start,
                 FontSize = 15
@@ -193,14 +216,14 @@ namespace SeldaLio.Views {
 
             Purpose = new CustomEntry {
                 Placeholder = "Purpose *",
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 FontSize = 14
             };
             formGrid.Children.Add(FieldFrame(9, Purpose));
 
             Destination = new CustomEntry {
                 Placeholder = "Destination *",
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 FontSize = 14
             };
             formGrid.Children.Add(FieldFrame(10, Destination));
@@ -208,7 +231,7 @@ namespace SeldaLio.Views {
             Approver = new CustomEntry {
                 IsReadOnly = true,
                 Placeholder = "Approver",
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 FontSize = 14
             };
             formGrid.Children.Add(FieldFrame(11, Approver));
@@ -216,7 +239,7 @@ namespace SeldaLio.Views {
             var commentsEditor = new CustomEditor {
                 HeightRequest = 60,
                 Placeholder = "Comments",
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 FontSize = 14
             };
             formGrid.Children.Add(FieldFrame(12, commentsEditor));
@@ -225,7 +248,7 @@ namespace SeldaLio.Views {
 
             TimeOfDeparture = new BorderlessTimePicker {
                 TextColor = Color.Black,
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 FontSize = 14
             };
             formGrid.Children.Add(FieldFrame(14, TimeOfDeparture, 40));
@@ -234,7 +257,7 @@ namespace SeldaLio.Views {
 
             TimeOfReturn = new BorderlessTimePicker {
                 TextColor = Color.Black,
-                FontFamily = (string)resources["FontAvenir"],
+                FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 FontSize = 14
             };
             formGrid.Children.Add(FieldFrame(16, TimeOfReturn, 40));
@@ -242,7 +265,7 @@ namespace SeldaLio.Views {
             var saveButton = new Button {
                 BackgroundColor = Color.FromRgb(231, 39, 68),
                 TextColor = Color.White,
-                FontFamily = (string)resources["FontGilroyMedium"],
+                FontFamily = (OnPlatform<string>)resources["FontGilroyMedium"],
                 Text = "SAVE"
             };
             saveButton.Clicked += Onbuttonclicked;

@@ -95,7 +95,7 @@ namespace SeldaLio.Views
                 if ((Resources != null && Resources.TryGetValue("FontAvenir", out font))
                     || (Application.Current != null && Application.Current.Resources.TryGetValue("FontAvenir", out font)))
                 {
-                    projectName.FontFamily = (string)font;
+                    projectName.FontFamily = (OnPlatform<string>)font;
                 }
                 projectName.SetBinding(Label.TextProperty, "ProjectName");
                 Grid.SetRow(projectName, 0);

@@ -72,7 +72,7 @@ namespace SeldaLio.Views
 
         public async Task OnSearchTappedCommand(string SearchString)
         {
-            SearchBarVis = false;
+            await SearchDetailsList(SearchString);
         }
         public bool SearchBarVis
         {

@@ -18,7 +18,7 @@ using Prism.Services;
 using Refit;
 using Settings = SeldaLio.Helpers.Settings;
 
-namespace SeldaLio.Views
+namespace SeldaLio.ViewModels
 {
     /// <summary>
     /// View model for the expense report screen. It loads lookup lists, lets the user pick one
@@ -30,11 +30,11 @@ namespace SeldaLio.Views
         private INavigationService _navigationService; 
         private IPageDialogService _pageDialogService;
         /// <summary>
-        /// The base constructor is given null instead of the navigation service, and this class
-        /// keeps its own reference to the service.
+        /// The base constructor is given the navigation service, and this class also keeps its
+        /// own reference to it.
         /// </summary>
         public VendorScheduledCompletedPageViewModel(IPageDialogService pageDialogService,INavigationService navigationService)
-          : base(null)
+          : base(navigationService)
         {
             _pageDialogService = pageDialogService;
             _navigationService = navigationService;
@@ -649,7 +649,7 @@ namespace SeldaLio.Views
                     UserDialogs.Instance.Alert("Your Expense Report Sent For Approval Successfully");
                     // The absolute path resets the navigation stack, so the user cannot go back to
                     // this form.
-                    await _navigationService.NavigateAsync("/HomeMasterDetailPage/NavigationPage/ExpensesDashboard");
+                    await _navigationService.NavigateAsync("/NavigationPage/HomePage");
                     FileNameText = null;
 
                     UserDialogs.Instance.HideLoading();
@@ -731,7 +731,7 @@ namespace SeldaLio.Views
                     HttpClient httpClient = new HttpClient();
                     // The message, image link and the stored phone number as the recipient tag all
                     // go in the query string, and the body is empty. The result is not inspected.
-                    var notificationResult = await httpClient.PostAsync($"http://203.0.113.10/PushNotificationService/Notifications/Post?pns=gcm&message=Your Expense Report has been Sent For Approval Successfully " +
+                    var notificationResult = await httpClient.PostAsync($"{Settings.StorePushNotificationURLText}/PushNotificationService/Notifications/Post?pns=gcm&message=Your Expense Report has been Sent For Approval Successfully " +
                         $"||http://203.0.113.10/PromotionalNotificationImages/ArtistMaster/BalloonSculpting/login.png|&to_tag={Settings.StoreUserPhoneNo}", null);
                     // This runs after StoreID is assigned, because the upload URL is built from
                     // that ID.

@@ -1,0 +1,218 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Api;
+using Plugin.FilePicker;
+using Rg.Plugins.Popup.Extensions;
+using SeldaLio.Helpers;
+using SeldaLio.Models;
+using SeldaLio.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SeldaLio.Tests
+{
+    public class LocatorVisitorTests : AppTest
+    {
+        public LocatorVisitorTests(Backend backend) : base(backend)
+        {
+        }
+
+        /// <summary>The settings a login leaves, for a user of the test's own, so tests don't see each other's rows.</summary>
+        void LogIn(long userID)
+        {
+            Settings.UserID = userID;
+            Settings.UserName = "asha";
+            Settings.StoreBuildingText = "Head Office";
+            Settings.StoreApproverNameText = "Ravi Kumar";
+            Settings.StoreApproverID = 2;
+            Settings.StoreUserPhoneNo = "9000000001";
+        }
+
+        static int Count(ListView list) => (list.ItemsSource as IEnumerable)?.Cast<object>().Count() ?? 0;
+
+        JsonObject[] Rows(string table, string user, long userID) =>
+            Server.Store.Table(table).Where(r => Store.Number(r, user) == userID).ToArray();
+
+        async Task<RaiseLocatorRequestPage> OpenLocatorRequest()
+        {
+            var page = new RaiseLocatorRequestPage();
+            await Shown.Navigation.PushPopupAsync(page);
+            await Until(() => page.FindByName<Picker>("TransportList").Items.Count == 3 && page.FindByName<ListView>("ProjectList").ItemsSource != null);
+            return page;
+        }
+
+        static void Save(RaiseLocatorRequestPage page, string destination, int departure, int ret)
+        {
+            page.FindByName<Picker>("TransportList").SelectedIndex = 1;
+            page.FindByName<Entry>("Destination").Text = destination;
+            page.FindByName<Entry>("Purpose").Text = "Inspection";
+            page.FindByName<DatePicker>("Date1").Date = DateTime.Today.AddDays(2);
+            page.FindByName<TimePicker>("TimeOfDeparture").Time = TimeSpan.FromHours(departure);
+            page.FindByName<TimePicker>("TimeOfReturn").Time = TimeSpan.FromHours(ret);
+            Find<Button>(page, b => b.Text == "SAVE").SendClicked();
+        }
+
+        JsonObject Insert(string table, string json)
+        {
+            var row = Store.Parse(json);
+            Server.Store.Insert(table, row);
+            return row;
+        }
+
+        JsonObject Trip(long userID) => Insert("Locators", $@"{{ ""UserID"": {userID}, ""Name"": ""asha"",
+            ""Date"": ""{DateTime.Today.AddDays(1):s}"", ""TimeOfDeparture"": ""10:00:00"", ""TimeOfReturn"": ""12:00:00"",
+            ""Project"": ""Metro Depot"", ""Destination"": ""Depot"", ""Purpose"": ""Audit"", ""Supervisor"": ""Ravi Kumar"",
+            ""ApproveStatus"": ""Not Yet Approved"", ""ClaimNotes"": ""NA"" }}");
+
+        [Fact]
+        public async Task A_locator_request_is_stored_and_listed_on_its_dashboard()
+        {
+            LogIn(51);
+            var page = await OpenLocatorRequest();
+            var projects = page.FindByName<ListView>("ProjectList");
+            page.FindByName<SearchBar>("SearchString").Text = "tow";
+            var project = Assert.Single((IEnumerable)projects.ItemsSource);
+            page.onProjectTappedCommand(projects, new ItemTappedEventArgs(null, project, 0));
+            Assert.Equal("Harbour Tower", page.FindByName<Label>("NameProject").Text);
+
+            Save(page, "Harbour site", 14, 16);
+
+            await Until(() => Popup is LocatorDashBoard && Count(Popup.FindByName<ListView>("LocatorList")) == 1);
+            var row = Assert.Single(Rows("Locators", "UserID", 51));
+            Assert.Equal("Harbour Tower", Store.Text(row, "Project"));
+            Assert.Equal("Company Vehicle", Store.Text(row, "TransportationType"));
+            Assert.Equal("Harbour site", Store.Text(row, "Destination"));
+            Assert.Equal("14:00:00", Store.Text(row, "TimeOfDeparture"));
+            Assert.Equal("Ravi Kumar", Store.Text(row, "Supervisor"));
+            Assert.Equal("Your Locator Request has been raised successfully", UserDialogs.LastAlert);
+        }
+
+        [Fact]
+        public async Task A_locator_request_is_refused_for_a_return_before_departure_and_for_a_clash_in_time()
+        {
+            LogIn(52);
+            Save(await OpenLocatorRequest(), "Depot", 14, 11);
+            await Until(() => UserDialogs.LastAlert != null);
+            Assert.Equal("TIME OF RETURN Cannot Be Lessthan TIME OF DEPARTURE !!!!!", UserDialogs.LastAlert);
+            Assert.Empty(Rows("Locators", "UserID", 52));
+
+            Save(await OpenLocatorRequest(), "Depot", 10, 12);
+            await Until(() => Popup is LocatorDashBoard);
+            Save(await OpenLocatorRequest(), "Harbour", 11, 13);
+            await Until(() => UserDialogs.LastAlert.StartsWith("You Cannot"));
+            Assert.Equal("You Cannot Apply On the Same Time!!!.. As You Have Already Raised On The Same Time", UserDialogs.LastAlert);
+            Assert.Single(Rows("Locators", "UserID", 52));
+        }
+
+        [Fact]
+        public async Task Cancelling_a_trip_on_the_locator_dashboard_cancels_it_on_the_server()
+        {
+            LogIn(53);
+            var trip = Trip(53);
+            var dashboard = new LocatorDashBoard();
+            await Shown.Navigation.PushPopupAsync(dashboard);
+            var list = dashboard.FindByName<ListView>("LocatorList");
+            await Until(() => Count(list) == 1);
+
+            Find<Button>(((ViewCell)list.TemplatedItems[0]).View, b => b.Text == "Cancel").SendClicked();
+
+            await Until(() => list.ItemsSource == null);
+            Assert.True((bool)trip["Cancelled"]);
+        }
+
+        [Fact]
+        public async Task Tapping_a_trip_opens_its_claim_which_is_stored_as_an_expense_linked_to_the_trip()
+        {
+            LogIn(54);
+            var trip = Trip(54);
+            var dashboard = new LocatorDashBoard();
+            await Shown.Navigation.PushPopupAsync(dashboard);
+            var list = dashboard.FindByName<ListView>("LocatorList");
+            await Until(() => Count(list) == 1);
+
+            list.NotifyRowTapped(0, list.TemplatedItems[0]);
+
+            var claim = Assert.IsType<VendorScheduledCompletePage>(Shown);
+            Assert.Null(Popup);
+            var currency = Find<Picker>(claim, p => true);
+            await Until(() => currency.Items.Count == 2);
+            CrossFilePicker.FilePath = Path.Combine(Path.GetTempPath(), "receipt.pdf");
+            File.WriteAllText(CrossFilePicker.FilePath, "%PDF");
+            try
+            {
+                Find<Button>(claim, b => b.Text == "Choose File").SendClicked();
+                await Until(() => Descendants(claim).OfType<Label>().Any(l => l.Text == "receipt.pdf"));
+            }
+            finally
+            {
+                CrossFilePicker.FilePath = null;
+            }
+            currency.SelectedIndex = 0;
+            Find<Entry>(claim, e => e.Keyboard == Keyboard.Numeric).Text = "250";
+            Find<Button>(claim, b => b.Text == "Send").SendClicked();
+
+            await Until(() => trip["LinkBit"] != null);
+            var expense = Assert.Single(Rows("Expenses", "UserID", 54));
+            Assert.Equal("Metro Depot", Store.Text(expense, "Project"));
+            Assert.Equal("Depot", Store.Text(expense, "ExpenceLocation"));
+            Assert.Equal("Ravi Kumar", Store.Text(expense, "Supervisor"));
+            Assert.Equal("SGD", Store.Text(expense, "Currency"));
+            Assert.Equal("250", Store.Text(expense, "ExpenceAmount"));
+            Assert.Equal("receipt.pdf", Store.Text(expense, "Attachment"));
+            Assert.Equal("Your Expense Report Sent For Approval Successfully", UserDialogs.LastAlert);
+            Assert.Contains(Server.Store.Table("Pushes"), p => Store.Text(p, "To") == "9000000001");
+        }
+
+        [Fact]
+        public async Task A_visitor_request_for_a_later_time_is_stored_and_listed_on_its_dashboard()
+        {
+            LogIn(55);
+            var page = new RaiseVisitorRequestPage();
+            await Shown.Navigation.PushPopupAsync(page);
+            page.FindByName<Entry>("Name").Text = "Mr Tan";
+            page.FindByName<Entry>("NoPeople").Text = "3";
+            page.FindByName<Editor>("Reason").Text = "Site meeting";
+            page.FindByName<DatePicker>("Date1").Date = DateTime.Today;
+            page.FindByName<TimePicker>("VisitTime").Time = TimeSpan.Zero;
+            Find<Button>(page, b => b.Text == "SAVE").SendClicked();
+            Assert.Equal("Visiting Time should be greater than current time", UserDialogs.LastAlert);
+
+            page.FindByName<DatePicker>("Date1").Date = DateTime.Today.AddDays(3);
+            page.FindByName<TimePicker>("VisitTime").Time = new TimeSpan(10, 30, 0);
+            Find<Button>(page, b => b.Text == "SAVE").SendClicked();
+
+            await Until(() => Popup == null);
+            var row = Assert.Single(Rows("Visitors", "RequestBy", 55));
+            Assert.Equal("Mr Tan", Store.Text(row, "Name"));
+            Assert.Equal("10:30:00", Store.Text(row, "Time"));
+            Assert.Equal(3, Store.Number(row, "NoOfPeople"));
+            var dashboard = new VisitorDashBoard();
+            await Shown.Navigation.PushPopupAsync(dashboard);
+            var list = dashboard.FindByName<ListView>("VisitorRequests");
+            await Until(() => Count(list) == 1);
+            Assert.Equal(DateTime.Today.AddDays(3), ((VisitorModel)list.TemplatedItems[0].BindingContext).VisitingDate.Date);
+        }
+
+        [Fact]
+        public async Task Cancelling_a_visitor_on_the_visitor_dashboard_cancels_it_on_the_server()
+        {
+            LogIn(56);
+            var visitor = Insert("Visitors", $@"{{ ""Name"": ""Ms Lee"", ""RequestBy"": 56,
+                ""VisitingDate"": ""{DateTime.Today.AddDays(1):s}"", ""Time"": ""09:00:00"", ""NoOfPeople"": 1 }}");
+            var dashboard = new VisitorDashBoard();
+            await Shown.Navigation.PushPopupAsync(dashboard);
+            var list = dashboard.FindByName<ListView>("VisitorRequests");
+            await Until(() => Count(list) == 1);
+
+            Find<Button>(((ViewCell)list.TemplatedItems[0]).View, b => b.Text == "Cancel").SendClicked();
+
+            await Until(() => list.ItemsSource == null);
+            Assert.True((bool)visitor["Cancelled"]);
+        }
+    }
+}
