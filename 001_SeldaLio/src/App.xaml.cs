@@ -32,6 +32,8 @@ namespace SeldaLio
             containerRegistry.RegisterForNavigation<GroupPage>();
             containerRegistry.RegisterForNavigation<SlackChatsPage>();
             containerRegistry.RegisterForNavigation<StaffContactsPage>();
+            containerRegistry.RegisterForNavigation<VendorScheduledCompletePage>();
+            containerRegistry.RegisterForNavigation<VendorScheduledCompletedPage>();
         }
     }
 }

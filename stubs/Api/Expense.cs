@@ -21,11 +21,11 @@ namespace Api
             // The photo, if any, comes inline as ImageByteCode.
             app.MapPost("/MobileUser/InsertExpensesMob", async (HttpRequest request) => store.Insert("Expenses", await Body(request)));
 
-            // A picked file comes after the insert, as the multipart part "dkdk", and becomes the claim's attachment.
+            // A picked file comes after the insert, as a multipart part, and becomes the claim's attachment.
             app.MapPost("/MobileUser/UpdateExpensePDF", async (HttpRequest request, long ID, string FileName) =>
             {
                 var row = Expense(ID);
-                var file = request.HasFormContentType ? (await request.ReadFormAsync()).Files["dkdk"] : null;
+                var file = request.HasFormContentType ? (await request.ReadFormAsync()).Files.FirstOrDefault() : null;
                 if (row == null || file == null) return 0L;
                 using var bytes = new MemoryStream();
                 await file.CopyToAsync(bytes);

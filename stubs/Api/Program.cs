@@ -73,6 +73,8 @@ namespace Api
             MapChat(app, store);
             MapStaff(app, store);
             MapExpense(app, store);
+            MapLocatorVisitor(app, store);
+            MapTripClaim(app, store);
             return app;
         }
 
