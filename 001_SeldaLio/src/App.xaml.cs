@@ -29,6 +29,7 @@ namespace SeldaLio
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<MainPage>();
             containerRegistry.RegisterForNavigation<LoginPage>();
+            containerRegistry.RegisterForNavigation<RequestApprovalDetailsPage>();
         }
     }
 }

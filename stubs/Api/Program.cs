@@ -68,6 +68,7 @@ namespace Api
             MapLogin(app, store);
             MapNotifications(app, store);
             MapMasters(app, store);
+            MapLeaves(app, store);
             return app;
         }
 

@@ -8,6 +8,7 @@ namespace Acr.UserDialogs
     {
         void ShowLoading(string title = null);
         void HideLoading();
+        IDisposable Loading(string title = null);
         IDisposable Alert(string message, string title = null, string okText = null);
         void Toast(string message);
     }
@@ -26,6 +27,12 @@ namespace Acr.UserDialogs
 
         public void HideLoading()
         {
+        }
+
+        public IDisposable Loading(string title = null)
+        {
+            ShowLoading(title);
+            return new Closed();
         }
 
         public IDisposable Alert(string message, string title = null, string okText = null)

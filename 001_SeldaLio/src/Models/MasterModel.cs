@@ -29,6 +29,7 @@ namespace SeldaLio.Models
 		public string RequestTypeName { get; set; }
 		public string StatusName { get; set; }
 		public string WorkSpaceID { get; set; }
+		[System.Text.Json.Serialization.JsonIgnore]
 		public string Equipmentname { get; set; }
 		public string Name { get; set; }
 
@@ -57,9 +58,10 @@ namespace SeldaLio.Models
 		public string ApproverName { get; set; }
 		public string StaffName { get; set; }
 		/// <summary>
-		/// Buildingid and BuildingID differ only in case; a case-insensitive JSON reader may fill
-		/// either one from the same field.
+		/// Buildingid and BuildingID (like Equipmentname and EquipmentName) differ only in case, which
+		/// the case-insensitive JSON reader refuses; it skips Buildingid and fills BuildingID.
 		/// </summary>
+		[System.Text.Json.Serialization.JsonIgnore]
 		public long Buildingid { get; set; }
 		public string Building { get; set; }
 		public string SDateOfLeave { get; set; }

@@ -182,7 +182,7 @@ namespace SeldaLio.ViewModels
         }
 
         /// <summary>
-        /// Sends the row's StaffID as ID, keeping the original leave dates, with status Approved.
+        /// Sends the leave's ID, keeping the original leave dates, with status Approved.
         /// </summary>
         public async void ApproveCommandfunc(object model)
         {
@@ -191,7 +191,7 @@ namespace SeldaLio.ViewModels
             MasterModel getdata = model as MasterModel;
             MasterModel mastmodel = new MasterModel()
             {
-                ID = getdata.StaffID,
+                ID = getdata.ID,
                 LeaveReason = "Leave Approved",
                 Status1 = "Approved",
                 SDateOfLeave = getdata.SDateOfLeave,
@@ -220,7 +220,7 @@ namespace SeldaLio.ViewModels
             MasterModel getdata = model as MasterModel;
             MasterModel mastmodel = new MasterModel()
             {
-                ID = getdata.StaffID,
+                ID = getdata.ID,
                 LeaveReason = "Leave Rejected",
                 Status1 = "Rejected",
                 SDateOfLeave = getdata.SDateOfLeave,

@@ -8,13 +8,10 @@ using System.Linq;
 
 namespace SeldaLio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LeaveDashBoard : PopupPage
     {
-        public LeaveDashBoard()
-        {
-            InitializeComponent();            
-        }
+        private LeaveDashBoard This;
+        private ListView LeavesList;
 
         /// <summary>
         /// Builds the page in code instead of loading XAML; CloseWhenBackgroundIsClicked is false,
@@ -70,7 +67,7 @@ namespace SeldaLio.Views
                 TextColor = Color.White,
                 FontSize = 13,
                 HorizontalOptions = LayoutOptions.Start,
-                FontFamily = (string)Application.Current.Resources["FontGilroyMedium"],
+                FontFamily = (OnPlatform<string>)Application.Current.Resources["FontGilroyMedium"],
                 Text = ""
             };
             Grid.SetRow(subtitleLabel, 2);
@@ -145,30 +142,16 @@ namespace SeldaLio.Views
             Content = rootLayout;
         }
 
-        /// <summary>
-        /// Pops the topmost popup, so it closes this page only while it is on top.
-        /// </summary>
-        private async void ClosePopup(object sender, EventArgs e)
-        {
-            await PopupNavigation.Instance.PopAsync();
-        }        
-
         private void DarkBackground_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-        }
-
-        /// <summary>
-        /// Item taps arrive here.
-        /// </summary>
-        private void TapCliente(object sender, ItemTappedEventArgs e)
-        {
-
         }
 
         private sealed partial class LeaveTemplateLoader
         {
             internal object[] parentValues;
             internal LeaveDashBoard root;
+
+            internal object LoadDataTemplate() => root.CreateLeaveCell();
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using SeldaLio.Common;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Animations;
@@ -18,7 +17,6 @@ using Xamarin.Essentials;
 
 namespace SeldaLio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LeaveDashBoard : PopupPage
     {
         /// <summary>

@@ -11,6 +11,8 @@ namespace SeldaLio.Views
         {
             // Builds the compiled XAML, whose Prism setting also attaches the view model.
             InitializeComponent();
+            // Each row, with its Approve and Reject buttons, is built by RequestItemTemplate.
+            LeaveApprovalList.ItemTemplate = new DataTemplate(new RequestItemTemplate(this).LoadDataTemplate);
         }
     }
 }
