@@ -34,6 +34,7 @@ namespace SeldaLio
             containerRegistry.RegisterForNavigation<StaffContactsPage>();
             containerRegistry.RegisterForNavigation<VendorScheduledCompletePage>();
             containerRegistry.RegisterForNavigation<VendorScheduledCompletedPage>();
+            containerRegistry.RegisterForNavigation<RequestApprovalDetailsPage>();
         }
     }
 }

@@ -75,6 +75,7 @@ namespace Api
             MapExpense(app, store);
             MapLocatorVisitor(app, store);
             MapTripClaim(app, store);
+            MapLeaves(app, store);
             return app;
         }
 
