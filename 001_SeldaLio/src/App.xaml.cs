@@ -29,6 +29,8 @@ namespace SeldaLio
             containerRegistry.RegisterForNavigation<NavigationPage>();
             containerRegistry.RegisterForNavigation<MainPage>();
             containerRegistry.RegisterForNavigation<LoginPage>();
+            containerRegistry.RegisterForNavigation<HomePage>();
+            containerRegistry.RegisterForNavigation<TEST>();
             containerRegistry.RegisterForNavigation<GroupPage>();
             containerRegistry.RegisterForNavigation<SlackChatsPage>();
             containerRegistry.RegisterForNavigation<StaffContactsPage>();

@@ -44,7 +44,7 @@ namespace SeldaLio.ViewModels
         public DateTime _StartDate = DateTime.Now.ToLocalTime();
 
 
-        public HomePageViewModel(INavigationService navigationService) : base(null)
+        public HomePageViewModel(INavigationService navigationService) : base(navigationService)
         {
             _navigationService = navigationService;
              NavigateToSearchCountryCommand = new Command(async () => await ExecuteNavigateToSearchCountryCommand());
@@ -54,6 +54,7 @@ namespace SeldaLio.ViewModels
             {
                 var evtData = (NotificationEventArgs)eventArgs;
             };
+            SubscribeChangeLanguage();
 
             // Navigation is not awaited and construction carries on, so the data loads below still
             // run with UserID 0.
@@ -66,9 +67,9 @@ namespace SeldaLio.ViewModels
             // swallowed inside each method.
             onPickCurrentAddressTappedcommandFunc();
 
-            // This runs every 2 seconds for the life of the app and is never stopped, because the
-            // callback always returns true. Each tick issues a notification request and hides any
-            // loading dialog.
+            // This runs every 2 seconds until the view model is destroyed, so a home page left
+            // behind by a new login no longer polls or redirects. Each tick issues a notification
+            // request and hides any loading dialog.
             Device.StartTimer(TimeSpan.FromSeconds(2), () =>
             {
                 GetNotificationMobile();
@@ -79,7 +80,7 @@ namespace SeldaLio.ViewModels
                     Settings.StoreLogedOut = 1;
                     _navigationService.NavigateAsync("LoginPage");
                 }
-                return true; // runs again, or false to stop
+                return !destroyed; // runs again, or false to stop
             });
 
             // This is reset on every construction, so the badge shows the full server count again
@@ -141,6 +142,12 @@ namespace SeldaLio.ViewModels
         }
 
         string BaseURl = BaseURL.BaseAPIURL;
+        bool destroyed;
+
+        public override void Destroy()
+        {
+            destroyed = true;
+        }
 
 
         public async Task GetNotificationMobile()
@@ -418,7 +425,7 @@ namespace SeldaLio.ViewModels
             {
                 var newlist = new List<StaffModel>();
                 ObservableCollection<StaffModel> SearchResults1 =
-                 await RestService.For<IAPIServices>(BaseURl).GetChatListMobUsers(StoreBuildingTypeID);
+                 await RestService.For<IAPIServices>(BaseURl).GetChatListMobUsers(TypeID);
 
                 ChatList = SearchResults1;
                 // An empty result sets ChatList to null rather than to an empty list, and leaves

@@ -1,6 +1,5 @@
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
-using FMSMob.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
 
@@ -8,11 +7,6 @@ namespace SeldaLio.Views
 {
     public partial class HomePage : ContentPage
     {
-        public HomePage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateStaffTemplate()
         {
             // The factory runs once per realized cell, so every view and recognizer below is

@@ -1,5 +1,4 @@
 using FFImageLoading.Forms;
-using SeldaLio.TestModels;
 using Prism.Mvvm;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -8,11 +7,6 @@ namespace SeldaLio.Views
 {
 	public partial class HomePage : ContentPage
     {
-		public HomePage()
-		{
-			InitializeComponent();
-		}
-
 		private DataTemplate CreateAnnouncementTemplate()
 		{
 			// The factory runs once per item, so every card gets its own views. Bindings resolve
@@ -120,10 +114,10 @@ namespace SeldaLio.Views
 		{
 			object value;
 			if (Resources != null && Resources.TryGetValue(key, out value))
-				return (string)value;
+				return (OnPlatform<string>)value;
 			// Page resources win over application resources. Throws if the key is in neither, and
-			// the cast throws if the value is not a string.
-			return (string)Application.Current.Resources[key];
+			// the cast throws if the value is not a platform-dependent string.
+			return (OnPlatform<string>)Application.Current.Resources[key];
 		}
 	}
 

@@ -22,6 +22,8 @@ namespace SeldaLio.Views
         {
             _navigationService = navigationService;
             InitializeComponent();
+            AnnouncementList.ItemTemplate = CreateAnnouncementTemplate();
+            StaffList.ItemTemplate = CreateStaffTemplate();
         }
 
         /// <summary>
