@@ -35,6 +35,7 @@ namespace SeldaLio
             containerRegistry.RegisterForNavigation<VendorScheduledCompletePage>();
             containerRegistry.RegisterForNavigation<VendorScheduledCompletedPage>();
             containerRegistry.RegisterForNavigation<RequestApprovalDetailsPage>();
+            containerRegistry.RegisterForNavigation<UserNotificationsPage>();
         }
     }
 }

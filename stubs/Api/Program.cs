@@ -76,6 +76,7 @@ namespace Api
             MapLocatorVisitor(app, store);
             MapTripClaim(app, store);
             MapLeaves(app, store);
+            MapNotificationsSupport(app, store);
             return app;
         }
 

@@ -1,6 +1,7 @@
 using System;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
+using SeldaLio.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -17,6 +18,14 @@ namespace SeldaLio.Views
         {
             InitializeComponent();
             UserName.Text = Helpers.Settings.UserName;
+            // Attached after the autowired view model has put the stored theme on the switch, so only
+            // the user's toggles run the command.
+            ThemeSwitch.Toggled += OnThemeToggled;
+        }
+
+        private void OnThemeToggled(object sender, ToggledEventArgs e)
+        {
+            ((ChangeLanguagePageViewModel)BindingContext).ChangeAppThemeCommand.Execute(null);
         }
 
         private void ClosePopUpCommand(object sender, EventArgs e)
@@ -48,7 +57,7 @@ namespace SeldaLio.Views
 
         public void OnTimeSheetsDashBoardTappedCommand(object sender, EventArgs args)
         {
-            Navigation.PushPopupAsync(new DK(), true);
+            Navigation.PushPopupAsync(new TimeSheetDashBoard(), true);
         }
 
         public void OnWorkspaceDashBoardTappedCommand(object sender, EventArgs args)

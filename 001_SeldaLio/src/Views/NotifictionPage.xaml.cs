@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using SeldaLio.Helpers;
 using SeldaLio.Models;
-using SeldaLio.Resx;
 using SeldaLio.Services;
 using Refit;
 using Rg.Plugins.Popup.Extensions;
