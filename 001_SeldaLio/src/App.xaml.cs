@@ -37,6 +37,7 @@ namespace SeldaLio
             containerRegistry.RegisterForNavigation<VendorScheduledCompletePage>();
             containerRegistry.RegisterForNavigation<VendorScheduledCompletedPage>();
             containerRegistry.RegisterForNavigation<RequestApprovalDetailsPage>();
+            containerRegistry.RegisterForNavigation<UserNotificationsPage>();
         }
     }
 }

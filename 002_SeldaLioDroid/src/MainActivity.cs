@@ -16,6 +16,7 @@ namespace SeldaLio.Droid
         {
             Forms.Init();
             DependencyService.Register<INotificationManager, AndroidNotificationManager>();
+            DependencyService.Register<ICloseApplication, CloseApplication>();
             Settings.StoreBaseAPIURLText = baseAPIURL;
             Settings.StoreInsertURLText = baseAPIURL;
             Settings.StorePushNotificationURLText = baseAPIURL;

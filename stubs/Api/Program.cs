@@ -77,6 +77,7 @@ namespace Api
             MapTripClaim(app, store);
             MapLeaves(app, store);
             MapHome(app, store);
+            MapNotificationsSupport(app, store);
             return app;
         }
 
