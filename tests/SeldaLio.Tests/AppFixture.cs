@@ -49,6 +49,9 @@ namespace SeldaLio.Tests
         protected AppTest(Backend backend)
         {
             Server = backend;
+            // The home page of an earlier test stops polling and redirecting.
+            foreach (var page in Descendants(Application.Current?.MainPage ?? new ContentPage()).OfType<Page>())
+                (page.BindingContext as Prism.Navigation.IDestructible)?.Destroy();
             CrossSettings.FilePath = Path.Combine(Path.GetTempPath(), "seldalio-tests", Guid.NewGuid() + ".json");
             UserDialogs.LastAlert = UserDialogs.LastToast = Forms.LastAlert = null;
             Forms.AcceptAlerts = true;

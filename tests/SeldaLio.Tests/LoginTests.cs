@@ -64,7 +64,7 @@ namespace SeldaLio.Tests
 
             LogIn("ravi", "ravi@123");
 
-            await Until(() => Settings.StoreStaffID != 0);
+            await Until(() => Shown is HomePage);
             Assert.True(Settings.IsAuthenticated);
             Assert.Equal(2, Settings.UserID);
             Assert.Equal("ravi", Settings.UserName);

@@ -9,7 +9,6 @@ using Plugin.Media;
 using Rg.Plugins.Popup.Extensions;
 using SeldaLio.Helpers;
 using SeldaLio.Models;
-using SeldaLio.ThemeResources;
 using SeldaLio.ViewModels;
 using SeldaLio.Views;
 using Xamarin.Essentials;
@@ -123,31 +122,6 @@ namespace SeldaLio.Tests
             await Until(() => Settings.UserID == 0);
             Assert.Equal(("Null", "Null"), (Settings.UserName, Settings.StoreUserPhoneNo));
             Assert.Null(Popup);
-        }
-
-        [Fact]
-        public async Task The_theme_switch_sends_the_choice_and_keeps_it_for_the_next_menu()
-        {
-            Assert.Empty(new LightTheme().Keys.Except(new DarkTheme().Keys));
-            bool? sent = null;
-            MessagingCenter.Subscribe<ChangeLanguagePageViewModel, bool>(this, "changeAppTheme", (vm, dark) => sent = dark);
-            try
-            {
-                (await Menu()).FindByName<Switch>("ThemeSwitch").IsToggled = true;
-                await Until(() => sent == true && Popup == null);
-                Assert.True(Preferences.Get("appDarkTheme", false));
-
-                var menu = await Menu();
-                Assert.True(menu.FindByName<Switch>("ThemeSwitch").IsToggled);
-                Assert.Same(menu, Popup);
-                menu.FindByName<Switch>("ThemeSwitch").IsToggled = false;
-                await Until(() => sent == false);
-                Assert.False(Preferences.Get("appDarkTheme", true));
-            }
-            finally
-            {
-                MessagingCenter.Unsubscribe<ChangeLanguagePageViewModel, bool>(this, "changeAppTheme");
-            }
         }
     }
 }

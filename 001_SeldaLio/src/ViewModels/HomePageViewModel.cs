@@ -72,6 +72,8 @@ namespace SeldaLio.ViewModels
             // request and hides any loading dialog.
             Device.StartTimer(TimeSpan.FromSeconds(2), () =>
             {
+                if (destroyed)
+                    return false;
                 GetNotificationMobile();
 
                 /// Check if User is logged out - If not take to Login page to Sign In ///
@@ -80,7 +82,7 @@ namespace SeldaLio.ViewModels
                     Settings.StoreLogedOut = 1;
                     _navigationService.NavigateAsync("LoginPage");
                 }
-                return !destroyed; // runs again, or false to stop
+                return true; // runs again, or false to stop
             });
 
             // This is reset on every construction, so the badge shows the full server count again
