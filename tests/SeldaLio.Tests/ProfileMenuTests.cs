@@ -11,7 +11,6 @@ using SeldaLio.Helpers;
 using SeldaLio.Models;
 using SeldaLio.ViewModels;
 using SeldaLio.Views;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
 
