@@ -44,8 +44,8 @@ namespace SeldaLio.Tests
 
             var home = Reopen(2, "ravi", 2, 2);
 
-            await Until(() => Count(home.FindByName<CollectionView>("AnnouncementList").ItemsSource) == 2);
-            Assert.Equal(1, Count(home.FindByName<ListView>("StaffList").ItemsSource));
+            await Until(() => Count(home.FindByName<CollectionView>("AnnouncementList").ItemsSource) == 2
+                && Count(home.FindByName<ListView>("StaffList").ItemsSource) == 1);
             Assert.True(ButtonOf(home, "Approvals").IsVisible);
             var unread = Server.Store.Table("Notifications").Count(r => Store.Number(r, "UserID") == 2 && r["Read"] == null);
             await Until(() => ButtonOf(home, "Notifications").Text == $"Notifications {unread}");
