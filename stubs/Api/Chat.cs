@@ -15,12 +15,10 @@ namespace Api
         {
             bool Joined(JsonObject group, long userId) => group["Members"].AsArray().Any(m => (long)m == userId);
 
-            JsonObject Group(long groupId) => store.Table("ChatGroups").FirstOrDefault(g => Store.Number(g, "ID") == groupId);
-
             // The new message, or null when the user is not in the group.
             JsonObject Message(long groupId, long userId)
             {
-                var group = Group(groupId);
+                var group = store.Find("ChatGroups", groupId);
                 if (group == null || !Joined(group, userId)) return null;
                 var user = store.Table("Users").First(u => Store.Number(u, "ID") == userId);
                 return new JsonObject
@@ -82,7 +80,7 @@ namespace Api
 
             app.MapGet("/Files/{id}", (long id) =>
             {
-                var file = store.Table("Files").FirstOrDefault(f => Store.Number(f, "ID") == id);
+                var file = store.Find("Files", id);
                 return file == null ? Results.NotFound()
                     : Results.File(Convert.FromBase64String(Store.Text(file, "Data")), "application/octet-stream", Store.Text(file, "Name"));
             });

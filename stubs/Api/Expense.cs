@@ -14,8 +14,6 @@ namespace Api
     {
         static void MapExpense(WebApplication app, Store store)
         {
-            JsonObject Expense(long id) => store.Table("Expenses").FirstOrDefault(r => Store.Number(r, "ID") == id);
-
             app.MapGet("/MobileUser/GetExpensesMaster", () => store.Table("ExpenseTypes"));
 
             // The photo, if any, comes inline as ImageByteCode.
@@ -24,7 +22,7 @@ namespace Api
             // A picked file comes after the insert, as a multipart part, and becomes the claim's attachment.
             app.MapPost("/MobileUser/UpdateExpensePDF", async (HttpRequest request, long ID, string FileName) =>
             {
-                var row = Expense(ID);
+                var row = store.Find("Expenses", ID);
                 var file = request.HasFormContentType ? (await request.ReadFormAsync()).Files.FirstOrDefault() : null;
                 if (row == null || file == null) return 0L;
                 using var bytes = new MemoryStream();
@@ -50,7 +48,7 @@ namespace Api
             // Where a claim's InvoiceURL points: its attachment.
             app.MapGet("/MobileUser/ExpenseAttachment", (long ID) =>
             {
-                var row = Expense(ID);
+                var row = store.Find("Expenses", ID);
                 var data = row == null ? null : Store.Text(row, "ImageByteCode");
                 return data == null ? Results.NotFound() : Results.File(Convert.FromBase64String(data), "application/octet-stream", Store.Text(row, "FileName"));
             });
@@ -58,7 +56,7 @@ namespace Api
             // 0: no such claim, or cancelled already.
             app.MapGet("/MobileUser/CancelExpenseRequest", (long ID) =>
             {
-                var row = Expense(ID);
+                var row = store.Find("Expenses", ID);
                 if (row == null || Store.Text(row, "ApprovalStatus") == "Cancelled") return 0L;
                 row["ApprovalStatus"] = "Cancelled";
                 return ID;

@@ -27,7 +27,7 @@ namespace Api
                 if (Leaves(store, Store.Number(leave, "StaffName"))
                         .Any(l => Store.Text(l, "ApprovalStatus") != "Rejected" && Date(l, "SDateOfLeave") <= end && start <= Date(l, "EDateOfLeave")))
                     return 0L;
-                var type = store.Table("LeaveTypes").FirstOrDefault(t => Store.Number(t, "ID") == Store.Number(leave, "LeaveType"));
+                var type = store.Find("LeaveTypes", Store.Number(leave, "LeaveType"));
                 leave["LeaveTypeID"] = Store.Number(leave, "LeaveType");
                 leave["Short"] = type == null ? null : Store.Text(type, "Short");
                 // A half day counts as 0 whole days; the dashboard shows it as 0.5.
@@ -40,7 +40,7 @@ namespace Api
             // The multipart part "dkdk" is kept on the leave.
             app.MapPost("/MobileUser/UpdateLeavesPDF", async (HttpRequest request, long ID, string FileName) =>
             {
-                var leave = store.Table("Leaves").FirstOrDefault(l => Store.Number(l, "ID") == ID);
+                var leave = store.Find("Leaves", ID);
                 var file = (await request.ReadFormAsync()).Files["dkdk"];
                 if (leave == null || file == null) return 0L;
                 using var bytes = new MemoryStream();
@@ -87,7 +87,7 @@ namespace Api
             app.MapPost("/Building/UpdateStaffLeaves", async (HttpRequest request) =>
             {
                 var update = await Body(request);
-                var leave = store.Table("Leaves").FirstOrDefault(l => Store.Number(l, "ID") == Store.Number(update, "ID"));
+                var leave = store.Find("Leaves", Store.Number(update, "ID"));
                 var status = Store.Text(update, "Status1");
                 if (leave == null || (status != "Approved" && status != "Rejected")) return 0L;
                 leave["ApprovalStatus"] = status;

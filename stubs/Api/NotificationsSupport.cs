@@ -17,7 +17,7 @@ namespace Api
                 store.Table("Notifications").Where(r => Store.Number(r, "UserID") == UserID && r["Read"] == null).Select(r =>
                 {
                     var row = Store.Parse(r.ToJsonString());
-                    var type = store.Table("NotificationTypes").FirstOrDefault(t => Store.Number(t, "ID") == Store.Number(r, "NotificationTypeID"));
+                    var type = store.Find("NotificationTypes", Store.Number(r, "NotificationTypeID"));
                     row["NotificationType"] = type == null ? null : Store.Text(type, "Short");
                     return row;
                 }).ToList());

@@ -38,6 +38,9 @@ namespace Api
             }
         }
 
+        /// <summary>The row of a table with that ID, or null.</summary>
+        public JsonObject Find(string table, long id) => Table(table).FirstOrDefault(row => Number(row, "ID") == id);
+
         /// <summary>Stores the row under a new ID and returns that ID.</summary>
         public long Insert(string table, JsonObject row)
         {
@@ -101,7 +104,7 @@ namespace Api
 
             app.MapGet("/MobileUser/GetUserProfileMob", (long UserID) =>
             {
-                var user = store.Table("Users").FirstOrDefault(u => Store.Number(u, "ID") == UserID);
+                var user = store.Find("Users", UserID);
                 return user == null ? Null() : Results.Json(Store.Parse(user["Profile"].ToJsonString()));
             });
         }

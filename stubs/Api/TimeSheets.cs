@@ -38,7 +38,7 @@ namespace Api
             app.MapPost("/MobileUser/UpdateTimeSheets", async (HttpRequest request) =>
             {
                 var update = await Body(request);
-                var row = store.Table("TimeSheets").FirstOrDefault(t => Store.Number(t, "ID") == Store.Number(update, "ID"));
+                var row = store.Find("TimeSheets", Store.Number(update, "ID"));
                 if (row == null) return 0L;
                 foreach (var name in new[] { "Date", "Project", "Task", "StartTime", "EndTime", "NoOfHrs" })
                     row[name] = update[name]?.DeepClone();

@@ -26,7 +26,7 @@ namespace Api
             // Marks the trip as claimed.
             app.MapGet("/MobileUser/UpdateLocatorLinkBit", (long ID) =>
             {
-                var trip = store.Table("Locators").FirstOrDefault(r => Store.Number(r, "ID") == ID);
+                var trip = store.Find("Locators", ID);
                 if (trip == null) return 0;
                 trip["LinkBit"] = true;
                 return ID;

@@ -63,7 +63,7 @@ namespace Api
             store.Table("WorkplaceRequests").Where(b => Store.Text(b, "ApprovedStatus") != "Cancelled" && match(b)).ToList()
                 .Select(b =>
                 {
-                    var room = store.Table("Rooms").FirstOrDefault(r => Store.Number(r, "ID") == Store.Number(b, "WorkStationID"));
+                    var room = store.Find("Rooms", Store.Number(b, "WorkStationID"));
                     return new JsonObject
                     {
                         ["ID"] = Store.Number(b, "ID"),
