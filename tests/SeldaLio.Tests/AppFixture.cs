@@ -74,6 +74,12 @@ namespace SeldaLio.Tests
         protected static IEnumerable<Element> Descendants(Element element) =>
             new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
 
+        /// <summary>How many items a list holds; 0 while it has none.</summary>
+        protected static int Count(object items) => ((System.Collections.IEnumerable)items)?.Cast<object>().Count() ?? 0;
+
+        /// <summary>The view of a list's row.</summary>
+        protected static View RowView(ListView list, int index) => ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).View;
+
         protected static async Task Until(Func<bool> condition)
         {
             for (int i = 0; i < 100 && !condition(); i++) await Task.Delay(50);

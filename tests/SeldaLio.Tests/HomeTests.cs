@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
@@ -34,8 +33,6 @@ namespace SeldaLio.Tests
         }
 
         static Button ButtonOf(Page page, string text) => Find<Button>(page, b => b.Text?.StartsWith(text) == true);
-
-        static int Count(object items) => ((IEnumerable)items)?.Cast<object>().Count() ?? -1;
 
         [Fact]
         public async Task A_stored_user_lands_on_home_with_announcements_staff_preview_and_badges()

@@ -64,7 +64,6 @@ namespace SeldaLio.Tests
 
         static int Row(ListView list, Func<object, bool> match) => (list.ItemsSource ?? new object[0]).Cast<object>().ToList().FindIndex(i => match(i));
 
-        static Cell Cell(ListView list, int row) => ((ITemplatedItemsView<Cell>)list).TemplatedItems[row];
 
         JsonObject Stored(string reason) => Server.Store.Table("Leaves").SingleOrDefault(l => Store.Text(l, "LeaveReason") == reason);
 
@@ -141,15 +140,15 @@ namespace SeldaLio.Tests
             var page = Assert.IsType<RequestApprovalDetailsPage>(Shown);
             var approvals = page.FindByName<ListView>("LeaveApprovalList");
             await Until(() => approvals.ItemsSource != null && Row(approvals, i => ((MasterModel)i).LeaveReason == "wedding") >= 0);
-            var cell = (ViewCell)Cell(approvals, Row(approvals, i => ((MasterModel)i).LeaveReason == "wedding"));
-            Find<Button>(cell.View, b => b.Text == "Approve" && b.IsVisible).SendClicked();
+            var cell = RowView(approvals, Row(approvals, i => ((MasterModel)i).LeaveReason == "wedding"));
+            Find<Button>(cell, b => b.Text == "Approve" && b.IsVisible).SendClicked();
             await Until(() => Status("wedding") == "Approved");
 
             SignIn(1, "asha", 0);
             await App.MainPage.Navigation.PushPopupAsync(new LeaveDashBoard());
             var list = await Dashboard();
-            var row = (ViewCell)Cell(list, Row(list, i => ((LeaveModel)i).LeaveReason == "wedding"));
-            Assert.Contains("Approved", Descendants(row.View).OfType<Label>().Where(l => l.IsVisible).Select(l => l.FormattedText?.ToString()));
+            var row = RowView(list, Row(list, i => ((LeaveModel)i).LeaveReason == "wedding"));
+            Assert.Contains("Approved", Descendants(row).OfType<Label>().Where(l => l.IsVisible).Select(l => l.FormattedText?.ToString()));
         }
     }
 }

@@ -33,7 +33,6 @@ namespace SeldaLio.Tests
             Settings.StoreUserPhoneNo = "9000000001";
         }
 
-        static int Count(ListView list) => (list.ItemsSource as IEnumerable)?.Cast<object>().Count() ?? 0;
 
         JsonObject[] Rows(string table, string user, long userID) =>
             Server.Store.Table(table).Where(r => Store.Number(r, user) == userID).ToArray();
@@ -82,7 +81,7 @@ namespace SeldaLio.Tests
 
             Save(page, "Harbour site", 14, 16);
 
-            await Until(() => Popup is LocatorDashBoard && Count(Popup.FindByName<ListView>("LocatorList")) == 1);
+            await Until(() => Popup is LocatorDashBoard && Count(Popup.FindByName<ListView>("LocatorList").ItemsSource) == 1);
             var row = Assert.Single(Rows("Locators", "UserID", 51));
             Assert.Equal("Harbour Tower", Store.Text(row, "Project"));
             Assert.Equal("Company Vehicle", Store.Text(row, "TransportationType"));
@@ -117,9 +116,9 @@ namespace SeldaLio.Tests
             var dashboard = new LocatorDashBoard();
             await Shown.Navigation.PushPopupAsync(dashboard);
             var list = dashboard.FindByName<ListView>("LocatorList");
-            await Until(() => Count(list) == 1);
+            await Until(() => Count(list.ItemsSource) == 1);
 
-            Find<Button>(((ViewCell)list.TemplatedItems[0]).View, b => b.Text == "Cancel").SendClicked();
+            Find<Button>(RowView(list, 0), b => b.Text == "Cancel").SendClicked();
 
             await Until(() => list.ItemsSource == null);
             Assert.True((bool)trip["Cancelled"]);
@@ -133,7 +132,7 @@ namespace SeldaLio.Tests
             var dashboard = new LocatorDashBoard();
             await Shown.Navigation.PushPopupAsync(dashboard);
             var list = dashboard.FindByName<ListView>("LocatorList");
-            await Until(() => Count(list) == 1);
+            await Until(() => Count(list.ItemsSource) == 1);
 
             list.NotifyRowTapped(0, list.TemplatedItems[0]);
 
@@ -194,7 +193,7 @@ namespace SeldaLio.Tests
             var dashboard = new VisitorDashBoard();
             await Shown.Navigation.PushPopupAsync(dashboard);
             var list = dashboard.FindByName<ListView>("VisitorRequests");
-            await Until(() => Count(list) == 1);
+            await Until(() => Count(list.ItemsSource) == 1);
             Assert.Equal(DateTime.Today.AddDays(3), ((VisitorModel)list.TemplatedItems[0].BindingContext).VisitingDate.Date);
         }
 
@@ -207,9 +206,9 @@ namespace SeldaLio.Tests
             var dashboard = new VisitorDashBoard();
             await Shown.Navigation.PushPopupAsync(dashboard);
             var list = dashboard.FindByName<ListView>("VisitorRequests");
-            await Until(() => Count(list) == 1);
+            await Until(() => Count(list.ItemsSource) == 1);
 
-            Find<Button>(((ViewCell)list.TemplatedItems[0]).View, b => b.Text == "Cancel").SendClicked();
+            Find<Button>(RowView(list, 0), b => b.Text == "Cancel").SendClicked();
 
             await Until(() => list.ItemsSource == null);
             Assert.True((bool)visitor["Cancelled"]);

@@ -62,8 +62,7 @@ namespace SeldaLio.Tests
             await Shown.Navigation.PushAsync(new UserNotificationsPage());
             var vm = (UserNotificationsPageViewModel)Shown.BindingContext;
             await Until(() => vm.NotificationList != null);
-            var cell = (ViewCell)((ITemplatedItemsView<Cell>)Find<ListView>(Shown, _ => true)).TemplatedItems[0];
-            Find<Button>(cell.View, b => b.Text == "Delete").SendClicked();
+            Find<Button>(RowView(Find<ListView>(Shown, _ => true), 0), b => b.Text == "Delete").SendClicked();
             await Until(() => vm.NotificationList?.Count == 1);
             Assert.Equal(new[] { "Expense sent" }, Messages(vm.NotificationList));
 

@@ -28,7 +28,6 @@ namespace SeldaLio.Tests
         static T Named<T>(UploadTimeSheetsPage page, string name) =>
             (T)typeof(UploadTimeSheetsPage).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
 
-        static View Row(ListView list, int index) => ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).View;
 
         static async Task<UploadTimeSheetsPage> OpenUpload()
         {
@@ -79,7 +78,7 @@ namespace SeldaLio.Tests
             Named<Editor>(page, "Comments").Text = "drawings";
             await Add(page, 0, "3");
             await Add(page, 1, "4.5");
-            Find<Button>(Row(Named<ListView>(page, "CartItemsList"), 0), b => b.Text == "❎").SendClicked();
+            Find<Button>(RowView(Named<ListView>(page, "CartItemsList"), 0), b => b.Text == "❎").SendClicked();
             Find<Button>(page, b => b.Text == "Send").SendClicked();
 
             await Until(() => Popup is TimeSheetDashBoard);
@@ -97,10 +96,10 @@ namespace SeldaLio.Tests
             ((IListViewController)Named<ListView>(page, "ProjectList")).NotifyRowTapped(1, null);
             await Add(page, 0, "1");
             await Add(page, 1, "2");
-            Find<Button>(Row(cart, 0), b => b.Text == "❎").SendClicked();
+            Find<Button>(RowView(cart, 0), b => b.Text == "❎").SendClicked();
             await Add(page, 2, "3");
             await Add(page, 0, "4");
-            Find<Button>(Row(cart, 1), b => b.Text == "❎").SendClicked();
+            Find<Button>(RowView(cart, 1), b => b.Text == "❎").SendClicked();
             Assert.Equal(new[] { "2", "4" }, cart.ItemsSource.Cast<Models.TimeSheetModel>().Select(t => t.NoOfHrs.ToString()));
 
             Find<Button>(page, b => b.Text == "Send").SendClicked();
@@ -118,11 +117,11 @@ namespace SeldaLio.Tests
             var kept = Seed("Design", 2);
             Seed("Reporting", 5);
             var list = await OpenDashboard();
-            Assert.Equal(2, list.ItemsSource.Cast<object>().Count());
+            Assert.Equal(2, Count(list.ItemsSource));
 
-            Find<Button>(Row(list, 1), b => b.Text == "Cancel").SendClicked();
+            Find<Button>(RowView(list, 1), b => b.Text == "Cancel").SendClicked();
 
-            await Until(() => list.ItemsSource.Cast<object>().Count() == 1);
+            await Until(() => Count(list.ItemsSource) == 1);
             Assert.Equal(kept, Store.Number(Assert.Single(Server.Store.Table("TimeSheets")), "ID"));
         }
 
