@@ -175,8 +175,12 @@ namespace Plugin.Fingerprint
         {
             public Task<bool> IsAvailableAsync() => Task.FromResult(Available);
 
-            public Task<FingerprintAuthenticationResult> AuthenticateAsync(AuthenticationRequestConfiguration authRequestConfig) =>
-                Task.FromResult(new FingerprintAuthenticationResult { Authenticated = Available && Accepts });
+            /// <summary>Answers as a device's prompt does: later, once the user has touched the sensor.</summary>
+            public async Task<FingerprintAuthenticationResult> AuthenticateAsync(AuthenticationRequestConfiguration authRequestConfig)
+            {
+                await Task.Delay(200);
+                return new FingerprintAuthenticationResult { Authenticated = Available && Accepts };
+            }
         }
     }
 }

@@ -7,6 +7,7 @@ using Acr.UserDialogs;
 using Api;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using Plugin.Fingerprint;
 using Plugin.Settings;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -49,14 +50,20 @@ namespace SeldaLio.Tests
         protected AppTest(Backend backend)
         {
             Server = backend;
-            // The home page of an earlier test stops polling and redirecting.
-            foreach (var page in Descendants(Application.Current?.MainPage ?? new ContentPage()).OfType<Page>())
-                (page.BindingContext as Prism.Navigation.IDestructible)?.Destroy();
             CrossSettings.FilePath = Path.Combine(Path.GetTempPath(), "seldalio-tests", Guid.NewGuid() + ".json");
             UserDialogs.LastAlert = UserDialogs.LastToast = Forms.LastAlert = null;
             Forms.AcceptAlerts = true;
+            CrossFingerprint.Available = CrossFingerprint.Accepts = false;
             PopupNavigation.Instance.PopAllAsync().Wait();
-            App = MainActivity.Start(backend.Url);
+            App = Restart();
+        }
+
+        /// <summary>Starts the app again as the start does; the home page of the app before stops polling and redirecting.</summary>
+        protected App Restart()
+        {
+            foreach (var page in Descendants(Application.Current?.MainPage ?? new ContentPage()).OfType<Page>())
+                (page.BindingContext as Prism.Navigation.IDestructible)?.Destroy();
+            return MainActivity.Start(Server.Url);
         }
 
         protected Backend Server { get; }

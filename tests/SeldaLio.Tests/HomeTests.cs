@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Api;
-using SeldaLio.Droid;
+using Plugin.Fingerprint;
 using SeldaLio.Helpers;
 using SeldaLio.ThemeResources;
 using SeldaLio.Views;
@@ -19,8 +19,8 @@ namespace SeldaLio.Tests
         {
         }
 
-        /// <summary>Reopens the app, as the start does, with what login stored for a seeded user.</summary>
-        HomePage Reopen(long id, string name, long type, long staffId)
+        /// <summary>Reopens the app, as the start does, with what login stored for a seeded user, and unlocks it with a finger.</summary>
+        async Task<HomePage> Reopen(long id, string name, long type, long staffId)
         {
             Settings.IsAuthenticated = true;
             Settings.UserID = id;
@@ -28,8 +28,10 @@ namespace SeldaLio.Tests
             Settings.StoreBuildingID = 1;
             Settings.TypeID = type;
             Settings.StoreStaffID = staffId;
-            var app = MainActivity.Start(Server.Url);
-            return Assert.IsType<HomePage>(((NavigationPage)app.MainPage).CurrentPage);
+            CrossFingerprint.Available = CrossFingerprint.Accepts = true;
+            var app = Restart();
+            await Until(() => ((NavigationPage)app.MainPage).CurrentPage is HomePage);
+            return (HomePage)((NavigationPage)app.MainPage).CurrentPage;
         }
 
         static Button ButtonOf(Page page, string text) => Find<Button>(page, b => b.Text?.StartsWith(text) == true);
@@ -39,7 +41,7 @@ namespace SeldaLio.Tests
         {
             Server.Store.Insert("Notifications", new JsonObject { ["UserID"] = 2, ["NotificationTypeID"] = 3, ["Message"] = "welcome" });
 
-            var home = Reopen(2, "ravi", 2, 2);
+            var home = await Reopen(2, "ravi", 2, 2);
 
             await Until(() => Count(home.FindByName<CollectionView>("AnnouncementList").ItemsSource) == 2
                 && Count(home.FindByName<ListView>("StaffList").ItemsSource) == 1);
@@ -55,7 +57,7 @@ namespace SeldaLio.Tests
             Geocoding.Placemark = new Placemark { FeatureName = "12", Thoroughfare = "MG Road", Locality = "Bengaluru", CountryName = "India" };
             try
             {
-                var home = Reopen(1, "asha", 1, 0);
+                var home = await Reopen(1, "asha", 1, 0);
                 ButtonOf(home, "Attendance").SendClicked();
                 var punchIn = ButtonOf(home, "Punch In");
                 var punchOut = ButtonOf(home, "Punch Out");
@@ -82,7 +84,7 @@ namespace SeldaLio.Tests
         [Fact]
         public async Task Each_tile_opens_its_popup()
         {
-            var home = Reopen(1, "asha", 1, 0);
+            var home = await Reopen(1, "asha", 1, 0);
             var expected = new[]
             {
                 typeof(NotifictionPage), typeof(RaiseExpenseRequestPage), typeof(RaiseLeaveRequestPage), typeof(RaiseLocatorRequestPage),
@@ -102,7 +104,7 @@ namespace SeldaLio.Tests
         [Fact]
         public async Task An_approver_opens_the_approvals_and_the_menu_logs_out_to_the_login_page()
         {
-            var home = Reopen(2, "ravi", 2, 2);
+            var home = await Reopen(2, "ravi", 2, 2);
             ButtonOf(home, "Approvals").SendClicked();
             await Until(() => Application.Current.MainPage is NavigationPage n && n.CurrentPage is RequestApprovalDetailsPage);
             await ((NavigationPage)Application.Current.MainPage).PopAsync();
@@ -112,19 +114,22 @@ namespace SeldaLio.Tests
             menu.OnLogoutTappedCommand(null, EventArgs.Empty);
             await Until(() => ((NavigationPage)Application.Current.MainPage).CurrentPage is LoginPage);
             Assert.Equal(0, Settings.UserID);
+            Assert.IsType<LoginPage>(((NavigationPage)Restart().MainPage).CurrentPage);
         }
 
         [Fact]
         public async Task The_menus_theme_switch_swaps_the_app_to_the_dark_theme_and_back_and_keeps_the_choice()
         {
             Assert.Empty(new LightTheme().Keys.Except(new DarkTheme().Keys));
-            var home = Reopen(1, "asha", 1, 0);
+            var home = await Reopen(1, "asha", 1, 0);
 
             ButtonOf(home, "Menu").SendClicked();
             Popup.FindByName<Switch>("ThemeSwitch").IsToggled = true;
             await Until(() => Application.Current.Resources is DarkTheme && Popup == null);
             Assert.True(Preferences.Get("appDarkTheme", false));
 
+            home = await Reopen(1, "asha", 1, 0);
+            Assert.IsType<DarkTheme>(Application.Current.Resources);
             ButtonOf(home, "Menu").SendClicked();
             Assert.True(Popup.FindByName<Switch>("ThemeSwitch").IsToggled);
             Popup.FindByName<Switch>("ThemeSwitch").IsToggled = false;

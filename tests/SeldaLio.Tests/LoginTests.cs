@@ -1,5 +1,7 @@
+using System;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
+using Plugin.Fingerprint;
 using SeldaLio.Helpers;
 using SeldaLio.Services;
 using SeldaLio.Views;
@@ -76,6 +78,27 @@ namespace SeldaLio.Tests
             Assert.Equal(2, Settings.TypeID);
             Assert.Equal(2, Settings.StoreStaffID);
             Assert.Equal("digiOffice", welcome);
+        }
+
+        [Fact]
+        public async Task A_stored_user_unlocks_with_an_accepted_finger_only()
+        {
+            Settings.IsAuthenticated = true;
+            Settings.UserID = 1;
+            Settings.UserName = "asha";
+            var navigation = (NavigationPage)Restart().MainPage;
+            var unlock = Assert.IsType<LoginPageFinger>(navigation.CurrentPage);
+            Assert.Equal("Biometric authentication is not available or is not configured.", Forms.LastAlert);
+
+            CrossFingerprint.Available = true;
+            unlock.AuthButton_ClickedCommand(null, EventArgs.Empty);
+            await Task.Delay(500);
+            Assert.Same(navigation, Application.Current.MainPage);
+            Assert.Same(unlock, navigation.CurrentPage);
+
+            CrossFingerprint.Accepts = true;
+            unlock.AuthButton_ClickedCommand(null, EventArgs.Empty);
+            await Until(() => ((NavigationPage)Application.Current.MainPage).CurrentPage is HomePage);
         }
     }
 }
