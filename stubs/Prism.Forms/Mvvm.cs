@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Prism.Navigation;
@@ -64,15 +65,29 @@ namespace Prism.Commands
     public class DelegateCommand : ICommand
     {
         readonly Action _execute;
+        Func<bool> _canExecute = () => true;
 
         public DelegateCommand(Action executeMethod)
         {
             _execute = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
         }
 
-        public event EventHandler CanExecuteChanged { add { } remove { } }
+        public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter) => true;
+        public bool CanExecute(object parameter) => _canExecute();
+
+        /// <summary>Can execute while the property holds true; raises CanExecuteChanged when its owner reports it changed.</summary>
+        public DelegateCommand ObservesCanExecute(Expression<Func<bool>> canExecuteExpression)
+        {
+            _canExecute = canExecuteExpression.Compile();
+            var property = (MemberExpression)canExecuteExpression.Body;
+            var owner = (INotifyPropertyChanged)Expression.Lambda(property.Expression).Compile().DynamicInvoke();
+            owner.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == property.Member.Name) CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            };
+            return this;
+        }
 
         public void Execute(object parameter) => _execute();
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -125,7 +126,7 @@ namespace SeldaLio.Tests
         }
 
         [Fact]
-        public async Task Tapping_a_trip_opens_its_claim_which_is_stored_as_an_expense_linked_to_the_trip()
+        public async Task Tapping_a_trip_opens_its_claim_which_is_sent_with_its_receipt_as_an_expense_linked_to_the_trip()
         {
             LogIn(54);
             var trip = Trip(54);
@@ -140,6 +141,13 @@ namespace SeldaLio.Tests
             Assert.Null(Popup);
             var currency = Find<Picker>(claim, p => true);
             await Until(() => currency.Items.Count == 2);
+            currency.SelectedIndex = 0;
+            Find<Entry>(claim, e => e.Keyboard == Keyboard.Numeric).Text = "250";
+            var send = Find<Button>(claim, b => b.Text == "Send");
+            Assert.False(send.IsEnabled);
+            send.SendClicked();
+            await Task.Delay(300);
+            Assert.Empty(Rows("Expenses", "UserID", 54));
             CrossFilePicker.FilePath = Path.Combine(Path.GetTempPath(), "receipt.pdf");
             File.WriteAllText(CrossFilePicker.FilePath, "%PDF");
             try
@@ -151,9 +159,7 @@ namespace SeldaLio.Tests
             {
                 CrossFilePicker.FilePath = null;
             }
-            currency.SelectedIndex = 0;
-            Find<Entry>(claim, e => e.Keyboard == Keyboard.Numeric).Text = "250";
-            Find<Button>(claim, b => b.Text == "Send").SendClicked();
+            send.SendClicked();
 
             await Until(() => trip["LinkBit"] != null);
             var expense = Assert.Single(Rows("Expenses", "UserID", 54));
@@ -162,7 +168,7 @@ namespace SeldaLio.Tests
             Assert.Equal("Ravi Kumar", Store.Text(expense, "Supervisor"));
             Assert.Equal("SGD", Store.Text(expense, "Currency"));
             Assert.Equal("250", Store.Text(expense, "ExpenceAmount"));
-            Assert.Equal("receipt.pdf", Store.Text(expense, "FileName"));
+            Assert.Equal(("receipt.pdf", Convert.ToBase64String(Encoding.ASCII.GetBytes("%PDF"))), (Store.Text(expense, "FileName"), Store.Text(expense, "ImageByteCode")));
             Assert.Equal("Your Expense Report Sent For Approval Successfully", UserDialogs.LastAlert);
             Assert.Contains(Server.Store.Table("Pushes"), p => Store.Text(p, "To") == "9000000001");
         }

@@ -126,7 +126,7 @@ namespace SeldaLio.Tests
         }
 
         [Fact]
-        public async Task An_edited_entry_gets_the_new_hours_and_keeps_its_task()
+        public async Task An_edited_entry_gets_the_new_hours_and_keeps_its_task_and_date()
         {
             Seed("Design", 2);
             var list = await OpenDashboard();
@@ -139,7 +139,7 @@ namespace SeldaLio.Tests
 
             var row = Assert.Single(Server.Store.Table("TimeSheets"));
             await Until(() => Store.Text(row, "NoOfHrs") == "6");
-            Assert.Equal(("Metro Depot", "Design"), (Store.Text(row, "Project"), Store.Text(row, "Task")));
+            Assert.Equal(("Metro Depot", "Design", $"{DateTime.Today:yyyy-MM-dd}"), (Store.Text(row, "Project"), Store.Text(row, "Task"), Store.Text(row, "Date")));
             Assert.Equal("Your TimeSheet For The Day Updated Successfully", UserDialogs.LastAlert);
         }
     }

@@ -73,7 +73,7 @@ namespace SeldaLio.ViewModels
 
         public DelegateCommand SaveRequest
         {
-            get { return new DelegateCommand(SaveExpenseRequest); }
+            get { return new DelegateCommand(SaveExpenseRequest).ObservesCanExecute(() => saveEnable); }
         }
         #endregion
         #region Constructor

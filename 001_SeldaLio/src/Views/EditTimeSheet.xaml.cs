@@ -29,9 +29,8 @@ namespace SeldaLio.Views
         {
             InitializeComponent();
             TaskID = Settings.StoreAnyText;
-            // The picker opens on the day after the stored timesheet date, so a stored date of the
-            // 3rd shows the 4th.
-            DatePic.Date = Settings.StoreTimeSheetDate.AddDays(1);
+            // The picker opens on the tapped entry's own date, so an edit that leaves it keeps the day.
+            DatePic.Date = Settings.StoreTimeSheetDate;
             NoOfHrs.Text = Settings.StoreNoOfHours.ToString();
       
             // Neither load is awaited, so the constructor returns before the lists arrive and both
