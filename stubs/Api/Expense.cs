@@ -41,17 +41,11 @@ namespace Api
                     ["ExpenceLocation"] = Store.Text(r, "ExpenceLocation"),
                     ["ExpencesName"] = Store.Text(store.Table("ExpenseTypes").First(t => Store.Number(t, "ID") == Store.Number(r, "ExpenceType")), "ExpencesName"),
                     ["ApprovalStatus"] = Store.Text(r, "ApprovalStatus"),
-                    ["InvoiceURL"] = Store.Text(r, "ImageByteCode") == null ? null
-                        : $"{request.Scheme}://{request.Host}/MobileUser/ExpenseAttachment?ID={Store.Number(r, "ID")}"
+                    ["InvoiceURL"] = Store.Text(r, "ImageByteCode") == null ? null : Address(request, "/MobileUser/ExpenseAttachment", r)
                 }).ToList());
 
             // Where a claim's InvoiceURL points: its attachment.
-            app.MapGet("/MobileUser/ExpenseAttachment", (long ID) =>
-            {
-                var row = store.Find("Expenses", ID);
-                var data = row == null ? null : Store.Text(row, "ImageByteCode");
-                return data == null ? Results.NotFound() : Results.File(Convert.FromBase64String(data), "application/octet-stream", Store.Text(row, "FileName"));
-            });
+            app.MapGet("/MobileUser/ExpenseAttachment", (long ID) => Attachment(store.Find("Expenses", ID), "ImageByteCode", "FileName"));
 
             // 0: no such claim, or cancelled already.
             app.MapGet("/MobileUser/CancelExpenseRequest", (long ID) =>

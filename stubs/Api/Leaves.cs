@@ -1,6 +1,6 @@
 // Leave routes of the backend stand-in: the leave types and AM/PM choices, raising a leave (refused with 0
-// when it overlaps one the user still has), a leave's document upload, the user's own leaves and their
-// cancelling, and an approver's list of their staff's leaves with approve/reject.
+// when it overlaps one the user still has), a leave's document upload, the user's own leaves with their
+// documents and their cancelling, and an approver's list of their staff's leaves with approve/reject.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,7 +50,25 @@ namespace Api
                 return ID;
             });
 
-            app.MapGet("/MobileUser/GetLeavesListMob", (long StaffName) => Leaves(store, StaffName).ToList());
+            // Each leave with what its dashboard row shows of its document (the photo sent with it, the file
+            // uploaded after, or neither) and MedicalUrl, where the row's "view" opens it.
+            app.MapGet("/MobileUser/GetLeavesListMob", (HttpRequest request, long StaffName) => Leaves(store, StaffName).Select(l =>
+            {
+                var row = Store.Parse(l.ToJsonString());
+                bool photo = l["ImageByteCode"] != null, pdf = l["PDF"] != null;
+                row["PhotoVis"] = photo;
+                row["PDFVis"] = pdf;
+                row["PhotoNotVis"] = !photo && !pdf;
+                row["MedicalUrl"] = photo || pdf ? Address(request, "/MobileUser/LeaveDocument", l) : null;
+                return row;
+            }).ToList());
+
+            // Where a leave's MedicalUrl points: the file uploaded for it, else its photo.
+            app.MapGet("/MobileUser/LeaveDocument", (long ID) =>
+            {
+                var leave = store.Find("Leaves", ID);
+                return leave?["PDF"] != null ? Attachment(leave, "PDF", "PDFName") : Attachment(leave, "ImageByteCode", "FileName");
+            });
 
             app.MapGet("/MobileUser/CancelLeave", (long ID, long UserID) =>
             {

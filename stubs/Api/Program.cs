@@ -86,6 +86,14 @@ namespace Api
 
         static IResult Null() => Results.Text("null", "application/json");
 
+        /// <summary>The address on this server of a row's file: the route's path with the row's ID.</summary>
+        static string Address(HttpRequest request, string path, JsonObject row) =>
+            $"{request.Scheme}://{request.Host}{path}?ID={Store.Number(row, "ID")}";
+
+        /// <summary>A row's file, kept as base64 under data and named by name; not found when the row has none.</summary>
+        static IResult Attachment(JsonObject row, string data, string name) => row?[data] == null ? Results.NotFound()
+            : Results.File(Convert.FromBase64String(Store.Text(row, data)), "application/octet-stream", Store.Text(row, name));
+
         static async Task<JsonObject> Body(HttpRequest request) =>
             Store.Parse(await new StreamReader(request.Body).ReadToEndAsync());
 

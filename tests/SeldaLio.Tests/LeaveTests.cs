@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
@@ -70,7 +71,7 @@ namespace SeldaLio.Tests
         string Status(string reason) => Store.Text(Stored(reason), "ApprovalStatus");
 
         [Fact]
-        public async Task A_raised_leave_is_stored_with_its_document_and_listed_on_the_dashboard()
+        public async Task A_raised_leave_is_stored_with_its_document_and_listed_on_the_dashboard_which_opens_it()
         {
             var pdf = Path.Combine(Path.GetTempPath(), "sick-note.pdf");
             File.WriteAllText(pdf, "%PDF-1.4");
@@ -85,6 +86,9 @@ namespace SeldaLio.Tests
                 Assert.Equal(2, Store.Number(leave, "NoOfDays"));
                 Assert.Equal("sick-note.pdf", Store.Text(leave, "PDFName"));
                 Assert.Contains(list.ItemsSource.Cast<LeaveModel>(), l => l.LeaveReason == "fever" && l.Short == "Sick Leave" && l.ApprovalStatus == "Not Yet Approved");
+                var row = RowView(list, Row(list, l => ((LeaveModel)l).LeaveReason == "fever"));
+                Find<Button>(row, b => b.Text == "view" && ((VisualElement)b.Parent.Parent).IsVisible).SendClicked();
+                Assert.Equal("%PDF-1.4", await new HttpClient().GetStringAsync(Forms.LastOpenedUri));
             }
             finally
             {
