@@ -39,7 +39,7 @@ namespace SeldaLio.Tests
             await Shown.Navigation.PushPopupAsync(page);
             var types = page.FindByName<BorderlessPicker>("ExpenseTypeList");
             var projects = page.FindByName<ListView>("ProjectList");
-            await Until(() => types.Items.Count > 0 && projects.ItemsSource != null);
+            await Until(() => page.List1 != null && page.List2 != null);
             Tap(page.FindByName<Label>("NameProject"));
             projects.NotifyRowTapped(project, null);
             types.SelectedIndex = type;

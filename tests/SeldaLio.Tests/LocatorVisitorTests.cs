@@ -42,7 +42,7 @@ namespace SeldaLio.Tests
         {
             var page = new RaiseLocatorRequestPage();
             await Shown.Navigation.PushPopupAsync(page);
-            await Until(() => page.FindByName<Picker>("TransportList").Items.Count == 3 && page.FindByName<ListView>("ProjectList").ItemsSource != null);
+            await Until(() => page.List2?.Count == 3 && page.newsearchChatList != null);
             return page;
         }
 

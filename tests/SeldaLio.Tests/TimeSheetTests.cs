@@ -33,7 +33,7 @@ namespace SeldaLio.Tests
         {
             var page = new UploadTimeSheetsPage();
             await page.Navigation.PushPopupAsync(page);
-            await Until(() => Named<Picker>(page, "TaskList").ItemsSource != null && Named<ListView>(page, "ProjectList").ItemsSource != null);
+            await Until(() => page.List1 != null && page.newsearchChatList != null);
             return page;
         }
 
@@ -41,11 +41,11 @@ namespace SeldaLio.Tests
         static async Task Add(UploadTimeSheetsPage page, int task, string hours)
         {
             var tasks = Named<Picker>(page, "TaskList");
-            var before = tasks.ItemsSource;
+            var before = page.List1;
             tasks.SelectedIndex = task;
             Named<Entry>(page, "NoOfHrs").Text = hours;
             Find<Button>(page, b => b.Text == "Add").SendClicked();
-            await Until(() => tasks.ItemsSource != before);
+            await Until(() => page.List1 != before);
         }
 
         /// <summary>Stores an entry of today for the user, as an earlier upload would have.</summary>
