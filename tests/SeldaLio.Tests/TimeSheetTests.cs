@@ -75,6 +75,11 @@ namespace SeldaLio.Tests
             var projects = Named<ListView>(page, "ProjectList");
             Assert.Equal("Metro Depot", Assert.IsType<Models.LocatorModel>(projects.ItemsSource.Cast<object>().Single()).ProjectName);
             ((IListViewController)projects).NotifyRowTapped(0, null);
+            Named<Picker>(page, "TaskList").SelectedIndex = 0;
+            Named<Entry>(page, "NoOfHrs").Text = "";
+            Find<Button>(page, b => b.Text == "Add").SendClicked();
+            Assert.Equal("Please Enter All Mandatory Fields", UserDialogs.LastAlert);
+            Assert.False(Named<StackLayout>(page, "TestandPackagePriceVis").IsVisible);
             Named<Editor>(page, "Comments").Text = "drawings";
             await Add(page, 0, "3");
             await Add(page, 1, "4.5");
@@ -112,7 +117,7 @@ namespace SeldaLio.Tests
         }
 
         [Fact]
-        public async Task The_dashboard_lists_the_entries_and_deletes_one_on_yes()
+        public async Task The_dashboard_lists_the_entries_and_deletes_one_on_yes_and_keeps_it_when_the_server_fails()
         {
             var kept = Seed("Design", 2);
             Seed("Reporting", 5);
@@ -123,6 +128,13 @@ namespace SeldaLio.Tests
 
             await Until(() => Count(list.ItemsSource) == 1);
             Assert.Equal(kept, Store.Number(Assert.Single(Server.Store.Table("TimeSheets")), "ID"));
+
+            Settings.StoreBaseAPIURLText = Server.Url + "/down";
+            var dashboard = new TimeSheetDashBoard();
+            await Shown.Navigation.PushPopupAsync(dashboard);
+            dashboard.OnLogoutTappedCommand(new Button { CommandParameter = kept }, EventArgs.Empty);
+            await Until(() => UserDialogs.LastToast == "Please Try Again");
+            Assert.Single(Server.Store.Table("TimeSheets"));
         }
 
         [Fact]
@@ -133,6 +145,9 @@ namespace SeldaLio.Tests
             ((IListViewController)list).NotifyRowTapped(0, null);
             var edit = Assert.IsType<EditTimeSheet>(Popup);
             Assert.Equal("2", edit.FindByName<Entry>("NoOfHrs").Text);
+            edit.FindByName<Entry>("NoOfHrs").Text = "";
+            Find<Button>(edit, b => b.Text == "Update").SendClicked();
+            await Until(() => UserDialogs.LastAlert == "Please Enter All Mandatory Fields");
 
             edit.FindByName<Entry>("NoOfHrs").Text = "6";
             Find<Button>(edit, b => b.Text == "Update").SendClicked();

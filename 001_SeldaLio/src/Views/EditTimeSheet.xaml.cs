@@ -192,6 +192,7 @@ namespace SeldaLio.Views
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Please check your Internet connection");
             }
         }
 
@@ -326,6 +327,10 @@ namespace SeldaLio.Views
             catch (ApiException)
             {
                 UserDialogs.Instance.Alert("Error while saving data, Please contact us at support@officeapp.example");
+            }
+            catch (FormatException)
+            {
+                UserDialogs.Instance.Alert("Please Enter All Mandatory Fields");
             }
 
         }

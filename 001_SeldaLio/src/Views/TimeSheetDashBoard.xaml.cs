@@ -76,6 +76,7 @@ namespace SeldaLio.Views
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Please check your Internet connection");
             }
         }
         
@@ -110,20 +111,29 @@ namespace SeldaLio.Views
                 var result = await DisplayAlert("", " Are you sure you want to delete TimeSheet", "Yes", "No");
                 if (result)
                 {
-                    var currentButton = (Button)Sender;
-                    var idParam = currentButton.CommandParameter;
-                    // The button's CommandParameter is bound to the entry's ID, so it is read back
-                    // here as text and parsed; a value that does not parse throws inside this
-                    // handler.
-                    int ID = (int)Convert.ToInt64(idParam.ToString());
-                    var confirm = await RestService.For<IAPIServices>(BaseURl).DeleteTimeSheet(ID);
-                    // Only a nonzero result from the delete call triggers a reload; with zero the
-                    // list stays as it was.
-                    if (confirm != 0)
+                    try
                     {
-                        GetTimeSheetsMobile();
+                        var currentButton = (Button)Sender;
+                        var idParam = currentButton.CommandParameter;
+                        // The button's CommandParameter is bound to the entry's ID, so it is read back
+                        // here as text and parsed; a value that does not parse throws and ends, as a
+                        // failed request does, in the retry message below.
+                        int ID = (int)Convert.ToInt64(idParam.ToString());
+                        var confirm = await RestService.For<IAPIServices>(BaseURl).DeleteTimeSheet(ID);
+                        // Only a nonzero result from the delete call triggers a reload; with zero the
+                        // list stays as it was.
+                        if (confirm != 0)
+                        {
+                            GetTimeSheetsMobile();
+                        }
+                        UserDialogs.Instance.HideLoading();
                     }
-                    UserDialogs.Instance.HideLoading();
+                    catch (Exception)
+                    {
+                        // The list is not reloaded on failure, so the row stays visible.
+                        UserDialogs.Instance.Toast("Please Try Again");
+                        UserDialogs.Instance.HideLoading();
+                    }
                 }
             });
         }

@@ -38,10 +38,8 @@ namespace SeldaLio.Views
             }
             catch (Exception)
             {
-                // On any failure, the pending rows are cleared and the price area is hidden.
-                list3.Clear();
-                CartItemsList = null;
-                TestandPackagePriceVis.IsVisible = false;
+                // On any failure, the pending rows stay as they are and the user is asked to try again.
+                UserDialogs.Instance.Toast("Please Try Again");
             }
         }
 

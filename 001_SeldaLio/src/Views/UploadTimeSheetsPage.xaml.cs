@@ -266,6 +266,11 @@ namespace SeldaLio.Views
             {
                 return;
             }
+            if (!decimal.TryParse(NoOfHrs.Text, out _))
+            {
+                UserDialogs.Instance.Alert("Please Enter All Mandatory Fields", null, null);
+                return;
+            }
             if ((list3.Count == 0))
             {
                 iTEMid = 0;

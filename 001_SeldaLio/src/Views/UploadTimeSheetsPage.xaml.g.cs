@@ -33,7 +33,7 @@ namespace SeldaLio.Views {
 				VerticalOptions = global::Xamarin.Forms.LayoutOptions.End
 			};
 			global::Xamarin.Forms.Grid.SetRow(separator, 1);
-			global::Xamarin.Forms.Grid.SetColumn(separator, 1);
+			global::Xamarin.Forms.Grid.SetColumn(separator, 0);
 			projectGrid.Children.Add(separator);
 
 			var container = new global::Xamarin.Forms.StackLayout {
