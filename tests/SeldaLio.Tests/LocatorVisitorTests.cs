@@ -148,17 +148,22 @@ namespace SeldaLio.Tests
             send.SendClicked();
             await Task.Delay(300);
             Assert.Empty(Rows("Expenses", "UserID", 54));
-            CrossFilePicker.FilePath = Path.Combine(Path.GetTempPath(), "receipt.pdf");
-            File.WriteAllText(CrossFilePicker.FilePath, "%PDF");
-            try
-            {
-                Find<Button>(claim, b => b.Text == "Choose File").SendClicked();
-                await Until(() => Descendants(claim).OfType<Label>().Any(l => l.Text == "receipt.pdf"));
-            }
-            finally
-            {
-                CrossFilePicker.FilePath = null;
-            }
+            // A cancelled pick leaves Send off.
+            Find<Button>(claim, b => b.Text == "Choose File").SendClicked();
+            Assert.False(send.IsEnabled);
+
+            // A photo's receipt whose upload fails leaves the trip unclaimed; the retry, with another receipt, stores no second claim.
+            await Pick(claim, "receipt.jpeg");
+            Settings.StoreInsertURLText = Server.Url + "/down";
+            UserDialogs.LastToast = null;
+            send.SendClicked();
+            await Until(() => UserDialogs.LastToast != null);
+            await Task.Delay(300);
+            Assert.True(send.IsEnabled);
+            Assert.Null(trip["LinkBit"]);
+            Assert.Empty(Rows("Notifications", "UserID", 54));
+            await Pick(claim, "receipt.PDF");
+            Settings.StoreInsertURLText = Server.Url;
             send.SendClicked();
 
             await Until(() => trip["LinkBit"] != null);
@@ -168,9 +173,25 @@ namespace SeldaLio.Tests
             Assert.Equal("Ravi Kumar", Store.Text(expense, "Supervisor"));
             Assert.Equal("SGD", Store.Text(expense, "Currency"));
             Assert.Equal("250", Store.Text(expense, "ExpenceAmount"));
-            Assert.Equal(("receipt.pdf", Convert.ToBase64String(Encoding.ASCII.GetBytes("%PDF"))), (Store.Text(expense, "FileName"), Store.Text(expense, "ImageByteCode")));
+            Assert.Equal(("receipt.PDF", Convert.ToBase64String(Encoding.ASCII.GetBytes("receipt.PDF"))), (Store.Text(expense, "FileName"), Store.Text(expense, "ImageByteCode")));
             Assert.Equal("Your Expense Report Sent For Approval Successfully", UserDialogs.LastAlert);
             Assert.Contains(Server.Store.Table("Pushes"), p => Store.Text(p, "To") == "9000000001");
+        }
+
+        /// <summary>Picks a file holding its own name on the claim.</summary>
+        static async Task Pick(Page claim, string name)
+        {
+            CrossFilePicker.FilePath = Path.Combine(Path.GetTempPath(), name);
+            File.WriteAllText(CrossFilePicker.FilePath, name);
+            try
+            {
+                Find<Button>(claim, b => b.Text == "Choose File").SendClicked();
+                await Until(() => Descendants(claim).OfType<Label>().Any(l => l.Text == name));
+            }
+            finally
+            {
+                CrossFilePicker.FilePath = null;
+            }
         }
 
         [Fact]

@@ -23,8 +23,8 @@ namespace SeldaLio.ViewModels
 {
     /// <summary>
     /// Screen model for closing a scheduled job with an expense report. Picking a file enables
-    /// Save. Save inserts the report, sends a push, uploads the file, adds an in-app notification
-    /// and marks the linked assignment done.
+    /// Save. Save inserts the report, sends a push, uploads the file and, once it is attached, adds
+    /// an in-app notification and marks the linked assignment done.
     /// </summary>
     public class VendorScheduledCompletePageViewModel : BindableBase
     {
@@ -386,9 +386,6 @@ namespace SeldaLio.ViewModels
         #region TakePicturesFunctionality
         public async void TakePicCommandAsync()
         {
-            // Save is enabled as soon as picking starts, whatever file comes back or whether
-            // picking succeeds.
-            saveEnable = true;
             try
             {
                 await GetFile1();
@@ -396,6 +393,9 @@ namespace SeldaLio.ViewModels
             catch (Exception e)
             {
             }
+            // Save is enabled only while a supported file is held; a cancelled pick keeps the last
+            // one.
+            saveEnable = filedata != null;
         }
         private string FileFormat;
         private string NewFile;
@@ -419,9 +419,10 @@ namespace SeldaLio.ViewModels
             set { SetProperty(ref _FileNameText, value); }
         }
         /// <summary>
-        /// Starts non-null. It becomes null only when a picked file has an unsupported extension.
+        /// Starts null. It is set by a picked file of a supported type, and cleared by one of an
+        /// unsupported type.
         /// </summary>
-        FileData filedata = new FileData();
+        FileData filedata;
 
         private async Task GetFile1()
         {
@@ -434,11 +435,10 @@ namespace SeldaLio.ViewModels
                 string data = fileData.FilePath;
                 NewFile = Path.GetFileName(data);
                 string Extension = Path.GetExtension(data);
-                // The type is the last four characters, compared case-sensitively. "scan.PDF"
-                // gives ".PDF" and "photo.jpeg" gives "jpeg", so both fall to the last branch. A
-                // name shorter than four characters throws and lands in the catch.
-                FileFormat = FileName.Substring(FileName.Length - 4, 4);
-                if (FileFormat == ".jpg" || FileFormat == ".png")
+                // The type is the file name's extension in lower case, so "scan.PDF" and
+                // "photo.jpeg" are accepted.
+                FileFormat = Path.GetExtension(FileName).ToLowerInvariant();
+                if (FileFormat == ".jpg" || FileFormat == ".jpeg" || FileFormat == ".png")
                 {
                     filedata = fileData;
                     FileNameText = Path.GetFileName(data);
@@ -458,8 +458,8 @@ namespace SeldaLio.ViewModels
                 }
                 else
                 {
-                    // Clearing this makes the later upload stop at its null check and show an
-                    // alert.
+                    // Clearing this drops any earlier file, so Save stays off until a supported
+                    // file is picked.
                     filedata = null;
                     UserDialogs.Instance.HideLoading();
                 }
@@ -474,9 +474,9 @@ namespace SeldaLio.ViewModels
         /// <summary>
         /// Posts the picked file for the report id held in Settings.StoreID, so it must run after
         /// the insert has stored that id. Success resets navigation to the dashboard. Failure
-        /// re-enables Save so the user can retry.
+        /// re-enables Save so the user can retry. Returns whether the file was attached.
         /// </summary>
-        private async Task InsertLeadDocumentsVideoMobile()
+        private async Task<bool> InsertLeadDocumentsVideoMobile()
         {
             MultipartFormDataContent Form = new MultipartFormDataContent();
             try
@@ -485,7 +485,7 @@ namespace SeldaLio.ViewModels
                 {
                     UserDialogs.Instance.Alert("Upload .pdf Formated Files", null, null);
                     UserDialogs.Instance.HideLoading();
-                    return;
+                    return false;
                 }
                 // The company code picks the upload host and overwrites the stored insert URL. Any
                 // other code keeps whatever value is already stored.
@@ -512,9 +512,9 @@ namespace SeldaLio.ViewModels
                 var url1 = Settings.StoreInsertURLText;
                 // Both query values are escaped. A null FileName is sent as an empty value.
                 var sendpost = url1 + "/MobileUser/UpdateExpensePDF?ID=" + Uri.EscapeDataString(Settings.StoreID.ToString()) + "&FileName=" + Uri.EscapeDataString(FileName ?? string.Empty);
-                var client1 = new HttpClient();
+                using var client1 = new HttpClient();
                 // Send post data
-                var response = await client1.PostAsync(sendpost, Form);
+                using var response = await client1.PostAsync(sendpost, Form);
                 // Check status code
                 if (response.IsSuccessStatusCode)
                 {
@@ -526,13 +526,16 @@ namespace SeldaLio.ViewModels
                     await _navigationService.NavigateAsync(new Uri("/NavigationPage/HomePage", UriKind.Absolute));
                     FileNameText = null;
                     UserDialogs.Instance.HideLoading();
+                    return true;
                 }
                 else
                 {
-                    // Re-enabled so the user can retry after the insert has already succeeded.
+                    // Re-enabled so the user can retry; the report already stored is not inserted
+                    // again.
                     saveEnable = true;
                     UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
                     UserDialogs.Instance.HideLoading();
+                    return false;
                 }
             }
             catch (Exception e)
@@ -540,6 +543,7 @@ namespace SeldaLio.ViewModels
                 saveEnable = true;
                 UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
                 UserDialogs.Instance.HideLoading();
+                return false;
             }
         }
         #endregion
@@ -561,7 +565,9 @@ namespace SeldaLio.ViewModels
 
         /// <summary>
         /// Order matters: validate, insert the report, store its id, send the push, upload the file
-        /// (which reads the stored id), add the in-app notification, then mark the assignment done.
+        /// (which reads the stored id), then, once it is attached, add the in-app notification and
+        /// mark the assignment done. A report stored by an earlier press whose upload failed is not
+        /// inserted again.
         /// </summary>
         public async void SaveExpenseRequest()
         {
@@ -596,9 +602,11 @@ namespace SeldaLio.ViewModels
                     Currency = CurrencyType.Currency
                 };
                 UserDialogs.Instance.ShowLoading();
-                var expenseid = await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(_ExpenseRequestModel);
+                var expenseid = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(_ExpenseRequestModel);
                 // Stored before the zero check, so a rejected insert also leaves 0 here.
                 Settings.StoreID = expenseid;
+                ExpenceID = expenseid;
+                bool attached = false;
                 // Zero is treated as the server rejecting the report.
                 if (expenseid == 0)
                 {
@@ -610,20 +618,24 @@ namespace SeldaLio.ViewModels
                     // Disabled to stop a second submit while the rest runs. The upload's failure
                     // paths turn it back on.
                     saveEnable = false;
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     // Targets the push at the user's phone number as tag. The message and image
                     // address are joined into the query as shown.
                     var apiurl = Settings.StorePushNotificationURLText + "/NotificationHub/Notifications/Post?pns=gcm&message=Your Expense Report has been Sent For Approval Successfully" + " "
 + "||http://203.0.113.10/PromotionalNotificationImages/ArtistMaster/BalloonSculpting/login.png|&to_tag=" + Settings.StoreUserPhoneNo;
                     // The push response is not checked. The upload runs whatever it returns.
-                    var result = await client.PostAsync(apiurl, null);
-                    await InsertLeadDocumentsVideoMobile();
+                    using var result = await client.PostAsync(apiurl, null);
+                    attached = await InsertLeadDocumentsVideoMobile();
                     UserDialogs.Instance.HideLoading();
                 }
-                // Both calls run even when the insert returned 0. InsertNotification is async void
-                // and not awaited, so it overlaps the locator update and handles its own errors.
-                InsertNotification();
-                await UpdateLocatorLinkBit();
+                // Both calls run only once the report is stored with its file. InsertNotification is
+                // async void and not awaited, so it overlaps the locator update and handles its own
+                // errors.
+                if (attached)
+                {
+                    InsertNotification();
+                    await UpdateLocatorLinkBit();
+                }
             }
             catch (Exception e)
             {

@@ -22,7 +22,7 @@ namespace SeldaLio.ViewModels
 {
     /// <summary>
     /// View model for the expense report screen. It loads lookup lists, lets the user pick one
-    /// .jpg, .png or .pdf attachment, inserts the report, then sends a push notification and
+    /// .jpg, .jpeg, .png or .pdf attachment, inserts the report, then sends a push notification and
     /// uploads the attachment against the new report ID.
     /// </summary>
     public class VendorScheduledCompletedPageViewModel : ViewModelBase
@@ -351,7 +351,7 @@ namespace SeldaLio.ViewModels
         public string _FileName;
         public string _FileNameText;
         private string FileFormat;
-        FileData filedata = new FileData();
+        FileData filedata;
         private string NewFile;
         byte[] filearray;
         private byte[] ImageByteCode;
@@ -506,9 +506,6 @@ namespace SeldaLio.ViewModels
 
         public async void TakePicCommandAsync()
         {
-            // Save becomes enabled as soon as picking starts, even if the pick then fails or is
-            // rejected.
-            saveEnable = true;
             try
             {
                 await GetFile1();
@@ -516,6 +513,9 @@ namespace SeldaLio.ViewModels
             catch (Exception ec)
             {
             }
+            // Save is enabled only while an accepted file is held; a cancelled pick keeps the last
+            // one.
+            saveEnable = filedata != null;
         }
         public string FileName
         {
@@ -552,14 +552,12 @@ namespace SeldaLio.ViewModels
                         string path = file.FilePath;
                          NewFile = Path.GetFileName(path);
                         string extension = Path.GetExtension(path);
-                         // The format is taken from the last four characters of the file name, and
-                         // the match is case sensitive. For "scan.jpeg" this yields "jpeg", and
-                         // for "A.JPG" it yields ".JPG", so neither is accepted. A name shorter
-                         // than four characters throws, and the catch below shows the toast.
-                         FileFormat = FileName.Substring(FileName.Length - 4, 4);
+                         // The format is the file name's extension in lower case, so "scan.jpeg"
+                         // and "A.JPG" are both accepted.
+                         FileFormat = Path.GetExtension(FileName).ToLowerInvariant();
                 // Images and PDFs both keep the picked FileData and its bytes for the upload. Only
                 // the visibility flags differ.
-                if (FileFormat == ".jpg" || FileFormat == ".png")
+                if (FileFormat == ".jpg" || FileFormat == ".jpeg" || FileFormat == ".png")
                 {
                             filedata = file;
                             FileNameText = Path.GetFileName(path);
@@ -580,8 +578,7 @@ namespace SeldaLio.ViewModels
                 }
                 else
                 {
-                    // Clearing filedata makes a later upload stop at its null check instead of
-                    // sending an earlier file.
+                    // Clearing filedata turns Save off instead of sending an earlier file.
                     filedata = null;
                     UserDialogs.Instance.HideLoading();
                 }
@@ -594,7 +591,10 @@ namespace SeldaLio.ViewModels
             }
         }
 
-        private async Task InsertLeadDocumentsVideoMobile()
+        /// <summary>
+        /// Returns whether the file was attached.
+        /// </summary>
+        private async Task<bool> InsertLeadDocumentsVideoMobile()
         {
             var formContent = new MultipartFormDataContent();
             try
@@ -606,7 +606,7 @@ namespace SeldaLio.ViewModels
                     UserDialogs.Instance.Alert("Upload .pdf Formated Files");
 
                     UserDialogs.Instance.HideLoading();
-                    return;
+                    return false;
                 }
 
                 // The upload base URL is chosen from the stored company code and saved back into
@@ -639,8 +639,8 @@ namespace SeldaLio.ViewModels
                 // after a successful insert. The file name is escaped because it goes into the
                 // query string.
                 string URL = UploadBaseUrl + "/MobileUser/UpdateExpensePDF?ID=" +Settings.StoreID+ "&FileName="+ Uri.EscapeDataString(FileName ?? "");
-                var httpClient = new HttpClient();
-                var response = await httpClient.PostAsync(URL, formContent);
+                using var httpClient = new HttpClient();
+                using var response = await httpClient.PostAsync(URL, formContent);
                 if (response.IsSuccessStatusCode)
                 {
                     // The picked file's name is cleared after a successful upload, but filedata
@@ -653,12 +653,14 @@ namespace SeldaLio.ViewModels
                     FileNameText = null;
 
                     UserDialogs.Instance.HideLoading();
+                    return true;
                 }
                 else
                 {
                     saveEnable = true;
                     UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
                     UserDialogs.Instance.HideLoading();
+                    return false;
                 }
             }
             catch (Exception e)
@@ -666,6 +668,7 @@ namespace SeldaLio.ViewModels
                 saveEnable = true;
                 UserDialogs.Instance.Toast("Oops!Something went wrong. Try again or write to us at support@helpdesk.example");
                 UserDialogs.Instance.HideLoading();
+                return false;
             }
         }
        
@@ -711,11 +714,14 @@ namespace SeldaLio.ViewModels
                     Currency = CurrencyType.Currency
                 };
                 UserDialogs.Instance.ShowLoading($"Loading...");
-                long i = await RestService.For<IAPIServices>(BaseURl)
+                // A report stored by an earlier press whose upload failed is not inserted again.
+                long i = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl)
                     .InsertExpensesMob(lead);
                 // StoreID is written before the zero check, so a failed insert still overwrites
                 // the stored value with 0.
                 Settings.StoreID = i;
+                ExpenceID = i;
+                bool attached = false;
                 // A zero ID is treated as the server rejecting the report. In that case no push
                 // notification or upload is sent.
                 if (i == 0)
@@ -726,23 +732,26 @@ namespace SeldaLio.ViewModels
                 else
                 {
                     // Save is disabled before the network calls to block a second submit. The
-                    // upload failure paths set it back to true so the user can retry.
+                    // upload failure paths set it back to true so the user can retry the upload.
                     saveEnable = false;
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     // The message, image link and the stored phone number as the recipient tag all
                     // go in the query string, and the body is empty. The result is not inspected.
-                    var notificationResult = await httpClient.PostAsync($"{Settings.StorePushNotificationURLText}/PushNotificationService/Notifications/Post?pns=gcm&message=Your Expense Report has been Sent For Approval Successfully " +
+                    using var notificationResult = await httpClient.PostAsync($"{Settings.StorePushNotificationURLText}/PushNotificationService/Notifications/Post?pns=gcm&message=Your Expense Report has been Sent For Approval Successfully " +
                         $"||http://203.0.113.10/PromotionalNotificationImages/ArtistMaster/BalloonSculpting/login.png|&to_tag={Settings.StoreUserPhoneNo}", null);
                     // This runs after StoreID is assigned, because the upload URL is built from
                     // that ID.
-                    await InsertLeadDocumentsVideoMobile();
+                    attached = await InsertLeadDocumentsVideoMobile();
                     UserDialogs.Instance.HideLoading();
                 }
-                // This runs on both the success and zero-result paths. Because InsertNotification
+                // This runs only once the report is stored with its file. Because InsertNotification
                 // is async void, it is not awaited, and UpdateLocatorLinkBit starts while it may
                 // still be running.
-                InsertNotification();
-                await UpdateLocatorLinkBit();
+                if (attached)
+                {
+                    InsertNotification();
+                    await UpdateLocatorLinkBit();
+                }
 
 
             }
