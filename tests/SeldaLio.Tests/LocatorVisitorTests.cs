@@ -46,6 +46,13 @@ namespace SeldaLio.Tests
             return page;
         }
 
+        static RaiseLocatorRequestPage ChooseProject(RaiseLocatorRequestPage page)
+        {
+            var projects = page.FindByName<ListView>("ProjectList");
+            page.onProjectTappedCommand(projects, new ItemTappedEventArgs(null, ((IEnumerable)projects.ItemsSource).Cast<object>().First(), 0));
+            return page;
+        }
+
         static void Save(RaiseLocatorRequestPage page, string destination, int departure, int ret)
         {
             page.FindByName<Picker>("TransportList").SelectedIndex = 1;
@@ -93,17 +100,22 @@ namespace SeldaLio.Tests
         }
 
         [Fact]
-        public async Task A_locator_request_is_refused_for_a_return_before_departure_and_for_a_clash_in_time()
+        public async Task A_locator_request_is_refused_without_a_project_for_a_return_before_departure_and_for_a_clash_in_time()
         {
             LogIn(52);
-            Save(await OpenLocatorRequest(), "Depot", 14, 11);
+            Settings.StoreProjectNameText = "Metro Depot";
+            var page = await OpenLocatorRequest();
+            Save(page, "Depot", 10, 12);
+            Assert.Equal("Please Enter All Mandatory Fields", UserDialogs.LastAlert);
+            UserDialogs.LastAlert = null;
+            Save(ChooseProject(page), "Depot", 14, 11);
             await Until(() => UserDialogs.LastAlert != null);
             Assert.Equal("TIME OF RETURN Cannot Be Lessthan TIME OF DEPARTURE !!!!!", UserDialogs.LastAlert);
             Assert.Empty(Rows("Locators", "UserID", 52));
 
-            Save(await OpenLocatorRequest(), "Depot", 10, 12);
+            Save(ChooseProject(await OpenLocatorRequest()), "Depot", 10, 12);
             await Until(() => Popup is LocatorDashBoard);
-            Save(await OpenLocatorRequest(), "Harbour", 11, 13);
+            Save(ChooseProject(await OpenLocatorRequest()), "Harbour", 11, 13);
             await Until(() => UserDialogs.LastAlert.StartsWith("You Cannot"));
             Assert.Equal("You Cannot Apply On the Same Time!!!.. As You Have Already Raised On The Same Time", UserDialogs.LastAlert);
             Assert.Single(Rows("Locators", "UserID", 52));
@@ -208,20 +220,19 @@ namespace SeldaLio.Tests
             Find<Button>(page, b => b.Text == "SAVE").SendClicked();
             Assert.Equal("Visiting Time should be greater than current time", UserDialogs.LastAlert);
 
-            page.FindByName<DatePicker>("Date1").Date = DateTime.Today.AddDays(3);
-            page.FindByName<TimePicker>("VisitTime").Time = new TimeSpan(10, 30, 0);
+            page.FindByName<TimePicker>("VisitTime").Time = new TimeSpan(23, 59, 0);
             Find<Button>(page, b => b.Text == "SAVE").SendClicked();
 
             await Until(() => Popup == null);
             var row = Assert.Single(Rows("Visitors", "RequestBy", 55));
             Assert.Equal("Mr Tan", Store.Text(row, "Name"));
-            Assert.Equal("10:30:00", Store.Text(row, "Time"));
+            Assert.Equal("23:59:00", Store.Text(row, "Time"));
             Assert.Equal(3, Store.Number(row, "NoOfPeople"));
             var dashboard = new VisitorDashBoard();
             await Shown.Navigation.PushPopupAsync(dashboard);
             var list = dashboard.FindByName<ListView>("VisitorRequests");
             await Until(() => Count(list.ItemsSource) == 1);
-            Assert.Equal(DateTime.Today.AddDays(3), ((VisitorModel)list.TemplatedItems[0].BindingContext).VisitingDate.Date);
+            Assert.Equal(DateTime.Today, ((VisitorModel)list.TemplatedItems[0].BindingContext).VisitingDate.Date);
         }
 
         [Fact]
@@ -239,6 +250,25 @@ namespace SeldaLio.Tests
 
             await Until(() => list.ItemsSource == null);
             Assert.True((bool)visitor["Cancelled"]);
+        }
+
+        [Fact]
+        public async Task The_locator_dashboard_shows_a_claimed_trip_by_its_status()
+        {
+            LogIn(57);
+            foreach (var status in new[] { "Approved", "Rejected", "Hold", "Closed" })
+            {
+                var trip = Trip(57);
+                trip["ApproveStatus"] = status;
+                trip["ClaimNotes"] = "Taxi fare claimed";
+            }
+            var dashboard = new LocatorDashBoard();
+            await Shown.Navigation.PushPopupAsync(dashboard);
+            var list = dashboard.FindByName<ListView>("LocatorList");
+            await Until(() => Count(list.ItemsSource) == 4);
+
+            Assert.Equal(new[] { ("#0e8c00", false, false), ("#fc0000", false, true), ("#00d7fc", true, true), ("#fc0000", false, false) },
+                ((IEnumerable)list.ItemsSource).Cast<LocatorModel>().Select(t => (t.color, t.HoldVis, t.NotesVis)));
         }
     }
 }

@@ -67,10 +67,7 @@ namespace SeldaLio.Views
                     foreach (var ze in Detail)
                     {
 
-                        // Branch order matters: a request whose ClaimNotes is anything other than
-                        // "NA" always lands here, whatever its ApproveStatus, so the later
-                        // branches only see requests with ClaimNotes "NA".
-                        if (ze.ApproveStatus == "Not Yet Approved" || ze.ClaimNotes != "NA")
+                        if (ze.ApproveStatus == "Not Yet Approved")
                         {
 
                             ze.color = "#fc8105";
@@ -79,7 +76,7 @@ namespace SeldaLio.Views
                             ze.ClaimNotesVis = true;
 
                         }
-                        else if (ze.ApproveStatus == "Approved" || ze.ClaimNotes != "NA")
+                        else if (ze.ApproveStatus == "Approved")
                         {
 
                             ze.color = "#0e8c00";
@@ -97,7 +94,7 @@ namespace SeldaLio.Views
                             ze.ClaimNotesVis = false;
 
                         }
-                        else if (ze.ApproveStatus == "Hold" || ze.ClaimNotes != "NA")
+                        else if (ze.ApproveStatus == "Hold")
                         {
 
                             ze.color = "#00d7fc";
@@ -226,7 +223,7 @@ namespace SeldaLio.Views
                 if (returnvalue != 0)
                 {
 
-                    GetLocatorDashboardMob();
+                    await GetLocatorDashboardMob();
                 }
 
                 UserDialogs.Instance.HideLoading();

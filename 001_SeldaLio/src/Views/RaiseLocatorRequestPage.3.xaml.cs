@@ -47,7 +47,7 @@ namespace SeldaLio.Views
 
                 // Matches by substring against newsearchChatList, not the list restored for blank
                 // text, so "ab" matches "Lab Move".
-                List<LocatorModel> result = newsearchChatList.Where(name => name.ProjectName.ToLower().Contains(PackageKeyword.ToLower())).ToList();
+                List<LocatorModel> result = newsearchChatList.Where(name => name.ProjectName != null && name.ProjectName.ToLower().Contains(PackageKeyword.ToLower())).ToList();
                 if (result.Count() > 0)
                 {
                     ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(result);
@@ -110,7 +110,7 @@ namespace SeldaLio.Views
                     VerticalOptions = LayoutOptions.End
                 };
                 Grid.SetRow(separator, 1);
-                Grid.SetColumn(separator, 1);
+                Grid.SetColumn(separator, 0);
                 grid.Children.Add(separator);
 
                 var stack = new StackLayout

@@ -98,8 +98,8 @@ namespace SeldaLio.Views
             };
 
             // The chosen project is kept in Settings, not in a field. The request and both
-            // notifications read it from there, so a project left from an earlier session counts
-            // as chosen even while the label reads "Select Project".
+            // notifications read it from there; until a project is tapped here the label reads
+            // "Select Project" and the submit check refuses the form.
             Settings.StoreProjectNameText = item.ProjectName;
             NameProject.Text = item.ProjectName;
 
@@ -244,9 +244,8 @@ namespace SeldaLio.Views
                 {
                     // Each check here is a field the request cannot be sent without. DateTime is a
                     // value type, so Date1.Date is never null and that check never fails. A
-                    // departure hour of 0 counts as not entered, so any departure from 00:00 to
-                    // 00:59 is rejected.
-                    if (UserName.Text == null || LeaveTypeID1 == null || Date1.Date == null || Destination.Text == null || Purpose.Text == null || TimeOfDeparture.Time.Hours == 0 || Settings.StoreApproverNameText == null)
+                    // departure of 00:00 counts as not entered.
+                    if (UserName.Text == null || LeaveTypeID1 == null || Date1.Date == null || NameProject.Text == "Select Project" || Destination.Text == null || Purpose.Text == null || TimeOfDeparture.Time == TimeSpan.Zero || Settings.StoreApproverNameText == null)
                     {
                         UserDialogs.Instance.Alert("Please Enter All Mandatory Fields", null, null);
 
@@ -325,7 +324,7 @@ namespace SeldaLio.Views
                 }
                 catch (Exception ec)
                 {
-                    UserDialogs.Instance.Alert("Please Enter All Mandatory Fields", null, null);
+                    UserDialogs.Instance.Alert("Please check your Internet Connection", null, null);
                     UserDialogs.Instance.HideLoading();
                     return;
                 }

@@ -36,13 +36,15 @@ namespace SeldaLio.Views
         {
            Navigation.PopPopupAsync();
         }
+        bool Sending;
         /// <summary>
-        /// The click handler starts the async void method without waiting for it, so a second tap
-        /// can send a second request.
+        /// The click handler starts the async void method without waiting for it; a tap while a
+        /// request is being sent is ignored.
         /// </summary>
         public void Onbuttonclicked(object sender, EventArgs e)
         {
-            OnLoginTappedCommandFunc();
+            if (!Sending)
+                OnLoginTappedCommandFunc();
         }
         public async void OnLoginTappedCommandFunc()
         {
@@ -62,20 +64,12 @@ namespace SeldaLio.Views
                         }
 
                     }
-                    // A time whose hour is 0 counts as not entered, so any time from 00:00 to
-                    // 00:59 is refused. Reason is not checked here even though the form marks it
-                    // as required.
-                    if (Name.Text == null || NoPeople.Text==null || Date1.Date ==null || VisitTime.Time.Hours == 0)
+                    // A time of 00:00 counts as not entered. Reason is not checked here even
+                    // though the form marks it as required.
+                    if (Name.Text == null || NoPeople.Text==null || Date1.Date ==null || VisitTime.Time == TimeSpan.Zero)
                     {
                         UserDialogs.Instance.Alert("Please enter all the fields");
                         return;
-                    }
-                    if (Date1.Date == DateTime.Today)
-                    {
-                        // A date of today is moved to tomorrow before sending, so a request raised
-                        // for today always reaches the server with the next day's date, even
-                        // though the time check above treated it as today.
-                        Date1.Date = Date1.Date.AddDays(1);
                     }
                     VisitorModel visitormodel = new VisitorModel
                     {
@@ -87,6 +81,7 @@ namespace SeldaLio.Views
                         NoOfPeople = (Convert.ToInt64(NoPeople.Text)),
                     };
                     var _ApiClient = RestService.For<IAPIServices>(BaseURl);
+                    Sending = true;
                     var data = await _ApiClient.InsertVisitorRequest(visitormodel);
 
                     // The server's result of 0 is treated as a rejected request, and the user is
@@ -111,9 +106,17 @@ namespace SeldaLio.Views
                 {
                     UserDialogs.Instance.Alert("Please check your Internet Connection");
                 }
-                catch (Exception p)
+                catch (FormatException)
                 {
                     UserDialogs.Instance.Alert("Please enter all the fields");
+                }
+                catch (Exception p)
+                {
+                    UserDialogs.Instance.Alert("Please check your Internet Connection");
+                }
+                finally
+                {
+                    Sending = false;
                 }
             }
             else

@@ -96,7 +96,7 @@ namespace SeldaLio.Views
                 // left as it is.
                 if (b != 0)
                 {
-                    GetVistorLists();
+                    await GetVistorLists();
                 }
 
                 UserDialogs.Instance.HideLoading();
