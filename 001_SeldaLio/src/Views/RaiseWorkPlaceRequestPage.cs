@@ -8,6 +8,7 @@ using System.Net.Http;
 using Plugin.FilePicker.Abstractions;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
+using System.Threading;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using FFImageLoading.Forms;
@@ -34,6 +35,7 @@ namespace SeldaLio.Views
         API_Interfaces ApiServices;
         ConfigBuilder Config;
         ApiServicesInfo APIInfo;
+        CancellationTokenSource BookingWork = new CancellationTokenSource();
 
         /// <summary>
         /// The list loads and the refresh loop are started without awaiting, so the page is shown
@@ -71,14 +73,34 @@ namespace SeldaLio.Views
         /// <summary>
         /// Every 30 seconds this refreshes the clock labels and the booking list, then calls itself
         /// to schedule the next round. Each call is async void, so the chain keeps running on its
-        /// own after the constructor returns.
+        /// own after the constructor returns, until the popup closes; it starts again when the
+        /// popup reappears.
         /// </summary>
         public async void UpdateBookingWork()
         {
+                var work = BookingWork;
                 await Task.Delay(TimeSpan.FromSeconds(30));
+                if (work.IsCancellationRequested)
+                    return;
                 UpdateTime();
                 BookList();
                 UpdateBookingWork();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (BookingWork.IsCancellationRequested)
+            {
+                BookingWork = new CancellationTokenSource();
+                UpdateBookingWork();
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            BookingWork.Cancel();
         }
 
         public void viewtappedcommand(object sender, EventArgs e)
@@ -216,8 +238,7 @@ namespace SeldaLio.Views
 
             var Building_room = picked_roomType.GetProperty("BuildingName").GetValue(RoomList.SelectedItem);
 
-            // The Building field is filled with the WorkSpaceID, not the building name.
-            Building.Text = Type_room.ToString();
+            Building.Text = Building_room.ToString();
         }
 
         public void Onbuttonclicked(object sender, EventArgs e)
@@ -240,10 +261,10 @@ namespace SeldaLio.Views
 
 
                 var meetingam = string.Format("{0:hh\\:mm}", StartTime.Time);
-                var meetingpm = string.Format("{0:hh\\:mm tt}", StartTime.Time);
+                var meetingpm = string.Format("{0:hh\\:mm tt}", StartDate.Date + StartTime.Time);
 
                 var meetingend = string.Format("{0:hh\\:mm}", EndTime.Time);
-                var meetingpmend = string.Format("{0:hh\\:mm tt}", EndTime.Time);
+                var meetingpmend = string.Format("{0:hh\\:mm tt}", StartDate.Date + EndTime.Time);
 
                 // Start and end share the chosen date, so a meeting cannot cross midnight. Start
                 // 14:00 with end 13:30 is rejected, while equal times pass.
@@ -278,23 +299,25 @@ namespace SeldaLio.Views
                         else
                         {
                             UserDialogs.Instance.ErrorToast("Unable to Connect", "⦿ Unable to access user information");
+                            return null;
                         }
                     }
                 }
                 else
                 {
                     UserDialogs.Instance.ErrorToast(response.Error.StatusCode.ToString(),"Unable to Connect");
+                    return null;
                 }
 
-                // This message and the popup close happen after every path that reaches here,
-                // including the error branches above.
+                // This message and the popup close follow only a save that the service did not
+                // refuse; the error branches above return first.
                 UserDialogs.Instance.ErrorToast("Sucessfully Submit", "Your Workplace Request has been approved by us");
                 ClosePopup(this, EventArgs.Empty);
                 return null;
             }
             catch (Exception e)
             {
-                UserDialogs.Instance.ErrorToast("Client Error", e.Message + APIToken.TokenInformation.res.propsbag.Country);
+                UserDialogs.Instance.ErrorToast("Client Error", e.Message + APIToken.TokenInformation?.res.propsbag.Country);
 
                 return null;
             }
@@ -511,7 +534,11 @@ namespace SeldaLio.Views
                 FontFamily = StaticResource<string>("FontAvenir"),
                 Title = "Select Room"
             };
+#if WORKPLACE_NATIVE_API
+            RoomList.SelectedIndexChanged += Room_Picked_cs;
+#else
             RoomList.SelectedIndexChanged += SelectLeaveCommand;
+#endif
             RoomList.SetBinding(Picker.ItemsSourceProperty, "RoomList");
             RoomList.ItemDisplayBinding = new Binding("WorkSpaceID");
             RoomList.SetBinding(Picker.SelectedItemProperty, "WorkSpaceID");

@@ -314,7 +314,7 @@ namespace SeldaLio.Views
                 }
                 catch (Exception)
                 {
-
+                    UserDialogs.Instance.Alert("Please check your Internet Connection");
                 }
             }
 
