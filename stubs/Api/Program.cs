@@ -99,10 +99,12 @@ namespace Api
 
         static void MapLogin(WebApplication app, Store store)
         {
-            // A null body tells the app that the name and password don't match.
-            app.MapGet("/User/GetUsersdetailsMob", (string Name, string Password) =>
+            // The name and password come in the request's body (UserName, Password); a null reply tells
+            // the app that they don't match.
+            app.MapPost("/User/GetUsersdetailsMob", async (HttpRequest request) =>
             {
-                var user = store.Table("Users").FirstOrDefault(u => Store.Text(u, "Name") == Name && Store.Text(u, "Password") == Password);
+                var login = await Body(request);
+                var user = store.Table("Users").FirstOrDefault(u => Store.Text(u, "Name") == Store.Text(login, "UserName") && Store.Text(u, "Password") == Store.Text(login, "Password"));
                 if (user == null) return Null();
                 var reply = Store.Parse(user.ToJsonString());
                 reply.Remove("Password");

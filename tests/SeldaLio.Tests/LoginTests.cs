@@ -1,4 +1,5 @@
 using System;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Plugin.Fingerprint;
@@ -78,6 +79,8 @@ namespace SeldaLio.Tests
             Assert.Equal(2, Settings.TypeID);
             Assert.Equal(2, Settings.StoreStaffID);
             Assert.Equal("digiOffice", welcome);
+            // The app sent the password in the body: the address form of the login takes none.
+            Assert.False((await new HttpClient().GetAsync(Server.Url + "/User/GetUsersdetailsMob?Name=ravi&Password=ravi@123")).IsSuccessStatusCode);
         }
 
         [Fact]

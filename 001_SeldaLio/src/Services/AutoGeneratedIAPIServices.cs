@@ -259,14 +259,13 @@ namespace SeldaLio.Services
         }
 
         /// <inheritdoc />
-        Task<SeldaLio.Models.LoginModel> global::SeldaLio.Services.IAPIServices.GetIDAUserDetails(string Name, string Password)
+        Task<SeldaLio.Models.LoginModel> global::SeldaLio.Services.IAPIServices.GetIDAUserDetails(SeldaLio.Models.LoginModel Content)
         {
-            // Name and Password are passed as two strings in this order. Where they end up in the
-            // request depends on the attributes on the interface method.
-            var arguments = new object[] { Name, Password };
+            // The user name and password go in the body of the POST, not in the address.
+            var arguments = new object[] { Content };
             // The result is a single LoginModel and not a collection. A body that fails to
             // deserialize surfaces as an exception from the awaited task.
-            return (Task<SeldaLio.Models.LoginModel>) requestBuilder.BuildRestResultFuncForMethod("GetIDAUserDetails", new Type[] { typeof(string), typeof(string) })(Client, arguments);
+            return (Task<SeldaLio.Models.LoginModel>) requestBuilder.BuildRestResultFuncForMethod("GetIDAUserDetails", new Type[] { typeof(SeldaLio.Models.LoginModel) })(Client, arguments);
         }
 
         /// <inheritdoc />

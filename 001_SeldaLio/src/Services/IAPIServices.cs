@@ -115,8 +115,8 @@ namespace SeldaLio.Services
 
         #endregion Profile
 
-        [Get("/User/GetUsersdetailsMob?Name={Name}&Password={Password}")]
-        Task<LoginModel> GetIDAUserDetails(string Name, string Password);
+        [Post("/User/GetUsersdetailsMob")]
+        Task<LoginModel> GetIDAUserDetails(LoginModel Content);
 
 
         [Get("/MobileUser/GetUserProfileMob?UserID={UserID}")]

@@ -95,8 +95,8 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading();
 
-                // LoginLN is filled but never sent; the request uses UserName and Password
-                // directly.
+                // LoginLN is sent as the body of the login request, so the password stays out of
+                // the address.
                 LoginLN.UserName = UserName;
                 LoginLN.Password = Password;
 
@@ -104,7 +104,7 @@ namespace SeldaLio.ViewModels
 
                 // A null reply means the credentials were not accepted; a thrown ApiException or
                 // network error lands in the catches instead.
-                loginobj = await RestService.For<IAPIServices>(BaseURl).GetIDAUserDetails(UserName, Password);
+                loginobj = await RestService.For<IAPIServices>(BaseURl).GetIDAUserDetails(LoginLN);
                 if (loginobj != null)
                 {
                     //in setting settings Variables are stored. Later,it is been called accross the app
