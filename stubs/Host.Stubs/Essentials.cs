@@ -1,7 +1,8 @@
 // Stand-in for the Xamarin.Essentials members that SeldaLio calls: on net10.0 the served package is a
 // reference assembly whose device members throw. What the device would answer comes from the public
 // static settings below: the display is a phone's, the location is unknown and a picker is cancelled
-// until a test or the start sets them. Preferences share the Plugin.Settings file.
+// until a test or the start sets them. Preferences share the Plugin.Settings file; SecureStorage, the
+// device's keystore-backed store, is kept in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +38,24 @@ namespace Xamarin.Essentials
         public static void Set(string key, bool value) => CrossSettings.Current.AddOrUpdateValue(key, value);
 
         public static void Set(string key, string value) => CrossSettings.Current.AddOrUpdateValue(key, value);
+    }
+
+    public static class SecureStorage
+    {
+        static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
+
+        public static Task<string> GetAsync(string key)
+        {
+            lock (Values)
+                return Task.FromResult(Values.TryGetValue(key, out var value) ? value : null);
+        }
+
+        public static Task SetAsync(string key, string value)
+        {
+            lock (Values)
+                Values[key] = value;
+            return Task.CompletedTask;
+        }
     }
 
     public enum NetworkAccess

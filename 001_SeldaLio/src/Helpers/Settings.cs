@@ -1,6 +1,7 @@
 using System;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
+using Xamarin.Essentials;
 
 namespace SeldaLio.Helpers
 {
@@ -1037,10 +1038,13 @@ namespace SeldaLio.Helpers
             set => AppSettings.AddOrUpdateValue(EmailKey, value);
         }
 
+        /// <summary>
+        /// Kept in the device's secure store (SecureStorage), not in the plain settings.
+        /// </summary>
         public static string StorePassword
         {
-            get => AppSettings.GetValueOrDefault(PasswordKey, SettingsPassword);
-            set => AppSettings.AddOrUpdateValue(PasswordKey, value);
+            get => SecureStorage.GetAsync(PasswordKey).Result ?? SettingsPassword;
+            set => SecureStorage.SetAsync(PasswordKey, value).Wait();
         }
 
         /// <summary>
