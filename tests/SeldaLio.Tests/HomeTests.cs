@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using Api;
 using Plugin.Fingerprint;
 using SeldaLio.Helpers;
@@ -68,6 +69,14 @@ namespace SeldaLio.Tests
                 var row = Server.Store.Table("Attendance").Last();
                 Assert.Equal((1, 1), (Store.Number(row, "UserID"), Store.Number(row, "StatusID")));
                 Assert.StartsWith("12, MG Road", Store.Text(row, "SigninLocation"));
+
+                // A punch out that the backend doesn't save (it has lost the punch in) is not a success.
+                Server.Store.Table("Attendance").Remove(row);
+                UserDialogs.LastAlert = null;
+                punchOut.SendClicked();
+                await Until(() => UserDialogs.LastAlert != null);
+                Assert.Equal("Cannot Save", UserDialogs.LastAlert);
+                Server.Store.Table("Attendance").Add(row);
 
                 punchOut.SendClicked();
                 await Until(() => Store.Number(row, "StatusID") == 2 && punchIn.IsVisible);

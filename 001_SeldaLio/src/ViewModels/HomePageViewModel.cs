@@ -376,11 +376,11 @@ namespace SeldaLio.ViewModels
 
 
                 long result = await RestService.For<IAPIServices>(BaseURl).UpdateAttendance(PunchoutObj);
-                // Both outcomes show the same success text. A zero result differs only in leaving
-                // the popup open and sending no local notification.
+                // A result of 0 counts as a failed save: the popup stays open and no local
+                // notification is sent.
                 if (result == 0)
                 {
-                    UserDialogs.Instance.Alert("Punch Out Details Captured Successfully", null, null);
+                    UserDialogs.Instance.Alert("Cannot Save", null, null);
                     GetAttendanceMobile();
                     UserDialogs.Instance.HideLoading();
                 }
