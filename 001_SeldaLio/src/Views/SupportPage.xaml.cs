@@ -30,7 +30,7 @@ namespace SeldaLio.Views
             UserName.Text = Settings.UserName;
             Building.Text = Settings.StoreBuildingText;
             // This is not awaited, so the constructor returns before the issue types arrive and
-            // the picker fills in later. Any failure is absorbed inside the method.
+            // the picker fills in later. A failure is reported inside the method.
             GetPriorityType();
             // The attachment sheet overlays the whole page, so it has to start hidden.
             // OnPicbuttonclicked shows it again.
@@ -78,6 +78,7 @@ namespace SeldaLio.Views
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Please check your Internet Connection");
             }
         }
 
@@ -134,7 +135,7 @@ namespace SeldaLio.Views
         }
         /// <summary>
         /// The tap handlers forward to async void methods, so the handler returns before the photo
-        /// is taken. Errors are swallowed inside those methods.
+        /// is taken. Errors are reported inside those methods.
         /// </summary>
         public void takeSIngleAPhotoFromCameraTappedCommand(object Sender, EventArgs args)
         {
@@ -169,15 +170,6 @@ namespace SeldaLio.Views
                     UserDialogs.Instance.HideLoading();
                     return;
                 }
-                // The delegate is re-run whenever the image source is loaded. Each run asks the
-                // media file for a new stream, independent of the copy made below.
-                ShareSinglePhotoNew = ImageSource.FromStream(() =>
-                {
-                    return file.GetStream();
-                });
-                ShareSinglePhoto.Source = ShareSinglePhotoNew;
-
-
                 // The bytes are copied out here so the upload does not depend on the media file
                 // staying readable. A new photo replaces the earlier bytes, and only one photo is
                 // ever kept.
@@ -186,13 +178,22 @@ namespace SeldaLio.Views
                     file.GetStream().CopyTo(Ms);
                     ImageByteCode = Ms.ToArray();
                 }
+                // The delegate is re-run whenever the image source is loaded. Each run asks the
+                // media file for a new stream, independent of the copy made above.
+                ShareSinglePhotoNew = ImageSource.FromStream(() =>
+                {
+                    return file.GetStream();
+                });
+                ShareSinglePhoto.Source = ShareSinglePhotoNew;
+
+
                 // The attachment sheet stays open if the copy throws, because this line is then
                 // never reached.
                 UploadSinglePhotoVis.IsVisible = false;
             }
             catch (System.Exception ex)
             {
-
+                UserDialogs.Instance.Alert("Cannot read the photo, please try again");
             }
         }
 
@@ -216,6 +217,11 @@ namespace SeldaLio.Views
                     UserDialogs.Instance.HideLoading();
                     return;
                 }
+                using (MemoryStream Ms = new MemoryStream())
+                {
+                    file.GetStream().CopyTo(Ms);
+                    ImageByteCode = Ms.ToArray();
+                }
                 ShareSinglePhotoNew = ImageSource.FromStream(() =>
                 {
                     return file.GetStream();
@@ -223,16 +229,11 @@ namespace SeldaLio.Views
                 ShareSinglePhoto.Source = ShareSinglePhotoNew;
 
 
-                using (MemoryStream Ms = new MemoryStream())
-                {
-                    file.GetStream().CopyTo(Ms);
-                    ImageByteCode = Ms.ToArray();
-                }
                 UploadSinglePhotoVis.IsVisible = false;
             }
             catch (System.Exception ex)
             {
-
+                UserDialogs.Instance.Alert("Cannot read the photo, please try again");
             }
         }
         public void CloseCommandPic(object Sender, EventArgs args)
@@ -270,8 +271,6 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.ShowLoading();
                 var MSupport = RestService.For<IAPIServices>(BaseURl);
                 // A result of 0 is treated as a failed save and any other value as success.
-                // Exceptions not listed in the catches below are not handled inside this async
-                // void method.
                 var Result = await MSupport.InsertSupportMob(mCheckIn);
 
                 if (Result == 0)
@@ -313,6 +312,12 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Error while saving data, Please contact us at Support@helpdesk.example");
 
+                return;
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
                 return;
             }
         } 
