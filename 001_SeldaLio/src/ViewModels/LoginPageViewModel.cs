@@ -85,8 +85,8 @@ namespace SeldaLio.ViewModels
         }
         #endregion
         /// <summary>
-        /// async void, so exceptions not caught below are not returned to the command and go
-        /// unobserved by the caller.
+        /// async void, so its outcome is not returned to the command; every failure ends in an
+        /// alert below.
         /// </summary>
         public async void LoginCommandfunc()
         {
@@ -155,6 +155,12 @@ namespace SeldaLio.ViewModels
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Please Enter Proper Credentials");
             }
+
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Please check your Internet Connection");
+            }
         }
 
         public async Task GetTokenForNotification()
@@ -205,6 +211,7 @@ namespace SeldaLio.ViewModels
             catch (Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Please check your Internet Connection");
             }
 
         }
