@@ -14,21 +14,24 @@ namespace Xamarin.Essentials
 {
     public struct DisplayInfo
     {
-        public DisplayInfo(double width, double height)
+        public DisplayInfo(double width, double height, double density)
         {
             Width = width;
             Height = height;
+            Density = density;
         }
 
         public double Width { get; }
 
         public double Height { get; }
+
+        public double Density { get; }
     }
 
     public static class DeviceDisplay
     {
-        /// <summary>The display in physical pixels; a phone's by default.</summary>
-        public static DisplayInfo MainDisplayInfo { get; set; } = new DisplayInfo(1080, 2340);
+        /// <summary>The display in physical pixels and its density; a phone's by default.</summary>
+        public static DisplayInfo MainDisplayInfo { get; set; } = new DisplayInfo(1080, 2340, 2.625);
     }
 
     public static class Preferences

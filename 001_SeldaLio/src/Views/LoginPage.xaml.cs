@@ -45,9 +45,9 @@ namespace SeldaLio.Views
             {
                 Action<double> callback = input => MyDraggableView.HeightRequest = input;
                 double startingHeight = 0;
-                // MainDisplayInfo.Height is in physical pixels, not device-independent units, so
-                // the panel's final height depends on screen density as well as screen size.
-                double endingHeight = mainDisplayInfo.Height/3;
+                // MainDisplayInfo.Height is in physical pixels; dividing by Density gives the
+                // device-independent units that HeightRequest takes.
+                double endingHeight = mainDisplayInfo.Height/mainDisplayInfo.Density/3;
                 uint rate = 32;
                 uint length = 750;
                 Easing easing = Easing.CubicOut;
@@ -76,7 +76,7 @@ namespace SeldaLio.Views
             Action<double> callback = input => MyDraggableView.HeightRequest = input;
             // This starts from a third of the display even if the panel was last raised to 1100,
             // so the panel jumps before sliding down.
-            double startingHeight = mainDisplayInfo.Height/3;
+            double startingHeight = mainDisplayInfo.Height/mainDisplayInfo.Density/3;
             double endingHeight = 0;
             uint rate = 32;
             uint length = 550;
