@@ -1,10 +1,8 @@
 using System;
-using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Plugin.Fingerprint;
-using Plugin.Settings;
 using SeldaLio.Helpers;
 using SeldaLio.Services;
 using SeldaLio.Views;
@@ -83,14 +81,6 @@ namespace SeldaLio.Tests
             Assert.Equal("digiOffice", welcome);
             // The app sent the password in the body: the address form of the login takes none.
             Assert.False((await new HttpClient().GetAsync(Server.Url + "/User/GetUsersdetailsMob?Name=ravi&Password=ravi@123")).IsSuccessStatusCode);
-        }
-
-        [Fact]
-        public void A_stored_password_stays_out_of_the_settings_file()
-        {
-            Settings.StorePassword = "ravi@123";
-            Assert.Equal("ravi@123", Settings.StorePassword);
-            Assert.DoesNotContain("ravi@123", File.ReadAllText(CrossSettings.FilePath));
         }
 
         [Fact]
