@@ -154,5 +154,44 @@ namespace SeldaLio.Tests
             var row = RowView(list, Row(list, i => ((LeaveModel)i).LeaveReason == "wedding"));
             Assert.Contains("Approved", Descendants(row).OfType<Label>().Where(l => l.IsVisible).Select(l => l.FormattedText?.ToString()));
         }
+
+        [Fact]
+        public async Task A_refused_document_and_a_failing_server_are_told_to_the_user()
+        {
+            // A scan larger than the server takes: the leave is stored without it.
+            var scan = Path.Combine(Path.GetTempPath(), "sick-scan.pdf");
+            using (var file = File.Create(scan)) file.SetLength(31_000_000);
+            FilePicker.FilePath = scan;
+            try
+            {
+                await Raise(1, 40, 41, "scan", page => page.PDFRecordTappedCommand(null, EventArgs.Empty));
+                await Dashboard();
+            }
+            finally
+            {
+                FilePicker.FilePath = null;
+            }
+            Assert.Equal("Please check your Internet Connection", UserDialogs.LastAlert);
+            Assert.Null(Store.Text(Stored("scan"), "PDFName"));
+            var leave = Store.Number(Stored("scan"), "ID");
+
+            Settings.StoreBaseAPIURLText = Server.Url + "/down";
+            var dashboard = new LeaveDashBoard();
+            await App.MainPage.Navigation.PushPopupAsync(dashboard);
+            await Until(() => UserDialogs.LastAlert == "Please check your Internet connection");
+            UserDialogs.LastAlert = null;
+            dashboard.TapCliente(null, new ItemTappedEventArgs(null, new LeaveModel { ID = leave }, 0));
+            await Until(() => UserDialogs.LastAlert == "Please check your Internet connection");
+
+            SignIn(2, "ravi", 2);
+            var approvals = new RequestApprovalDetailsPageViewModel(null, null);
+            UserDialogs.LastAlert = null;
+            approvals.ApproveCommand.Execute(new MasterModel { ID = leave });
+            await Until(() => UserDialogs.LastAlert == "Please check your Internet connection");
+            UserDialogs.LastAlert = null;
+            approvals.Reject.Execute(new MasterModel { ID = leave });
+            await Until(() => UserDialogs.LastAlert == "Please check your Internet connection");
+            Assert.Equal("Not Yet Approved", Status("scan"));
+        }
     }
 }

@@ -125,7 +125,7 @@ namespace SeldaLio.ViewModels
                 // StoreStaffID comes from the profile loaded at login; the second argument is
                 // passed as 1.
                 ObservableCollection<MasterModel> LeaveApprovalLists1 = await RestService.For<IAPIServices>(BaseURl).GetStaffLeavesMobile(Settings.StoreStaffID, 1);
-                // A null reply throws here and is swallowed by the empty catch, so the list stays
+                // A null reply throws here and is reported like a failed request; the list stays
                 // unchanged.
                 if (LeaveApprovalLists1.Count == 0)
                 {
@@ -177,7 +177,8 @@ namespace SeldaLio.ViewModels
             }
             catch (Exception ex)
             {
-                
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Please check your Internet connection");
             }
         }
 
@@ -187,28 +188,33 @@ namespace SeldaLio.ViewModels
         public async void ApproveCommandfunc(object model)
         {
             
-
-            MasterModel getdata = model as MasterModel;
-            MasterModel mastmodel = new MasterModel()
+            try
             {
-                ID = getdata.ID,
-                LeaveReason = "Leave Approved",
-                Status1 = "Approved",
-                SDateOfLeave = getdata.SDateOfLeave,
-                EDateOfLeave = getdata.EDateOfLeave
-            };
+                MasterModel getdata = model as MasterModel;
+                MasterModel mastmodel = new MasterModel()
+                {
+                    ID = getdata.ID,
+                    LeaveReason = "Leave Approved",
+                    Status1 = "Approved",
+                    SDateOfLeave = getdata.SDateOfLeave,
+                    EDateOfLeave = getdata.EDateOfLeave
+                };
 
-            var actresult = await RestService.For<IAPIServices>(BaseURl).UpdateStaffLeaves(mastmodel);
-            // A nonzero result counts as success. On zero no message is shown; exceptions from
-            // this async void method go unobserved.
-            if (actresult != 0)
-            {
-                 // Reloads the list so the row's flags reflect the new status; not awaited, so the
-                 // alert can appear before the list refreshes.
-                 GetStaffLeavesMobile();
-                    UserDialogs.Instance.Alert("Leave Request Approved Successfully");
+                var actresult = await RestService.For<IAPIServices>(BaseURl).UpdateStaffLeaves(mastmodel);
+                // A nonzero result counts as success. On zero no message is shown; a failed request
+                // is reported by the catch below.
+                if (actresult != 0)
+                {
+                     // Reloads the list so the row's flags reflect the new status; not awaited, so the
+                     // alert can appear before the list refreshes.
+                     GetStaffLeavesMobile();
+                        UserDialogs.Instance.Alert("Leave Request Approved Successfully");
+                }
             }
-
+            catch (Exception)
+            {
+                UserDialogs.Instance.Alert("Please check your Internet connection");
+            }
         }
         /// <summary>
         /// Same as approve, but sends status Rejected with its own reason text.
@@ -216,23 +222,29 @@ namespace SeldaLio.ViewModels
         public async void Rejectfunc(object model)
         {
 
-
-            MasterModel getdata = model as MasterModel;
-            MasterModel mastmodel = new MasterModel()
+            try
             {
-                ID = getdata.ID,
-                LeaveReason = "Leave Rejected",
-                Status1 = "Rejected",
-                SDateOfLeave = getdata.SDateOfLeave,
-                EDateOfLeave = getdata.EDateOfLeave
-            };
+                MasterModel getdata = model as MasterModel;
+                MasterModel mastmodel = new MasterModel()
+                {
+                    ID = getdata.ID,
+                    LeaveReason = "Leave Rejected",
+                    Status1 = "Rejected",
+                    SDateOfLeave = getdata.SDateOfLeave,
+                    EDateOfLeave = getdata.EDateOfLeave
+                };
 
-            var actresult = await RestService.For<IAPIServices>(BaseURl).UpdateStaffLeaves(mastmodel);
-            if (actresult != 0)
-            {
-                GetStaffLeavesMobile();                
-                UserDialogs.Instance.Alert("Leave Request Rejected Successfully");
+                var actresult = await RestService.For<IAPIServices>(BaseURl).UpdateStaffLeaves(mastmodel);
+                if (actresult != 0)
+                {
+                    GetStaffLeavesMobile();                
+                    UserDialogs.Instance.Alert("Leave Request Rejected Successfully");
                 
+                }
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.Alert("Please check your Internet connection");
             }
         }
     }

@@ -189,15 +189,22 @@ namespace SeldaLio.Views
             });
         }
         /// <summary>
-        /// async void, so the caller cannot await it. A failing cancel call is not caught here, and
-        /// the list is not reloaded.
+        /// async void, so the caller cannot await it. A failing cancel call shows the connection
+        /// alert, and the list is not reloaded.
         /// </summary>
         private async void CancelLeave(long ID, long NoOfDays, long LeaveTypeID,string Status)
         {
-           await RestService.For<IAPIServices>(BaseURl).CancelLeave(ID, NoOfDays, Settings.UserID, LeaveTypeID,Status);
-            // Reloads only after the cancel call completes, so the list reflects the server's new
-            // state.
-            GetLeavesListMob();
+            try
+            {
+               await RestService.For<IAPIServices>(BaseURl).CancelLeave(ID, NoOfDays, Settings.UserID, LeaveTypeID,Status);
+                // Reloads only after the cancel call completes, so the list reflects the server's new
+                // state.
+                GetLeavesListMob();
+            }
+            catch (Exception)
+            {
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Please check your Internet connection");
+            }
         }
     }
 }

@@ -330,16 +330,19 @@ namespace SeldaLio.Views
                                     // uploaded only when one was picked. The upload sends the
                                     // multipart content built when the file was picked, not a
                                     // fresh read.
-                                    if ((FileName!=null)&& (result!=0))
+                                    if ((FileName!=null)&& (result!=0) && !await InsertLeadDocumentsVideoMobile())
                                     {
                                         // The upload is awaited so it finishes before the popup
-                                        // closes. It swallows its own errors, so a failed upload
-                                        // still shows the success message.
-                                        await InsertLeadDocumentsVideoMobile();
-
+                                        // closes. A failed upload leaves the leave without its
+                                        // document, and the user is told so instead of the
+                                        // success messages.
+                                        UserDialogs.Instance.Alert("Please check your Internet Connection", null, null);
                                     }
-                                    UserDialogs.Instance.Alert("Your leave request has been sent for approval successfully", null, null);
-                                    UserDialogs.Instance.Alert("Saved successfully", null, null);
+                                    else
+                                    {
+                                        UserDialogs.Instance.Alert("Your leave request has been sent for approval successfully", null, null);
+                                        UserDialogs.Instance.Alert("Saved successfully", null, null);
+                                    }
                                     // The two notification methods are async void and are not
                                     // awaited. They keep reading Reason and the date pickers after
                                     // this popup has been popped.
@@ -376,17 +379,18 @@ namespace SeldaLio.Views
                                 }
                                 else
                                 {
-                                    if ((FileName != null) && (result != 0))
+                                    if ((FileName != null) && (result != 0) && !await InsertLeadDocumentsVideoMobile())
                                     {
-                                        await InsertLeadDocumentsVideoMobile();
-
+                                        UserDialogs.Instance.Alert("Please check your Internet Connection", null, null);
                                     }
-
-                                    UserDialogs.Instance.Alert("Your leave request has been sent for Approval Successfully", null, null);
+                                    else
+                                    {
+                                        UserDialogs.Instance.Alert("Your leave request has been sent for Approval Successfully", null, null);
+                                        UserDialogs.Instance.Alert("Saved successfully", null, null);
+                                    }
                                    
                                     InsertNotification();
                                     InsertNotification1();
-                                    UserDialogs.Instance.Alert("Saved successfully", null, null);
                                     Navigation.PopPopupAsync(false);
                                     Navigation.PushPopupAsync(new LeaveDashBoard(),true);
                                 }
@@ -468,8 +472,9 @@ namespace SeldaLio.Views
                 ShareSinglePhoto.Source = ShareSinglePhotoNew;
                 // Any photo replaces the bytes of the previous one, so only one image is sent.
                 using (var memoryStream = new MemoryStream())
+                using (var photoStream = file.GetStream())
                 {
-                    file.GetStream().CopyTo(memoryStream);
+                    photoStream.CopyTo(memoryStream);
                     ImageByteCode = memoryStream.ToArray();
                 }
 
@@ -507,8 +512,9 @@ namespace SeldaLio.Views
 
                 ShareSinglePhoto.Source = ShareSinglePhotoNew;
                 using (var memoryStream = new MemoryStream())
+                using (var photoStream = file.GetStream())
                 {
-                    file.GetStream().CopyTo(memoryStream);
+                    photoStream.CopyTo(memoryStream);
                     ImageByteCode = memoryStream.ToArray();
                 }
                 UploadSinglePhotoVis.IsVisible = false;
@@ -624,9 +630,11 @@ namespace SeldaLio.Views
                     {
                         UploadSinglePhotoVis.IsVisible = false;
                         PdfiiVis.IsVisible = true;
-                        // Every accepted pick adds another part to the same content object, and
-                        // nothing here removes earlier parts. FileName is set for any picked file,
-                        // but a part is added only for the four listed extensions.
+                        // Every accepted pick replaces the content, so only the last picked file
+                        // is uploaded. FileName is set for any picked file, but a part is added
+                        // only for the four listed extensions.
+                        content.Dispose();
+                        content = new MultipartFormDataContent();
                         content.Add(new StreamContent(await result.OpenReadAsync()), "dkdk", result.FileName);
                     }
                 }
@@ -643,7 +651,7 @@ namespace SeldaLio.Views
             }
         }
 
-        private async Task InsertLeadDocumentsVideoMobile()
+        private async Task<bool> InsertLeadDocumentsVideoMobile()
         {
             try
             {
@@ -657,17 +665,20 @@ namespace SeldaLio.Views
                     url + "/MobileUser/UpdateLeavesPDF?ID=" + Staffid + "&FileName=" + Uri.EscapeDataString(FileName),
                     content);
                 bool success = response.IsSuccessStatusCode;
+                return success;
             }
-            catch (Exception) { }
+            catch (Exception) { return false; }
         }
 
         private async Task<double> GetStreamSizeAsync(FileResult result)
         {
             try
             {
-                var stream = await result.OpenReadAsync();
-                // The byte length is turned into kilobytes. For example, 2048 bytes gives 2.00 KB.
-                return stream.Length / 1024d;
+                using (var stream = await result.OpenReadAsync())
+                {
+                    // The byte length is turned into kilobytes. For example, 2048 bytes gives 2.00 KB.
+                    return stream.Length / 1024d;
+                }
             }
             catch
             {
