@@ -98,6 +98,18 @@ namespace SeldaLio.Tests
             await Until(() => Store.Text(claim, "FileName") == "bill.pdf");
             Assert.Equal("Approved", Store.Text(claim, "ApprovalStatus"));
             Assert.Equal(Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("%PDF")), Store.Text(claim, "ImageByteCode"));
+
+            // A photo of the bill picked as a file is uploaded the same way.
+            Xamarin.Essentials.FilePicker.FilePath = Path.Combine(Path.GetTempPath(), "bill.jpg");
+            File.WriteAllBytes(Xamarin.Essentials.FilePicker.FilePath, new byte[] { 4, 5 });
+            page = await Fill(0, 0, "8");
+            Tap(page, "Add invoices");
+            Tap(page, "SAVE");
+
+            await Until(() => Popup == null);
+            claim = Server.Store.Table("Expenses").Last();
+            await Until(() => Store.Text(claim, "FileName") == "bill.jpg");
+            Assert.Equal(Convert.ToBase64String(new byte[] { 4, 5 }), Store.Text(claim, "ImageByteCode"));
         }
 
         [Fact]
@@ -112,6 +124,49 @@ namespace SeldaLio.Tests
             page.FindByName<CustomEntry>("ExpenceAmount").Text = "12";
             Tap(page, "SAVE");
             Assert.Equal("Please Upload Expense Attachment", UserDialogs.LastAlert);
+
+            // A file of a kind the claim does not take is no attachment either.
+            Xamarin.Essentials.FilePicker.FilePath = Path.Combine(Path.GetTempPath(), "bill.docx");
+            File.WriteAllText(Xamarin.Essentials.FilePicker.FilePath, "bill");
+            Tap(page, "Add invoices");
+            UserDialogs.LastAlert = null;
+            Tap(page, "SAVE");
+            Assert.Equal("Please Upload Expense Attachment", UserDialogs.LastAlert);
+            Assert.Equal(count, Server.Store.Table("Expenses").Count);
+            Assert.Same(page, Popup);
+        }
+
+        [Fact]
+        public async Task A_refused_invoice_and_a_failing_server_are_told_to_the_user()
+        {
+            // An invoice larger than the server takes: the claim is stored without it.
+            Xamarin.Essentials.FilePicker.FilePath = Path.Combine(Path.GetTempPath(), "invoice-scan.pdf");
+            using (var file = File.Create(Xamarin.Essentials.FilePicker.FilePath)) file.SetLength(31_000_000);
+            var page = await Fill(0, 3, "99");
+            Tap(page, "Add invoices");
+            Tap(page, "SAVE");
+
+            await Until(() => Popup == null);
+            Assert.Equal("Please check your Internet Connection", UserDialogs.LastAlert);
+            Assert.Null(Store.Text(Server.Store.Table("Expenses").Last(), "ImageByteCode"));
+
+            // The server down: nothing is stored and the form stays open. With no lists to pick
+            // from, the project and type are stored as their pickers store them.
+            var count = Server.Store.Table("Expenses").Count;
+            Settings.StoreBaseAPIURLText = Server.Url + "/down";
+            page = new RaiseExpenseRequestPage();
+            await Shown.Navigation.PushPopupAsync(page);
+            Settings.StoreProjectNameText = "Harbour Tower";
+            Settings.StoreExpencesID = 4;
+            page.FindByName<CustomEntry>("ExpenseLocation").Text = "Harbour site";
+            page.FindByName<CustomEntry>("ExpenceAmount").Text = "99";
+            page.FindByName<CustomEditor>("Comments").Text = "Client lunch";
+            Tap(page, "Add invoices");
+            UserDialogs.LastAlert = null;
+            Tap(page, "SAVE");
+
+            await Until(() => UserDialogs.LastAlert != null);
+            Assert.Equal("Please check your Internet Connection", UserDialogs.LastAlert);
             Assert.Equal(count, Server.Store.Table("Expenses").Count);
             Assert.Same(page, Popup);
         }

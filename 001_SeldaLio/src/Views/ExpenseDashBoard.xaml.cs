@@ -182,7 +182,7 @@ namespace SeldaLio.Views
                 // A zero response is treated as not cancelled, so the list reloads only for a
                 // nonzero result.
                 if (response != 0)
-                { GetExpensesListMob();
+                { await GetExpensesListMob();
                 }
                 UserDialogs.Instance.HideLoading();
             }

@@ -280,13 +280,15 @@ namespace SeldaLio.Views
                     Text = $"File Name: {result.FileName} ({string.Format("{0:0.00} KB", kbdelement)})";
                     var path = result.FullPath;
                     var filename = result.FileName;
-                    FileName = result.FileName;
                     string extension = System.IO.Path.GetExtension(result.FileName).ToLowerInvariant();
 
-                    if (extension == ".pdf" || extension == ".jpeg" || extension == ".png" || extension == ".gif")
+                    if (extension == ".pdf" || extension == ".jpg" || extension == ".jpeg" || extension == ".png" || extension == ".gif")
                     {
+                        FileName = result.FileName;
                         UploadSinglePhotoVis.IsVisible = false;
                         PdfiiVis.IsVisible = true;
+                        content.Dispose();
+                        content = new MultipartFormDataContent();
                         content.Add(new StreamContent(await result.OpenReadAsync()), "dkdk", result.FileName);
                     }
                 }
@@ -309,8 +311,10 @@ namespace SeldaLio.Views
 
             try
             {
-                var stream = await result.OpenReadAsync();
-                return stream.Length / 1024.0;
+                using (var stream = await result.OpenReadAsync())
+                {
+                    return stream.Length / 1024.0;
+                }
             }
             catch
             {
@@ -352,8 +356,9 @@ namespace SeldaLio.Views
                 ShareSinglePhoto.Source = ShareSinglePhotoNew;
 
                 using (var memoryStream = new MemoryStream())
+                using (var photoStream = file.GetStream())
                 {
-                    file.GetStream().CopyTo(memoryStream);
+                    photoStream.CopyTo(memoryStream);
 
                     ImageByteCode = memoryStream.ToArray();
                 }
@@ -395,8 +400,9 @@ namespace SeldaLio.Views
                 ShareSinglePhoto.Source = ShareSinglePhotoNew;
 
                 using (var memoryStream = new MemoryStream())
+                using (var photoStream = file.GetStream())
                 {
-                    file.GetStream().CopyTo(memoryStream);
+                    photoStream.CopyTo(memoryStream);
 
                     ImageByteCode = memoryStream.ToArray();
                 }
@@ -476,11 +482,12 @@ namespace SeldaLio.Views
                         result = await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(ExpenseRequestModel);
 
                         ID = result;
+                        var uploaded = true;
                         if (this.FileName != null)
                         {
                             if (result != 0)
                             {
-                                await InsertLeadDocumentsVideoMobile();
+                                uploaded = await InsertLeadDocumentsVideoMobile();
 
                             }
                         }
@@ -490,7 +497,8 @@ namespace SeldaLio.Views
                         }
                         else
                         {
-                            UserDialogs.Instance.Alert("Your Expense Request has been sent for Approval Successfully", null, null);
+                            // A claim whose file was not stored is told to the user instead of the success message.
+                            UserDialogs.Instance.Alert(uploaded ? "Your Expense Request has been sent for Approval Successfully" : "Please check your Internet Connection", null, null);
                             notificationManager.SendNotification("Expense Request", "Your Expense Request has been sent for Approval Successfully");
                             Navigation.PopPopupAsync(false);
 
@@ -555,11 +563,12 @@ namespace SeldaLio.Views
                         result = await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(ExpenseRequestModel);
 
                         ID = result;
+                        var uploaded = true;
                         if (this.FileName != null)
                         {
                             if (result != 0)
                             {
-                                await InsertLeadDocumentsVideoMobile();
+                                uploaded = await InsertLeadDocumentsVideoMobile();
 
                             }
                         }
@@ -570,7 +579,7 @@ namespace SeldaLio.Views
                         }
                         else
                         {
-                            UserDialogs.Instance.Alert("Your Expense Request has been sent for Approval Successfully", null, null);
+                            UserDialogs.Instance.Alert(uploaded ? "Your Expense Request has been sent for Approval Successfully" : "Please check your Internet Connection", null, null);
                             notificationManager.SendNotification("Expense Request", "Your Expense Request has been sent for Approval Successfully");
                             Navigation.PopPopupAsync(false);
 
@@ -589,6 +598,7 @@ namespace SeldaLio.Views
                 }
                 catch (Exception)
                 {
+                    UserDialogs.Instance.Alert("Please check your Internet Connection", null, null);
                 }
             }
             else
@@ -597,18 +607,20 @@ namespace SeldaLio.Views
             }
         }
 
-        private async Task InsertLeadDocumentsVideoMobile()
+        private async Task<bool> InsertLeadDocumentsVideoMobile()
         {
             try
             {
                 var baseurl = BaseURl;
-                var fileurl = baseurl +"/MobileUser/UpdateExpensePDF?ID="+ID.ToString()+"&FileName="+FileName;
+                var fileurl = baseurl +"/MobileUser/UpdateExpensePDF?ID="+ID.ToString()+"&FileName="+Uri.EscapeDataString(FileName);
 
                 HttpClient _client = new HttpClient();
                 var response = await _client.PostAsync(fileurl, content);
+                return response.IsSuccessStatusCode;
             }
             catch (Exception)
             {
+                return false;
             }
         }
 
