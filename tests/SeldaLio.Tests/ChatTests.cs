@@ -1,11 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Api;
 using Plugin.FilePicker;
 using Plugin.Media;
+using Prism.Navigation;
+using Rg.Plugins.Popup.Extensions;
 using SeldaLio.Helpers;
 using SeldaLio.Models;
 using SeldaLio.ViewModels;
@@ -82,7 +86,84 @@ namespace SeldaLio.Tests
             Assert.True(shown[0].SameUser && shown[2].SameUserPhoto && shown[3].SameUserDoc && shown[3].pdfvis);
 
             ((SlackChatsPageViewModel)chat.BindingContext).OpenPDfCommand.Execute(shown[3]);
-            Assert.EndsWith("url=" + Store.Text(sent[3], "PDFUrl"), Forms.LastOpenedUri.ToString());
+            Assert.EndsWith("url=" + Uri.EscapeDataString(Store.Text(sent[3], "PDFUrl")), Forms.LastOpenedUri.ToString());
+        }
+
+        /// <summary>Opens the chat popup on the group that was opened last.</summary>
+        async Task<ChatPage> OpenPopup()
+        {
+            var popup = new ChatPage();
+            await App.MainPage.Navigation.PushPopupAsync(popup);
+            await Until(() => Find<ListView>(popup, _ => true).ItemsSource != null);
+            return popup;
+        }
+
+        [Fact]
+        public async Task The_chat_popup_shows_a_message_once_on_its_side_and_its_upload_panel_closes()
+        {
+            await Send(await OpenGroup("Head Office"), "Site visit at ten");
+            var popup = await OpenPopup();
+            var list = Find<ListView>(popup, _ => true);
+            var index = list.ItemsSource.Cast<ChatModel>().ToList().FindIndex(m => m.Messages == "Site visit at ten");
+            var bubbles = ((StackLayout)((StackLayout)RowView(list, index)).Children[0]).Children;
+            Assert.Same(bubbles[0], Assert.Single(bubbles, b => b.IsVisible));
+            Assert.Contains(Descendants(bubbles[0]).OfType<Label>(), l => l.Text == "Site visit at ten");
+
+            var panel = ((AbsoluteLayout)popup.Content).Children[1];
+            Assert.False(panel.IsVisible);
+            popup.OpenPopUpCommand(null, EventArgs.Empty);
+            Assert.True(panel.IsVisible);
+            var close = Find<FFImageLoading.Forms.CachedImage>(popup, i => i.Source is FileImageSource f && f.File == "closeclose");
+            ((TapGestureRecognizer)close.GestureRecognizers[0]).SendTapped(close);
+            Assert.False(panel.IsVisible);
+        }
+
+        [Fact]
+        public async Task Leaving_the_chat_stops_its_polling_and_the_popup_polls_again_when_shown_again()
+        {
+            var chat = await OpenGroup("Head Office");
+            var chats = (SlackChatsPageViewModel)chat.BindingContext;
+            await Send(chat, "Back in five");
+            await Until(() => chats.MessagesList?.Any(m => m.Messages == "Back in five") == true);
+            var popup = await OpenPopup();
+            var list = Find<ListView>(popup, _ => true);
+
+            // Back from the chat page, Prism destroys its view model; the popup is closed.
+            await Shown.Navigation.PopAsync();
+            (chats as IDestructible)?.Destroy();
+            popup.ClosePopup(null, EventArgs.Empty);
+            await Task.Delay(500);
+            chats.MessagesList = null;
+            list.ItemsSource = null;
+            await Task.Delay(TimeSpan.FromSeconds(16));
+            Assert.Null(chats.MessagesList);
+            Assert.Null(list.ItemsSource);
+
+            await App.MainPage.Navigation.PushPopupAsync(popup);
+            await Until(() => list.ItemsSource != null);
+        }
+
+        [Fact]
+        public async Task A_send_with_the_server_unreachable_tells_the_user_on_the_chat_page_and_on_the_chat_popup()
+        {
+            const string NoInternet = "Not able to save due to poor or no internet. Please kindly check your internet connection and try again";
+            // A loopback port that nothing listens on.
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            Settings.StoreBaseAPIURLText = "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+
+            var popup = new ChatPage();
+            await App.MainPage.Navigation.PushPopupAsync(popup);
+            Find<Entry>(popup, _ => true).Text = "Anyone there?";
+            popup.chatSendCommandFunc();
+            await Until(() => UserDialogs.LastAlert == NoInternet);
+
+            UserDialogs.LastAlert = null;
+            await Shown.Navigation.PushAsync(new SlackChatsPage());
+            Find<Entry>(Shown, _ => true).Text = "Anyone there?";
+            Find<ImageButton>(Shown, _ => true).Command.Execute(null);
+            await Until(() => UserDialogs.LastAlert == NoInternet);
         }
 
         [Fact]

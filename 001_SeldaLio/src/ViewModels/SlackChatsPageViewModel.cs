@@ -30,7 +30,7 @@ namespace SeldaLio.ViewModels
     /// into a layout by sender and attachment kind, and sends text, photos and documents. The group
     /// and user come from Settings, not from navigation parameters.
     /// </summary>
-    public class SlackChatsPageViewModel : BindableBase
+    public class SlackChatsPageViewModel : BindableBase, IDestructible
     {
         private INavigationService _navigationService;
 
@@ -44,15 +44,25 @@ namespace SeldaLio.ViewModels
             _navigationService = navigationService;
             GetMessages();
 
-            // The timer is started here and never stopped in this class, so polling goes on for as
-            // long as the callback returns true.
+            // The timer runs until the view model is destroyed, so a chat page that was left no
+            // longer polls.
             Device.StartTimer(new TimeSpan(0, 0, 5), () =>
              {
+                 if (destroyed)
+                     return false;
                  GetMessages();
                  return true; // True = Repeat again, False = Stop the timer
              });
 
         }
+
+        bool destroyed;
+
+        public void Destroy()
+        {
+            destroyed = true;
+        }
+
         /// <summary>
         /// Each read of these properties builds a new command. Bindings read them once, so this
         /// gives no shared state between reads.
@@ -325,24 +335,23 @@ namespace SeldaLio.ViewModels
             set { SetProperty(ref _PPT, value); }
         }
         /// <summary>
-        /// The document URL is stored in Settings.StorePDFUrl and appended to the online viewer
-        /// address without encoding. A URL holding '&amp;' or '#' is therefore split by the
-        /// viewer's own query parsing.
+        /// The document URL is stored in Settings.StorePDFUrl and appended, encoded, to the online
+        /// viewer address.
         /// </summary>
         public void OpenPDfCommandfunc(ChatModel model)
         {
             Settings.StorePDFUrl = model.PDFUrl;
-            Device.OpenUri(new Uri("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Settings.StorePDFUrl));
+            Device.OpenUri(new Uri("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Uri.EscapeDataString(Settings.StorePDFUrl)));
         }
         public void OpenDOCCommandFunc(ChatModel model)
         {
             Settings.StorePDFUrl = model.WordURL;
-            Device.OpenUri(new Uri("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Settings.StorePDFUrl));
+            Device.OpenUri(new Uri("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Uri.EscapeDataString(Settings.StorePDFUrl)));
         }
         public void OpenExcelCommandFunc(ChatModel model)
         {
             Settings.StorePDFUrl = model.ExcelURL;
-            Device.OpenUri(new Uri("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Settings.StorePDFUrl));
+            Device.OpenUri(new Uri("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Uri.EscapeDataString(Settings.StorePDFUrl)));
         }
         /// <summary>
         /// PowerPoint files are uploaded through the PDF endpoint (GetFile accepts "pptx"), so
@@ -351,7 +360,7 @@ namespace SeldaLio.ViewModels
         public void OpenPptCommandFunc(ChatModel model)
         {
             Settings.StorePDFUrl = model.PDFUrl;
-            Device.OpenUri(new Uri("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Settings.StorePDFUrl));
+            Device.OpenUri(new Uri("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Uri.EscapeDataString(Settings.StorePDFUrl)));
         }
 
 
@@ -855,7 +864,7 @@ namespace SeldaLio.ViewModels
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Error while saving data, Please contact us at helpdesk@example.com");
             }
-            catch (Exception ex) when (ex is System.Net.WebException || ex is HttpRequestException)
+            catch (Exception ex) when (ex is System.Net.WebException || ex is HttpRequestException || ex is ApiRequestException)
             {
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");

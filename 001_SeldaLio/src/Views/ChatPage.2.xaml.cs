@@ -241,6 +241,7 @@ namespace SeldaLio.Views
             };
             var closeTap = new TapGestureRecognizer();
             closeTap.SetBinding(TapGestureRecognizer.CommandProperty, "closeSignUpNewUserPopupVis");
+            closeTap.Tapped += (sender, e) => UploadDocsVis.IsVisible = false;
             closeImage.GestureRecognizers.Add(closeTap);
             Grid.SetRow(closeImage, 0);
             Grid.SetColumn(closeImage, 1);

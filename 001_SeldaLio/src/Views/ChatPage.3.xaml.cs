@@ -14,42 +14,47 @@ namespace SeldaLio.Views
         {
             var messages = new StackLayout { VerticalOptions = LayoutOptions.EndAndExpand };
             // Each bubble type is added twice: the wide left margin (60 or 190) pushes a gray
-            // bubble to the right side, the wide right margin pushes a sky-blue one to the left.
-            messages.Children.Add(CreateTextBubble(new Thickness(60, 4, 12, 4), BubbleGray));
-            messages.Children.Add(CreateTextBubble(new Thickness(12, 4, 60, 4), Color.SkyBlue));
-            messages.Children.Add(CreatePhotoBubble(new Thickness(190, 4, 12, 4), BubbleGray));
-            messages.Children.Add(CreatePhotoBubble(new Thickness(12, 4, 190, 4), Color.SkyBlue));
-            messages.Children.Add(CreateDocumentBubble(new Thickness(190, 4, 12, 4), BubbleGray));
-            messages.Children.Add(CreateDocumentBubble(new Thickness(12, 4, 190, 4), Color.SkyBlue));
+            // bubble of one's own to the right side, the wide right margin pushes a sky-blue one of
+            // others to the left. The message's flags leave only its own side and type showing.
+            messages.Children.Add(CreateTextBubble(new Thickness(60, 4, 12, 4), BubbleGray, "SameUser"));
+            messages.Children.Add(CreateTextBubble(new Thickness(12, 4, 60, 4), Color.SkyBlue, "DiffUser"));
+            messages.Children.Add(CreatePhotoBubble(new Thickness(190, 4, 12, 4), BubbleGray, "SameUserPhoto"));
+            messages.Children.Add(CreatePhotoBubble(new Thickness(12, 4, 190, 4), Color.SkyBlue, "DiffUserPhoto"));
+            messages.Children.Add(CreateDocumentBubble(new Thickness(190, 4, 12, 4), BubbleGray, "SameUserDoc"));
+            messages.Children.Add(CreateDocumentBubble(new Thickness(12, 4, 190, 4), Color.SkyBlue, "DiffUserDoc"));
 
             var root = new StackLayout { VerticalOptions = LayoutOptions.EndAndExpand };
             root.Children.Add(messages);
             return new ViewCell { View = root };
         }
 
-        private static StackLayout CreateTextBubble(Thickness padding, Color background)
+        private static StackLayout CreateTextBubble(Thickness padding, Color background, string visibilityPath)
         {
             var grid = CreateBubbleGrid(GridLength.Auto);
-            grid.Children.Add(new Label
+            var message = new Label
             {
                 TextColor = Color.Black,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HorizontalTextAlignment = TextAlignment.Start,
                 FontSize = 14
-            }, 0, 1);
+            };
+            message.SetBinding(Label.TextProperty, "Messages");
+            grid.Children.Add(message, 0, 1);
             AddTimeLabel(grid);
-            return WrapInBubble(grid, padding, background, true);
+            return WrapInBubble(grid, padding, background, true, visibilityPath);
         }
 
-        private static StackLayout CreatePhotoBubble(Thickness padding, Color border)
+        private static StackLayout CreatePhotoBubble(Thickness padding, Color border, string visibilityPath)
         {
             var grid = CreateBubbleGrid(new GridLength(200));
-            grid.Children.Add(new CachedImage { HeightRequest = 210, WidthRequest = 150 }, 0, 1);
+            var photo = new CachedImage { HeightRequest = 210, WidthRequest = 150 };
+            photo.SetBinding(CachedImage.SourceProperty, "PhotoUrl");
+            grid.Children.Add(photo, 0, 1);
             AddTimeLabel(grid);
-            return WrapInBubble(grid, padding, border, false);
+            return WrapInBubble(grid, padding, border, false, visibilityPath);
         }
 
-        private StackLayout CreateDocumentBubble(Thickness padding, Color border)
+        private StackLayout CreateDocumentBubble(Thickness padding, Color border, string visibilityPath)
         {
             var grid = CreateBubbleGrid(new GridLength(150));
             // All four icons share row 1 and overlap; the per-type visibility bindings are meant
@@ -59,7 +64,7 @@ namespace SeldaLio.Views
             grid.Children.Add(CreateDocumentIcon("sampleexcel", "excelvis", "OpenExcelCommand"), 0, 1);
             grid.Children.Add(CreateDocumentIcon("sampleppt", "pptvis", "OpenPptCommand"), 0, 1);
             AddTimeLabel(grid);
-            return WrapInBubble(grid, padding, border, false);
+            return WrapInBubble(grid, padding, border, false, visibilityPath);
         }
 
         private CachedImage CreateDocumentIcon(string source, string visibilityPath, string commandName)
@@ -88,12 +93,14 @@ namespace SeldaLio.Views
             grid.RowDefinitions.Add(new RowDefinition { Height = middleRow });
             grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            grid.Children.Add(new Label
+            var name = new Label
             {
                 TextColor = NameGreen,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 FontSize = 12
-            }, 0, 0);
+            };
+            name.SetBinding(Label.TextProperty, "UserName");
+            grid.Children.Add(name, 0, 0);
             return grid;
         }
 
@@ -101,15 +108,17 @@ namespace SeldaLio.Views
         {
             // Row 2 is the time row set up by CreateBubbleGrid; the grid must come from that
             // method or this row will not exist.
-            grid.Children.Add(new Label
+            var time = new Label
             {
                 TextColor = Color.Black,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 FontSize = 12
-            }, 0, 2);
+            };
+            time.SetBinding(Label.TextProperty, new Binding("Time", stringFormat: "{0:hh:mm tt}"));
+            grid.Children.Add(time, 0, 2);
         }
 
-        private static StackLayout WrapInBubble(Grid content, Thickness padding, Color color, bool filled)
+        private static StackLayout WrapInBubble(Grid content, Thickness padding, Color color, bool filled, string visibilityPath)
         {
             var frame = new Frame { Padding = 8, CornerRadius = 15, Content = content };
             // Text bubbles are filled with the colour, while photo and document bubbles only get a
@@ -120,6 +129,7 @@ namespace SeldaLio.Views
                 frame.BorderColor = color;
 
             var container = new StackLayout { Padding = padding };
+            container.SetBinding(VisualElement.IsVisibleProperty, visibilityPath);
             container.Children.Add(frame);
             return container;
         }

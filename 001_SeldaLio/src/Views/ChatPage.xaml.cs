@@ -45,11 +45,7 @@ namespace SeldaLio.Views
             GroupName.Text = SeldaLio.Helpers.Settings.StoreGroupName;
             PhotoUrll.Source = SeldaLio.Helpers.Settings.StorePhotoUrl;
             GetMessages();
-            Device.StartTimer(TimeSpan.FromSeconds(15), () =>
-            {
-                GetMessages();
-                return true;
-            });
+            Device.StartTimer(TimeSpan.FromSeconds(15), PollMessages);
             UploadDocsVis.IsVisible = false;
             // Unsubscribing first keeps a repeated subscription for this instance from running the
             // clear handler twice on one "clearText" message.
@@ -59,6 +55,35 @@ namespace SeldaLio.Views
                 LiveChatText.Text = string.Empty;
             });
         }
+        // The 15-second poll stops once the popup is closed and starts again when it shows again.
+        bool shown = true, polling = true;
+
+        bool PollMessages()
+        {
+            polling = shown;
+            if (polling)
+                GetMessages();
+            return polling;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            shown = true;
+            if (!polling)
+            {
+                polling = true;
+                GetMessages();
+                Device.StartTimer(TimeSpan.FromSeconds(15), PollMessages);
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            shown = false;
+        }
+
         public void ClosePopup(object sender, EventArgs e)
         {
             Navigation.PopPopupAsync();
@@ -257,7 +282,8 @@ namespace SeldaLio.Views
                 });
                 using (var memoryStream = new MemoryStream())
                 {
-                    file.GetStream().CopyTo(memoryStream);
+                    using (var stream = file.GetStream())
+                        stream.CopyTo(memoryStream);
                     ImageByteCode = memoryStream.ToArray();
                 }
                 UploadDocsVis.IsVisible = false;
@@ -298,7 +324,8 @@ namespace SeldaLio.Views
                 });
                 using (var memoryStream = new MemoryStream())
                 {
-                    file.GetStream().CopyTo(memoryStream);
+                    using (var stream = file.GetStream())
+                        stream.CopyTo(memoryStream);
                     ImageByteCode = memoryStream.ToArray();
                 }
 
@@ -465,7 +492,7 @@ namespace SeldaLio.Views
 
         async Task InsertClaimsSurvey_PDFRecords()
         {
-            MultipartFormDataContent form = new MultipartFormDataContent();
+            using MultipartFormDataContent form = new MultipartFormDataContent();
 
             try
             {
@@ -477,23 +504,23 @@ namespace SeldaLio.Views
                     return;
                 }
 
-                if (Settings.StoreCompanyText == "1001") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientFmsApi"; }
+                if (Settings.StoreCompanyText == "1001") { Settings.StoreInsertURLText = "https://203.0.113.10/ClientFmsApi"; }
                 else if (Settings.StoreCompanyText == "1002") { Settings.StoreInsertURLText = "    https://203.0.113.20/ClientDocsApi"; }
-                else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientTestApi"; }
+                else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "https://203.0.113.10/ClientTestApi"; }
 
                 UserDialogs.Instance.ShowLoading();
                 var stream = new MemoryStream(filearray);
                 var streamContent = new StreamContent(stream);
-                form.Add(streamContent, "\"file\"", "\"" + this.FileFormat + "\"");
+                form.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
 
                 var baseUrl = new BaseURL();
                 string apiURl = Settings.StoreInsertURLText;
                 var uri = apiURl + "/MobileUser/InsertMessages_PDFRecords?" + "GroupID="
                     + Settings.StoreGroupID.ToString() + "&UserID="
-                + Settings.UserID.ToString() + "&FileName=" + this.FileFormat;
-                var client = new HttpClient();
-                var response = await client.PostAsync(uri, form);
+                + Settings.UserID.ToString() + "&FileName=" + FileName;
+                using var client = new HttpClient();
+                using var response = await client.PostAsync(uri, form);
                 if (response.IsSuccessStatusCode)
 
                 {
@@ -519,7 +546,7 @@ namespace SeldaLio.Views
         }
         async Task InsertClaimsSurvey_PDFRecords1()
         {
-            MultipartFormDataContent form = new MultipartFormDataContent();
+            using MultipartFormDataContent form = new MultipartFormDataContent();
 
             try
             {
@@ -531,25 +558,25 @@ namespace SeldaLio.Views
                     return;
                 }
 
-                if (Settings.StoreCompanyText == "1001") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientFmsApi"; }
+                if (Settings.StoreCompanyText == "1001") { Settings.StoreInsertURLText = "https://203.0.113.10/ClientFmsApi"; }
                 else if (Settings.StoreCompanyText == "1002") { Settings.StoreInsertURLText = "    https://203.0.113.20/ClientDocsApi"; }
-                else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientTestApi"; }
+                else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "https://203.0.113.10/ClientTestApi"; }
 
                 UserDialogs.Instance.ShowLoading();
 
                 var stream = new MemoryStream(filearray1);
                 var streamContent = new StreamContent(stream);
-                form.Add(streamContent, "\"file\"", "\"" + this.FileFormat1 + "\"");
+                form.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
 
                 var baseUrl = new BaseURL();
                 string apiURl = Settings.StoreInsertURLText;
                 var uri = apiURl + "/MobileUser/InsertMessages_ExcelFiles?" + "GroupID="
                     + Settings.StoreGroupID.ToString() + "&UserID="
-                + Settings.UserID.ToString() + "&FileName=" + this.FileFormat1;
+                + Settings.UserID.ToString() + "&FileName=" + FileName;
 
-                var client = new HttpClient();
-                var response = await client.PostAsync(uri, form);
+                using var client = new HttpClient();
+                using var response = await client.PostAsync(uri, form);
                 if (response.IsSuccessStatusCode)
                 {
                     UploadDocsVis.IsVisible = false;
@@ -572,7 +599,7 @@ namespace SeldaLio.Views
         }
         async Task InsertClaimsSurvey_PDFRecords2()
         {
-            MultipartFormDataContent form = new MultipartFormDataContent();
+            using MultipartFormDataContent form = new MultipartFormDataContent();
 
             try
             {
@@ -584,24 +611,24 @@ namespace SeldaLio.Views
                     return;
                 }
 
-                if (Settings.StoreCompanyText == "1001") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientFmsApi"; }
+                if (Settings.StoreCompanyText == "1001") { Settings.StoreInsertURLText = "https://203.0.113.10/ClientFmsApi"; }
                 else if (Settings.StoreCompanyText == "1002") { Settings.StoreInsertURLText = "    https://203.0.113.20/ClientDocsApi"; }
-                else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "http://203.0.113.10/ClientTestApi"; }
+                else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "https://203.0.113.10/ClientTestApi"; }
 
                 UserDialogs.Instance.ShowLoading();
 
                 var stream = new MemoryStream(filearray2);
                 var streamContent = new StreamContent(stream);
-                form.Add(streamContent, "\"file\"", "\"" + this.FileFormat2 + "\"");
+                form.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
 
                 var baseUrl = new BaseURL();
                 string apiURl = Settings.StoreInsertURLText;
                 var uri = apiURl + "/MobileUser/InsertMessages_WordDocument?" + "GroupID="
                     + Settings.StoreGroupID.ToString() + "&UserID="
-                + Settings.UserID.ToString() + "&FileName=" + this.FileFormat2;
-                var client = new HttpClient();
-                var response = await client.PostAsync(uri, form);
+                + Settings.UserID.ToString() + "&FileName=" + FileName;
+                using var client = new HttpClient();
+                using var response = await client.PostAsync(uri, form);
                 if (response.IsSuccessStatusCode)
                 {
                     UploadDocsVis.IsVisible = false;
@@ -669,6 +696,11 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
             }
             catch (HttpRequestException w)
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
+            }
+            catch (ApiRequestException w)
             {
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
