@@ -64,8 +64,9 @@ namespace SeldaLio.ViewModels
             }
             catch (Exception ex)
             {
-                // A failed request leaves ChatGroupList as it was and shows the user nothing.
+                // A failed request leaves ChatGroupList as it was and tells the user.
                 UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Please check your Internet connection", null, null);
             }
         }
 

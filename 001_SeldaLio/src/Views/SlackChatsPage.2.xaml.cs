@@ -102,7 +102,7 @@ namespace SeldaLio.Views
             // Own and other messages load different image files for the Word icon.
             grid.Children.Add(CreateDocumentIcon(ownMessage ? "word" : "WD", "wordvis", "BindingContext.OpenDOCCommand"));
             grid.Children.Add(CreateDocumentIcon("excel", "excelvis", "BindingContext.OpenExcelCommand"));
-            grid.Children.Add(CreateDocumentIcon("word", "pptvis", "BindingContext.OpenPptCommand"));
+            grid.Children.Add(CreateDocumentIcon("sampleppt", "pptvis", "BindingContext.OpenPptCommand"));
             grid.Children.Add(CreateTimeLabel());
 
             var frame = new Frame
