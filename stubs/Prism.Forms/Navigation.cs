@@ -176,7 +176,13 @@ namespace Prism.Navigation
         Page CreatePage(string name)
         {
             var type = _pages[name];
-            if (typeof(NavigationPage).IsAssignableFrom(type)) return (Page)Activator.CreateInstance(type);
+            if (typeof(NavigationPage).IsAssignableFrom(type))
+            {
+                // As Prism does on a back, a page popped off the NavigationPage is destroyed.
+                var navigationPage = (NavigationPage)Activator.CreateInstance(type);
+                navigationPage.Popped += (sender, e) => Destroy(e.Page);
+                return navigationPage;
+            }
             var navigation = new PageNavigationService(_container, _pages);
             var page = (Page)_container.Resolve(type, new DependencyOverride<INavigationService>(navigation));
             navigation.Page = page;

@@ -8,7 +8,6 @@ using Acr.UserDialogs;
 using Api;
 using Plugin.FilePicker;
 using Plugin.Media;
-using Prism.Navigation;
 using Rg.Plugins.Popup.Extensions;
 using SeldaLio.Helpers;
 using SeldaLio.Models;
@@ -130,7 +129,6 @@ namespace SeldaLio.Tests
 
             // Back from the chat page, Prism destroys its view model; the popup is closed.
             await Shown.Navigation.PopAsync();
-            (chats as IDestructible)?.Destroy();
             popup.ClosePopup(null, EventArgs.Empty);
             await Task.Delay(500);
             chats.MessagesList = null;
