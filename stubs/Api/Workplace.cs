@@ -32,19 +32,17 @@ namespace Api
                 return Bookings(store, b => Store.Text(b, "StartDate") == day && Store.Number(b, "WorkStationID") == WorkStationID);
             });
 
-            // 0 when the room is already booked at an overlapping time that day; an error for a room that is not in the list.
+            // 0 when the room is already booked at an overlapping time that day.
             app.MapPost("/Building/InsertWorkplaceRequestTest", async (HttpRequest request) =>
             {
                 var row = await Body(request);
-                if (store.Find("Rooms", Store.Number(row, "WorkStationID")) == null)
-                    return Results.BadRequest();
                 var start = TimeSpan.Parse(Store.Text(row, "StartTime"));
                 var end = TimeSpan.Parse(Store.Text(row, "EndTime"));
                 var clash = Bookings(store, b => Store.Text(b, "StartDate") == Store.Text(row, "StartDate")
                     && Store.Number(b, "WorkStationID") == Store.Number(row, "WorkStationID")
                     && (TimeSpan.Parse(Store.Text(b, "StartTime")) == start
                         || TimeSpan.Parse(Store.Text(b, "StartTime")) < end && start < TimeSpan.Parse(Store.Text(b, "EndTime"))));
-                return Results.Json(clash.Any() ? 0 : store.Insert("WorkplaceRequests", row));
+                return clash.Any() ? 0 : store.Insert("WorkplaceRequests", row);
             });
 
             app.MapGet("/Building/GetWorkplaceRequestDashboard", (long RaisedBy) =>

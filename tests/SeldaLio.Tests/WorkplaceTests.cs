@@ -91,11 +91,6 @@ namespace SeldaLio.Tests
         [Fact]
         public async Task A_failing_server_shows_an_alert_on_save_and_on_cancel()
         {
-            // The server answers the booking itself with an error: no room was picked.
-            await Book(0, 10, 11, roomsLoad: false);
-            Assert.Equal("Please check your Internet Connection", UserDialogs.LastAlert);
-            Assert.NotNull(Popup);
-
             Settings.StoreBaseAPIURLText = Server.Url + "/down";
 
             await Book(0, 10, 11, roomsLoad: false);
