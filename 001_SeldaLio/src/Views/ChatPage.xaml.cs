@@ -695,12 +695,7 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
             }
-            catch (HttpRequestException w)
-            {
-                UserDialogs.Instance.HideLoading();
-                UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
-            }
-            catch (ApiRequestException w)
+            catch (Exception w) when (w is HttpRequestException || w is ApiRequestException)
             {
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
