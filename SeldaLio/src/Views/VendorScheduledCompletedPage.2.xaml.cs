@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace SeldaLio.Views
-{
-    public partial class VendorScheduledCompletedPage : ContentPage
-    {
-    }
-}
