@@ -124,18 +124,18 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                ObservableCollection<MasterModel> SearchResults1 =
+                ObservableCollection<MasterModel> staffLeaves =
                  await RestService.For<IAPIServices>(BaseURl).GetStaffLeavesMobile(Settings.StoreStaffID, 1);
 
                 // The server count of leave entries becomes the approval badge number. An empty
                 // list gives 0.
-                if (SearchResults1.Count() == 0)
+                if (staffLeaves.Count() == 0)
                 {
                     AppCount = 0;
                 }
                 else
                 {
-                    AppCount = SearchResults1.Count();
+                    AppCount = staffLeaves.Count();
                 }
             }
             catch (Exception ex)
@@ -156,7 +156,7 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                ObservableCollection<NotificationModel> SearchResults1 =
+                ObservableCollection<NotificationModel> notifications =
                  await RestService.For<IAPIServices>(BaseURl).GetNotificationMobile(Settings.UserID);
 
                 // Any StoreNotiSeenID other than 0 or 1 leaves the count unchanged.
@@ -166,7 +166,7 @@ namespace SeldaLio.ViewModels
                 }
                 else if (Settings.StoreNotiSeenID == 0)
                 {
-                    NotificationCount = SearchResults1.Count();
+                    NotificationCount = notifications.Count();
                 }
 
                 UserDialogs.Instance.HideLoading();
@@ -186,13 +186,13 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                ObservableCollection<AnnouncementModel> SearchResults1 =
+                ObservableCollection<AnnouncementModel> announcements =
                  await RestService.For<IAPIServices>(BaseURl).GetAnnouncementsByBuildingID(Settings.StoreBuildingID);
 
-                BulletinRes = SearchResults1;
+                BulletinRes = announcements;
                 // With no announcements, the placeholder is shown and BulletinRes is cleared to
                 // null after briefly holding the empty list.
-                if (SearchResults1.Count() == 0)
+                if (announcements.Count() == 0)
                 {
                     NoAnnVis = true;
                     AnnVis = false;
@@ -204,7 +204,7 @@ namespace SeldaLio.ViewModels
                 {
                     NoAnnVis = false;
                     AnnVis = true;
-                    BulletinRes = SearchResults1;
+                    BulletinRes = announcements;
 
                     UserDialogs.Instance.HideLoading();
                 }
@@ -272,12 +272,10 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                HomeModel SearchResults1 =
+                HomeModel attendance =
                  await RestService.For<IAPIServices>(BaseURl).GetAttendanceMobile(Settings.UserID);
-                HomeModel SearchResults2 = new HomeModel();
-                SearchResults2 = SearchResults1;
 
-                if (SearchResults2 == null)
+                if (attendance == null)
                 {
                     punchinVis = true;
                     POutVis = false;
@@ -285,16 +283,16 @@ namespace SeldaLio.ViewModels
                 }
                 else
                 {
-                    if (SearchResults2.StatusID == 1)
+                    if (attendance.StatusID == 1)
                     {
-                        AttendenceID = SearchResults2.ID;
-                        punchinVis = SearchResults2.punchinVis = false;
-                        POutVis = SearchResults2.POutVis = true;
+                        AttendenceID = attendance.ID;
+                        punchinVis = attendance.punchinVis = false;
+                        POutVis = attendance.POutVis = true;
                     }
-                    else if (SearchResults2.StatusID == 2)
+                    else if (attendance.StatusID == 2)
                     {
-                        punchinVis = SearchResults2.punchinVis = true;
-                        POutVis = SearchResults2.POutVis = false;
+                        punchinVis = attendance.punchinVis = true;
+                        POutVis = attendance.POutVis = false;
                     }
                 }
             }
@@ -426,20 +424,20 @@ namespace SeldaLio.ViewModels
             try
             {
                 var newlist = new List<StaffModel>();
-                ObservableCollection<StaffModel> SearchResults1 =
+                ObservableCollection<StaffModel> staffMembers =
                  await RestService.For<IAPIServices>(BaseURl).GetChatListMobUsers(TypeID);
 
-                ChatList = SearchResults1;
+                ChatList = staffMembers;
                 // An empty result sets ChatList to null rather than to an empty list, and leaves
                 // the search lists untouched.
-                if (SearchResults1.Count() == 0)
+                if (staffMembers.Count() == 0)
                 {
                     ChatList = null;
                     UserDialogs.Instance.HideLoading();
                 }
                 else
                 {
-                    foreach (var s in SearchResults1)
+                    foreach (var s in staffMembers)
                     {
                         // Only a null PhotoURL switches to the placeholder. An empty string still
                         // counts as having a photo.
