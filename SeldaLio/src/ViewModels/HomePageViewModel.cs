@@ -437,31 +437,30 @@ namespace SeldaLio.ViewModels
                 }
                 else
                 {
-                    foreach (var s in staffMembers)
+                    foreach (var member in staffMembers)
                     {
                         // Only a null PhotoURL switches to the placeholder. An empty string still
                         // counts as having a photo.
-                        if (s.PhotoURL == null)
+                        if (member.PhotoURL == null)
                         {
-                            s.StaffVis = false;
-                            s.NoStaffVis = true;
+                            member.StaffVis = false;
+                            member.NoStaffVis = true;
                         }
                         else
                         {
-                            s.StaffVis = true;
-                            s.NoStaffVis = false;
+                            member.StaffVis = true;
+                            member.NoStaffVis = false;
 
                         }
-                        newlist.Add(s);
+                        newlist.Add(member);
                        
                     }
 
-                    // This orders the list by ID and keeps only the first 3 entries, despite the
-                    // variable name. For example, IDs 9, 2, 5 and 4 give 2, 4, 5.
-                    var firstTakeLast = from X in newlist orderby X.ID select X;
-                    var First5 = firstTakeLast.Take(3);
+                    // This orders the list by ID and keeps only the first 3 entries. For example,
+                    // IDs 9, 2, 5 and 4 give 2, 4, 5.
+                    var staffById = from member in newlist orderby member.ID select member;
 
-                    ChatList = new ObservableCollection<StaffModel>(First5);
+                    ChatList = new ObservableCollection<StaffModel>(staffById.Take(3));
                     // All three properties refer to the same collection. Search later replaces
                     // ChatList with a new collection, so searchChatList still holds the unfiltered
                     // 3 entries for restoring the list.
