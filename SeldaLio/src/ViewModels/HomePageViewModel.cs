@@ -35,12 +35,12 @@ namespace SeldaLio.ViewModels
         public bool _POutVis;
         public long _AttendenceID;
         public ObservableCollection<StaffModel> _ChatList;
-        public ObservableCollection<StaffModel> _searchChatList;
-        public ObservableCollection<StaffModel> _newsearchChatList;
+        public ObservableCollection<StaffModel> _AllStaff;
+        public ObservableCollection<StaffModel> _StaffToSearch;
         public bool _SearchBarVis;
         public bool _SearchList;
         string _SearchString;
-        string PackageKeyword;
+        string SearchKeyword;
         public DateTime _StartDate = DateTime.Now.ToLocalTime();
 
 
@@ -416,8 +416,8 @@ namespace SeldaLio.ViewModels
 
 
         public ObservableCollection<StaffModel> ChatList { get { return _ChatList; } set { SetProperty(ref _ChatList, value); } }
-        public ObservableCollection<StaffModel> searchChatList { get { return _searchChatList; } set { SetProperty(ref _searchChatList, value); } }
-        public ObservableCollection<StaffModel> newsearchChatList { get { return _newsearchChatList; } set { SetProperty(ref _newsearchChatList, value); } }
+        public ObservableCollection<StaffModel> AllStaff { get { return _AllStaff; } set { SetProperty(ref _AllStaff, value); } }
+        public ObservableCollection<StaffModel> StaffToSearch { get { return _StaffToSearch; } set { SetProperty(ref _StaffToSearch, value); } }
 
         public async Task GetChatListMobUsers()
         {
@@ -462,10 +462,10 @@ namespace SeldaLio.ViewModels
 
                     ChatList = new ObservableCollection<StaffModel>(staffById.Take(3));
                     // All three properties refer to the same collection. Search later replaces
-                    // ChatList with a new collection, so searchChatList still holds the unfiltered
+                    // ChatList with a new collection, so AllStaff still holds the unfiltered
                     // 3 entries for restoring the list.
-                    searchChatList = ChatList;
-                    newsearchChatList = ChatList;
+                    AllStaff = ChatList;
+                    StaffToSearch = ChatList;
                 }
             }
             catch (Exception ex)
@@ -493,9 +493,9 @@ namespace SeldaLio.ViewModels
         /// Search runs only when the text actually changes, and it is started without being
         /// awaited.
         /// </summary>
-        public string SearchString { get { return _SearchString; } set { if (_SearchString != value) { SetProperty(ref _SearchString, value); SearchPackageTypedWord(); } } }
+        public string SearchString { get { return _SearchString; } set { if (_SearchString != value) { SetProperty(ref _SearchString, value); SearchStaffTypedWord(); } } }
 
-        public async Task SearchPackageTypedWord()
+        public async Task SearchStaffTypedWord()
         {
             try
             {
@@ -503,24 +503,24 @@ namespace SeldaLio.ViewModels
                 {
                     // The keyword is upper-cased here and lower-cased again in the match, so the
                     // comparison ignores case in both directions.
-                    PackageKeyword = SearchString.ToUpper();
+                    SearchKeyword = SearchString.ToUpper();
 
                     // Clearing the text restores the full list and hides the search bar. A null
                     // SearchString does nothing at all.
-                    if (string.IsNullOrWhiteSpace(PackageKeyword))
+                    if (string.IsNullOrWhiteSpace(SearchKeyword))
                     {
-                        ChatList = searchChatList;
+                        ChatList = AllStaff;
                         SearchBarVis = false;
                     }
                     else
                     {
-                        // This throws if newsearchChatList has not loaded yet or a Name is null.
+                        // This throws if StaffToSearch has not loaded yet or a Name is null.
                         // Either case shows the "Unable to Get Details" toast instead.
-                        var GetData = newsearchChatList.Where(name => name.Name.ToLower().Contains(PackageKeyword.ToLower())).ToList();
+                        var matches = StaffToSearch.Where(member => member.Name.ToLower().Contains(SearchKeyword.ToLower())).ToList();
 
-                        if (GetData.Count() > 0)
+                        if (matches.Count() > 0)
                         {
-                            ChatList = new ObservableCollection<StaffModel>(GetData);
+                            ChatList = new ObservableCollection<StaffModel>(matches);
                         }
                         else
                         {
