@@ -47,7 +47,7 @@ namespace SeldaLio.ViewModels
         public HomePageViewModel(INavigationService navigationService) : base(navigationService)
         {
             _navigationService = navigationService;
-             NavigateToSearchCountryCommand = new Command(async () => await ExecuteNavigateToSearchCountryCommand());
+             NavigateToCartPageCommand = new Command(async () => await ExecuteNavigateToCartPageCommand());
             onMenuTappedCommand = new Command(async () => await ExecuteShowChangeLanguagePagePopUpCommand());
             notificationManager = DependencyService.Get<INotificationManager>();
             notificationManager.NotificationReceived += (sender, eventArgs) =>
@@ -543,7 +543,7 @@ namespace SeldaLio.ViewModels
         public Command RefreshGlobalCommand { get; }
         public Command RefreshCountryCommand { get; }
 
-        public Command NavigateToSearchCountryCommand { get; }
+        public Command NavigateToCartPageCommand { get; }
 
         public Command NavigateToReadMorePageCommand { get; }
 
@@ -744,7 +744,7 @@ namespace SeldaLio.ViewModels
             IsTouched = false;
         }
 
-        async Task ExecuteNavigateToSearchCountryCommand()
+        async Task ExecuteNavigateToCartPageCommand()
         {
             if (IsTouched)
                 return;
