@@ -54,7 +54,7 @@ namespace SeldaLio.ViewModels
             {
                 var evtData = (NotificationEventArgs)eventArgs;
             };
-            SubscribeChangeLanguage();
+            SubscribeChangeAppTheme();
 
             // Navigation is not awaited and construction carries on, so the data loads below still
             // run with UserID 0.
@@ -715,15 +715,15 @@ namespace SeldaLio.ViewModels
             }
         }
 
-        public void SubscribeChangeLanguage()
+        public void SubscribeChangeAppTheme()
         {
             MessagingCenter.Subscribe<ChangeLanguagePageViewModel, bool>(
-             this, "changeAppTheme", (s, param) =>
+             this, "changeAppTheme", (sender, darkTheme) =>
              {
                  // The choice is saved to preferences before it is applied, so it persists across
                  // launches.
-                 AppDarkTheme = param;
-                 SetDarkTheme(param);
+                 AppDarkTheme = darkTheme;
+                 SetDarkTheme(darkTheme);
              });
         }
 
