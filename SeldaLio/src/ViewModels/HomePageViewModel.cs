@@ -621,7 +621,7 @@ namespace SeldaLio.ViewModels
 
                 // The address is built by a second location and geocode request, so each pick does
                 // the lookup twice. The placemark values above are only logged.
-                await GetPostalCode();
+                await GetCurrentAddress();
             }
             catch (FeatureNotSupportedException fnsEx)
             {
@@ -653,7 +653,7 @@ namespace SeldaLio.ViewModels
 
         string _Address;
         public string Address { get { return _Address; } set { SetProperty(ref _Address, value); } }
-        public async Task GetPostalCode()
+        public async Task GetCurrentAddress()
         {
             try
             {
