@@ -307,7 +307,7 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                HomeModel Attendanceobj = new HomeModel
+                HomeModel punchIn = new HomeModel
                 {
                     UserID = Settings.UserID,
                     SigninDate = StartDate,
@@ -316,7 +316,7 @@ namespace SeldaLio.ViewModels
                 };
 
 
-                long result = await RestService.For<IAPIServices>(BaseURl).InsertAttendance(Attendanceobj);
+                long result = await RestService.For<IAPIServices>(BaseURl).InsertAttendance(punchIn);
                 // A result of 0 from the insert counts as a failed save. Any other value counts as
                 // success and triggers an attendance refresh.
                 if (result == 0)
@@ -360,20 +360,20 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                HomeModel PunchoutObj = new HomeModel();
+                HomeModel punchOut = new HomeModel();
                 // AttendenceID is set only when GetAttendanceMobile last saw StatusID 1. If that
                 // call has not finished or failed, the update goes out with the previous or
                 // default ID.
-                PunchoutObj.ID = AttendenceID;
-                PunchoutObj.UserID = Settings.UserID;
+                punchOut.ID = AttendenceID;
+                punchOut.UserID = Settings.UserID;
                 // StartDate is the moment the popup was opened in SignUpCommandFunc, not the
                 // moment of the tap. Address is whatever the last geocode produced and may still
                 // be null if location failed.
-                PunchoutObj.SignoutDate = StartDate;
-                PunchoutObj.SignoutLocation = Address;
+                punchOut.SignoutDate = StartDate;
+                punchOut.SignoutLocation = Address;
 
 
-                long result = await RestService.For<IAPIServices>(BaseURl).UpdateAttendance(PunchoutObj);
+                long result = await RestService.For<IAPIServices>(BaseURl).UpdateAttendance(punchOut);
                 // A result of 0 counts as a failed save: the popup stays open and no local
                 // notification is sent.
                 if (result == 0)
