@@ -41,7 +41,7 @@ namespace SeldaLio.Helpers
         private static readonly long SettingsPatientID = 0;
 
         private const string UserRoleIDKey = "UserRoleID_key";
-        private static readonly long SettingsRoleUserID = 0;
+        private static readonly long SettingsUserRoleID = 0;
 
         private const string UserBranchIDKey = "UserBranchID_key";
         private static readonly long SettingsBranchID = 0;
@@ -1094,13 +1094,9 @@ namespace SeldaLio.Helpers
         }
 
 
-        /// <summary>
-        /// The default field name word order differs from the key's, but it is the default for this
-        /// key.
-        /// </summary>
         public static long UserRoleID
         {
-            get => AppSettings.GetValueOrDefault(UserRoleIDKey, SettingsRoleUserID);
+            get => AppSettings.GetValueOrDefault(UserRoleIDKey, SettingsUserRoleID);
             set => AppSettings.AddOrUpdateValue(UserRoleIDKey, value);
         }
         public static long UserBranchID
