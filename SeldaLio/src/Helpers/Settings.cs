@@ -361,11 +361,7 @@ namespace SeldaLio.Helpers
         private const string LogedOut = "LogedOut_key";
         private static readonly long SettingsLogedOut = 0;
 
-        /// <summary>
-        /// Inside this class the simple name Task refers to this string constant. Any code added
-        /// here that needs the task type must write System.Threading.Tasks.Task in full.
-        /// </summary>
-        private const string Task = "Task_key";
+        private const string TaskKey = "Task_key";
         private static readonly string SettingsTask;
 
         private const string TimeSheetDate = "TimeSheetDate_key";
@@ -428,9 +424,8 @@ namespace SeldaLio.Helpers
         }
         public static string StoreTask
         {
-            // The Task here is the string key constant, not the task type.
-            get => AppSettings.GetValueOrDefault(Task, SettingsTask);
-            set => AppSettings.AddOrUpdateValue(Task, value);
+            get => AppSettings.GetValueOrDefault(TaskKey, SettingsTask);
+            set => AppSettings.AddOrUpdateValue(TaskKey, value);
         }
         public static long StoreLogedOut
         {
