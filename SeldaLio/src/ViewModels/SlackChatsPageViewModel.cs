@@ -354,7 +354,7 @@ namespace SeldaLio.ViewModels
             Device.OpenUri(new Uri("https://drive.google.com/viewerng/viewer?embedded=true&url=" + Uri.EscapeDataString(Settings.StorePDFUrl)));
         }
         /// <summary>
-        /// PowerPoint files are uploaded through the PDF endpoint (GetFile accepts "pptx"), so
+        /// PowerPoint files are uploaded through the PDF endpoint (GetPdfFile accepts "pptx"), so
         /// their link comes back in PDFUrl.
         /// </summary>
         public void OpenPptCommandFunc(ChatModel model)
@@ -455,7 +455,7 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                await GetFile();
+                await GetPdfFile();
             }
             catch (Exception)
             {
@@ -466,7 +466,7 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                await GetFile1();
+                await GetExcelFile();
             }
             catch (Exception)
             {
@@ -477,7 +477,7 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                await GetFile2();
+                await GetWordFile();
             }
             catch (Exception)
             {
@@ -501,24 +501,24 @@ namespace SeldaLio.ViewModels
 
         private FileData filedata = new FileData();
 
-        private string FileFormat;
-        private string NewFile;
-        byte[] filearray;
+        private string pdfExtension;
+        private string pdfFileName;
+        byte[] pdfBytes;
 
 
-        private string FileFormat1;
-        private string NewFile1;
-        byte[] filearray1;
+        private string excelExtension;
+        private string excelFileName;
+        byte[] excelBytes;
 
-        private string FileFormat2;
-        private string NewFile2;
-        byte[] filearray2;
+        private string wordExtension;
+        private string wordFileName;
+        byte[] wordBytes;
 
         /// <summary>
         /// PDF or PowerPoint upload. The kind is judged by the last four characters of the picked
         /// name, not by its content.
         /// </summary>
-        private async Task GetFile()
+        private async Task GetPdfFile()
         {
             try
             {
@@ -528,21 +528,21 @@ namespace SeldaLio.ViewModels
                 // the toast and hides the loading spinner.
                 FileName = result.FileName;
                 var fullpath = result.FilePath;
-                NewFile = Path.GetFileName(fullpath);
+                pdfFileName = Path.GetFileName(fullpath);
                 string extenstion = Path.GetExtension(fullpath);
 
                 // Takes the last four characters, for example "report.pdf" gives ".pdf" and
                 // "deck.pptx" gives "pptx". A name under four characters throws and lands in the
                 // catch. The comparison is case-sensitive, so "REPORT.PDF" is rejected.
-                FileFormat = (FileName.Substring(FileName.Length - 4, 4));
+                pdfExtension = (FileName.Substring(FileName.Length - 4, 4));
 
                 // Only these two four-character endings reach the upload. Anything else closes the
                 // popup with no message.
-                if (FileFormat == ".pdf" || FileFormat == "pptx")
+                if (pdfExtension == ".pdf" || pdfExtension == "pptx")
                 {
                     filedata = result;
-                    filearray = filedata.DataArray;
-                    await InsertClaimsSurvey_PDFRecords();
+                    pdfBytes = filedata.DataArray;
+                    await UploadPdfMessage();
                     UploadDocsVis = false;
                 }
                 else
@@ -564,10 +564,10 @@ namespace SeldaLio.ViewModels
         }
 
         /// <summary>
-        /// Excel upload. Same flow as GetFile: "xlsx" or ".xls" is accepted, using the same
+        /// Excel upload. Same flow as GetPdfFile: "xlsx" or ".xls" is accepted, using the same
         /// four-character test.
         /// </summary>
-        private async Task GetFile1()
+        private async Task GetExcelFile()
         {
             try
             {
@@ -575,16 +575,16 @@ namespace SeldaLio.ViewModels
                 var result = await CrossFilePicker.Current.PickFile();
                 FileName = result.FileName;
                 var fullpath = result.FilePath;
-                NewFile1 = Path.GetFileName(fullpath);
+                excelFileName = Path.GetFileName(fullpath);
                 string extenstion = Path.GetExtension(fullpath);
 
-                FileFormat1 = (FileName.Substring(FileName.Length - 4, 4));
+                excelExtension = (FileName.Substring(FileName.Length - 4, 4));
 
-                if (FileFormat1 == "xlsx" || FileFormat1 == ".xls")
+                if (excelExtension == "xlsx" || excelExtension == ".xls")
                 {
                     filedata = result;
-                    filearray1 = filedata.DataArray;
-                    await InsertClaimsSurvey_PDFRecords1();
+                    excelBytes = filedata.DataArray;
+                    await UploadExcelMessage();
                     UploadDocsVis = false;
                 }
                 else
@@ -604,10 +604,10 @@ namespace SeldaLio.ViewModels
         }
 
         /// <summary>
-        /// Word upload. Same flow as GetFile: "docx" or ".doc" is accepted, using the same
+        /// Word upload. Same flow as GetPdfFile: "docx" or ".doc" is accepted, using the same
         /// four-character test.
         /// </summary>
-        private async Task GetFile2()
+        private async Task GetWordFile()
         {
             try
             {
@@ -615,16 +615,16 @@ namespace SeldaLio.ViewModels
                 var result = await CrossFilePicker.Current.PickFile();
                 FileName = result.FileName;
                 var fullpath = result.FilePath;
-                NewFile2 = Path.GetFileName(fullpath);
+                wordFileName = Path.GetFileName(fullpath);
                 string extenstion = Path.GetExtension(fullpath);
 
-                FileFormat2 = (FileName.Substring(FileName.Length - 4, 4));
+                wordExtension = (FileName.Substring(FileName.Length - 4, 4));
 
-                if (FileFormat2 == "docx" || FileFormat2 == ".doc")
+                if (wordExtension == "docx" || wordExtension == ".doc")
                 {
                     filedata = result;
-                    filearray2 = filedata.DataArray;
-                    await InsertClaimsSurvey_PDFRecords2();
+                    wordBytes = filedata.DataArray;
+                    await UploadWordMessage();
                     UploadDocsVis = false;
                 }
                 else
@@ -645,15 +645,15 @@ namespace SeldaLio.ViewModels
 
         /// <summary>
         /// Posts the PDF or PowerPoint bytes as multipart field "file". This runs only after
-        /// GetFile has set filedata and filearray.
+        /// GetPdfFile has set filedata and pdfBytes.
         /// </summary>
-        private async Task InsertClaimsSurvey_PDFRecords()
+        private async Task UploadPdfMessage()
         {
             var multiContentPost = new MultipartFormDataContent();
 
             try
             {
-                // This reports a wrong file type. GetFile clears filedata only on the reject path,
+                // This reports a wrong file type. GetPdfFile clears filedata only on the reject path,
                 // which does not call this method.
                 if (filedata == null)
                 {
@@ -664,7 +664,7 @@ namespace SeldaLio.ViewModels
                 }
 
                 UserDialogs.Instance.ShowLoading();
-                var stream = new MemoryStream(filearray);
+                var stream = new MemoryStream(pdfBytes);
                 var streamContent = new StreamContent(stream);
                 // Both the part name and the file name are wrapped in literal quotes.
                 multiContentPost.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
@@ -704,10 +704,10 @@ namespace SeldaLio.ViewModels
         }
 
         /// <summary>
-        /// Excel variant of InsertClaimsSurvey_PDFRecords. It uses filearray1 and
+        /// Excel variant of UploadPdfMessage. It uses excelBytes and
         /// posts to the Excel endpoint.
         /// </summary>
-        private async Task InsertClaimsSurvey_PDFRecords1()
+        private async Task UploadExcelMessage()
         {
             var multiContentPost = new MultipartFormDataContent();
 
@@ -722,7 +722,7 @@ namespace SeldaLio.ViewModels
                 }
 
                 UserDialogs.Instance.ShowLoading();
-                var stream = new MemoryStream(filearray1);
+                var stream = new MemoryStream(excelBytes);
                 var streamContent = new StreamContent(stream);
                 multiContentPost.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
@@ -758,10 +758,10 @@ namespace SeldaLio.ViewModels
         }
 
         /// <summary>
-        /// Word variant of InsertClaimsSurvey_PDFRecords. It uses filearray2 and
+        /// Word variant of UploadPdfMessage. It uses wordBytes and
         /// posts to the Word document endpoint.
         /// </summary>
-        private async Task InsertClaimsSurvey_PDFRecords2()
+        private async Task UploadWordMessage()
         {
             var multiContentPost = new MultipartFormDataContent();
 
@@ -776,7 +776,7 @@ namespace SeldaLio.ViewModels
                 }
 
                 UserDialogs.Instance.ShowLoading();
-                var stream = new MemoryStream(filearray2);
+                var stream = new MemoryStream(wordBytes);
                 var streamContent = new StreamContent(stream);
                 multiContentPost.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 

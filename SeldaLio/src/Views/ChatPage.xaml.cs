@@ -28,15 +28,15 @@ namespace SeldaLio.Views
         #region upload docs
         byte[] ImageByteCode;
         public string _FileName;
-        string FileFormat;
-        string NewFile;
-        byte[] filearray;
-        string FileFormat1;
-        string NewFile1;
-        byte[] filearray1;
-        string FileFormat2;
-        string NewFile2;
-        byte[] filearray2;
+        string pdfExtension;
+        string pdfFileName;
+        byte[] pdfBytes;
+        string excelExtension;
+        string excelFileName;
+        byte[] excelBytes;
+        string wordExtension;
+        string wordFileName;
+        byte[] wordBytes;
         FileData filedata = new FileData();
         #endregion
         public ChatPage()
@@ -341,7 +341,7 @@ namespace SeldaLio.Views
         {
             try
             {
-                await GetFile();
+                await GetPdfFile();
 
             }
             catch (Exception)
@@ -353,7 +353,7 @@ namespace SeldaLio.Views
         {
             try
             {
-                await GetFile1();
+                await GetExcelFile();
 
             }
             catch (Exception)
@@ -365,7 +365,7 @@ namespace SeldaLio.Views
         {
             try
             {
-                await GetFile2();
+                await GetWordFile();
 
             }
             catch (Exception)
@@ -382,7 +382,7 @@ namespace SeldaLio.Views
                 OnPropertyChanged(null);
             }
         }
-        async Task GetFile()
+        async Task GetPdfFile()
         {
             try
             {
@@ -390,15 +390,15 @@ namespace SeldaLio.Views
                 var filedata = await Plugin.FilePicker.CrossFilePicker.Current.PickFile();
                 FileName = filedata.FileName;
                 var name = filedata.FilePath;
-                NewFile = Path.GetFileName(name);
+                pdfFileName = Path.GetFileName(name);
                 string extension = Path.GetExtension(name);
-                FileFormat = FileName.Substring(FileName.Length - 4, 4);
+                pdfExtension = FileName.Substring(FileName.Length - 4, 4);
 
-                if (FileFormat == ".pdf" || FileFormat == "pptx")
+                if (pdfExtension == ".pdf" || pdfExtension == "pptx")
                 {
                     this.filedata = filedata;
-                    filearray = this.filedata.DataArray;
-                    await InsertClaimsSurvey_PDFRecords();
+                    pdfBytes = this.filedata.DataArray;
+                    await UploadPdfMessage();
                     UploadDocsVis.IsVisible = false;
                 }
                 else
@@ -416,7 +416,7 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.HideLoading();
             }
         }
-        async Task GetFile1()
+        async Task GetExcelFile()
         {
             try
             {
@@ -424,15 +424,15 @@ namespace SeldaLio.Views
                 var filedata = await Plugin.FilePicker.CrossFilePicker.Current.PickFile();
                 FileName = filedata.FileName;
                 var name = filedata.FilePath;
-                NewFile1 = Path.GetFileName(name);
+                excelFileName = Path.GetFileName(name);
                 string extension = Path.GetExtension(name);
-                FileFormat1 = FileName.Substring(FileName.Length - 4, 4);
+                excelExtension = FileName.Substring(FileName.Length - 4, 4);
 
-                if (FileFormat1 == "xlsx" || FileFormat1 == ".xls")
+                if (excelExtension == "xlsx" || excelExtension == ".xls")
                 {
                     this.filedata = filedata;
-                    filearray1 = this.filedata.DataArray;
-                    await InsertClaimsSurvey_PDFRecords1();
+                    excelBytes = this.filedata.DataArray;
+                    await UploadExcelMessage();
                     UploadDocsVis.IsVisible = false;
                 }
                 else
@@ -450,7 +450,7 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.HideLoading();
             }
         }
-        async Task GetFile2()
+        async Task GetWordFile()
         {
             try
             {
@@ -458,15 +458,15 @@ namespace SeldaLio.Views
                 var filedata = await Plugin.FilePicker.CrossFilePicker.Current.PickFile();
                 FileName = filedata.FileName;
                 var name = filedata.FilePath;
-                NewFile2 = Path.GetFileName(name);
+                wordFileName = Path.GetFileName(name);
                 string extension = Path.GetExtension(name);
-                FileFormat2 = FileName.Substring(FileName.Length - 4, 4);
+                wordExtension = FileName.Substring(FileName.Length - 4, 4);
 
-                if (FileFormat2 == "docx" || FileFormat2 == ".doc")
+                if (wordExtension == "docx" || wordExtension == ".doc")
                 {
                     this.filedata = filedata;
-                    filearray2 = this.filedata.DataArray;
-                    await InsertClaimsSurvey_PDFRecords2();
+                    wordBytes = this.filedata.DataArray;
+                    await UploadWordMessage();
                     UploadDocsVis.IsVisible = false;
                 }
                 else
@@ -490,7 +490,7 @@ namespace SeldaLio.Views
             private set;
         }
 
-        async Task InsertClaimsSurvey_PDFRecords()
+        async Task UploadPdfMessage()
         {
             using MultipartFormDataContent form = new MultipartFormDataContent();
 
@@ -509,7 +509,7 @@ namespace SeldaLio.Views
                 else if (Settings.StoreCompanyText == "9999") { Settings.StoreInsertURLText = "https://203.0.113.10/ClientTestApi"; }
 
                 UserDialogs.Instance.ShowLoading();
-                var stream = new MemoryStream(filearray);
+                var stream = new MemoryStream(pdfBytes);
                 var streamContent = new StreamContent(stream);
                 form.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
@@ -544,7 +544,7 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.HideLoading();
             }
         }
-        async Task InsertClaimsSurvey_PDFRecords1()
+        async Task UploadExcelMessage()
         {
             using MultipartFormDataContent form = new MultipartFormDataContent();
 
@@ -564,7 +564,7 @@ namespace SeldaLio.Views
 
                 UserDialogs.Instance.ShowLoading();
 
-                var stream = new MemoryStream(filearray1);
+                var stream = new MemoryStream(excelBytes);
                 var streamContent = new StreamContent(stream);
                 form.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
@@ -597,7 +597,7 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.HideLoading();
             }
         }
-        async Task InsertClaimsSurvey_PDFRecords2()
+        async Task UploadWordMessage()
         {
             using MultipartFormDataContent form = new MultipartFormDataContent();
 
@@ -617,7 +617,7 @@ namespace SeldaLio.Views
 
                 UserDialogs.Instance.ShowLoading();
 
-                var stream = new MemoryStream(filearray2);
+                var stream = new MemoryStream(wordBytes);
                 var streamContent = new StreamContent(stream);
                 form.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
