@@ -12,7 +12,7 @@ namespace SeldaLio.Views
     public partial class ChatPage : PopupPage
     {
         private ChatPage This;
-        private CachedImage PhotoUrll;
+        private CachedImage GroupPhoto;
         private Label GroupName;
         private ListView MessagesList;
         private Entry LiveChatText;
@@ -22,7 +22,7 @@ namespace SeldaLio.Views
         /// Throws InvalidCastException if BindingContext is set to anything other than a
         /// SlackChatsPageViewModel; returns null while no context is set.
         /// </summary>
-        public SlackChatsPageViewModel ImportDocsPopUpViewModel => (SlackChatsPageViewModel)BindingContext;
+        public SlackChatsPageViewModel ViewModel => (SlackChatsPageViewModel)BindingContext;
         public async void Back(object sender, EventArgs e)
         {
             await PopupNavigation.Instance.PopAsync();
@@ -63,7 +63,7 @@ namespace SeldaLio.Views
             headerGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.2, GridUnitType.Star) });
             headerGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.8, GridUnitType.Star) });
 
-            PhotoUrll = new CachedImage
+            GroupPhoto = new CachedImage
             {
                 Aspect = Aspect.AspectFill,
                 HeightRequest = 45,
@@ -72,10 +72,10 @@ namespace SeldaLio.Views
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 Margin = new Thickness(0, 0, 10, 0)
             };
-            PhotoUrll.Transformations.Add(new CircleTransformation());
-            Grid.SetRow(PhotoUrll, 0);
-            Grid.SetColumn(PhotoUrll, 0);
-            headerGrid.Children.Add(PhotoUrll);
+            GroupPhoto.Transformations.Add(new CircleTransformation());
+            Grid.SetRow(GroupPhoto, 0);
+            Grid.SetColumn(GroupPhoto, 0);
+            headerGrid.Children.Add(GroupPhoto);
 
             GroupName = new Label
             {

@@ -43,7 +43,7 @@ namespace SeldaLio.Views
         {
             InitializeComponent();
             GroupName.Text = SeldaLio.Helpers.Settings.StoreGroupName;
-            PhotoUrll.Source = SeldaLio.Helpers.Settings.StorePhotoUrl;
+            GroupPhoto.Source = SeldaLio.Helpers.Settings.StorePhotoUrl;
             GetMessages();
             Device.StartTimer(TimeSpan.FromSeconds(15), PollMessages);
             UploadDocsVis.IsVisible = false;
@@ -389,9 +389,9 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.ShowLoading();
                 var filedata = await Plugin.FilePicker.CrossFilePicker.Current.PickFile();
                 FileName = filedata.FileName;
-                var name = filedata.FilePath;
-                pdfFileName = Path.GetFileName(name);
-                string extension = Path.GetExtension(name);
+                var filePath = filedata.FilePath;
+                pdfFileName = Path.GetFileName(filePath);
+                string extension = Path.GetExtension(filePath);
                 pdfExtension = FileName.Substring(FileName.Length - 4, 4);
 
                 if (pdfExtension == ".pdf" || pdfExtension == "pptx")
@@ -423,9 +423,9 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.ShowLoading();
                 var filedata = await Plugin.FilePicker.CrossFilePicker.Current.PickFile();
                 FileName = filedata.FileName;
-                var name = filedata.FilePath;
-                excelFileName = Path.GetFileName(name);
-                string extension = Path.GetExtension(name);
+                var filePath = filedata.FilePath;
+                excelFileName = Path.GetFileName(filePath);
+                string extension = Path.GetExtension(filePath);
                 excelExtension = FileName.Substring(FileName.Length - 4, 4);
 
                 if (excelExtension == "xlsx" || excelExtension == ".xls")
@@ -457,9 +457,9 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.ShowLoading();
                 var filedata = await Plugin.FilePicker.CrossFilePicker.Current.PickFile();
                 FileName = filedata.FileName;
-                var name = filedata.FilePath;
-                wordFileName = Path.GetFileName(name);
-                string extension = Path.GetExtension(name);
+                var filePath = filedata.FilePath;
+                wordFileName = Path.GetFileName(filePath);
+                string extension = Path.GetExtension(filePath);
                 wordExtension = FileName.Substring(FileName.Length - 4, 4);
 
                 if (wordExtension == "docx" || wordExtension == ".doc")
@@ -690,17 +690,17 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Error while saving data, Please contact us at support@appsupport.example");
             }
-            catch (WebException w)
+            catch (WebException ex)
             {
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
             }
-            catch (Exception w) when (w is HttpRequestException || w is ApiRequestException)
+            catch (Exception ex) when (ex is HttpRequestException || ex is ApiRequestException)
             {
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Not able to save due to poor or no internet. Please kindly check your internet connection and try again");
             }
-            catch (ApiException a)
+            catch (ApiException ex)
             {
 
                 UserDialogs.Instance.HideLoading();
