@@ -277,8 +277,7 @@ namespace SeldaLio.Views
                 }
                 SharePhoto = ImageSource.FromStream(() =>
                 {
-                    var stream = file.GetStream();
-                    return stream;
+                    return file.GetStream();
                 });
                 using (var memoryStream = new MemoryStream())
                 {
@@ -319,8 +318,7 @@ namespace SeldaLio.Views
                 }
                 SharePhoto = ImageSource.FromStream(() =>
                 {
-                    var stream = file.GetStream();
-                    return stream;
+                    return file.GetStream();
                 });
                 using (var memoryStream = new MemoryStream())
                 {
@@ -515,8 +513,7 @@ namespace SeldaLio.Views
 
 
                 var baseUrl = new BaseURL();
-                string apiURl = Settings.StoreInsertURLText;
-                var uri = apiURl + "/MobileUser/InsertMessages_PDFRecords?" + "GroupID="
+                var uri = Settings.StoreInsertURLText + "/MobileUser/InsertMessages_PDFRecords?" + "GroupID="
                     + Settings.StoreGroupID.ToString() + "&UserID="
                 + Settings.UserID.ToString() + "&FileName=" + FileName;
                 using var client = new HttpClient();
@@ -570,8 +567,7 @@ namespace SeldaLio.Views
 
 
                 var baseUrl = new BaseURL();
-                string apiURl = Settings.StoreInsertURLText;
-                var uri = apiURl + "/MobileUser/InsertMessages_ExcelFiles?" + "GroupID="
+                var uri = Settings.StoreInsertURLText + "/MobileUser/InsertMessages_ExcelFiles?" + "GroupID="
                     + Settings.StoreGroupID.ToString() + "&UserID="
                 + Settings.UserID.ToString() + "&FileName=" + FileName;
 
@@ -623,8 +619,7 @@ namespace SeldaLio.Views
 
 
                 var baseUrl = new BaseURL();
-                string apiURl = Settings.StoreInsertURLText;
-                var uri = apiURl + "/MobileUser/InsertMessages_WordDocument?" + "GroupID="
+                var uri = Settings.StoreInsertURLText + "/MobileUser/InsertMessages_WordDocument?" + "GroupID="
                     + Settings.StoreGroupID.ToString() + "&UserID="
                 + Settings.UserID.ToString() + "&FileName=" + FileName;
                 using var client = new HttpClient();
@@ -663,16 +658,14 @@ namespace SeldaLio.Views
                     ImageByteCode = ImageByteCode == null ? null : ImageByteCode,
                     FileName = Settings.StoreGroupName + DateTime.Now.ToString("yyyyMMddHHmmss"),
                 };
-                var data = chatModel;
 
 
 
-                if (data.Messages != null || data.ImageByteCode != null)
+                if (chatModel.Messages != null || chatModel.ImageByteCode != null)
                 {
 
-                    var returnResponse = await RestService.For<IAPIServices>(BaseURl).InsertMessages_Table(data);
-                    bool result = returnResponse == 0 ? false : true;
-                    if (result == false)
+                    var returnResponse = await RestService.For<IAPIServices>(BaseURl).InsertMessages_Table(chatModel);
+                    if (returnResponse == 0)
                     {
                         UserDialogs.Instance.HideLoading();
                         return;
