@@ -669,11 +669,9 @@ namespace SeldaLio.ViewModels
                 // Both the part name and the file name are wrapped in literal quotes.
                 multiContentPost.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
-                string url = BaseURl;
-
                 // The query string is concatenated without encoding. GroupID and UserID go through
                 // ToString.
-                var PostURL = url + "/MobileUser/InsertMessages_PDFRecords?GroupID="
+                var PostURL = BaseURl + "/MobileUser/InsertMessages_PDFRecords?GroupID="
            + Settings.StoreGroupID.ToString()
            + "&UserID=" + Settings.UserID.ToString()
            + "&FileName=" + FileName;
@@ -727,9 +725,8 @@ namespace SeldaLio.ViewModels
                 multiContentPost.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
                 new BaseURL();
-                string url = BaseURl;
 
-                var PostURL = url + "/MobileUser/InsertMessages_ExcelFiles?GroupID="
+                var PostURL = BaseURl + "/MobileUser/InsertMessages_ExcelFiles?GroupID="
            + Settings.StoreGroupID.ToString()
            + "&UserID=" + Settings.UserID.ToString()
            + "&FileName=" + FileName;
@@ -781,9 +778,8 @@ namespace SeldaLio.ViewModels
                 multiContentPost.Add(streamContent, "\"file\"", "\"" + FileName + "\"");
 
                 new BaseURL();
-                string url = BaseURl;
 
-                var PostURL = url + "/MobileUser/InsertMessages_WordDocument?GroupID="
+                var PostURL = BaseURl + "/MobileUser/InsertMessages_WordDocument?GroupID="
            + Settings.StoreGroupID.ToString()
            + "&UserID=" + Settings.UserID.ToString()
            + "&FileName=" + FileName;
