@@ -25,11 +25,11 @@ namespace SeldaLio.ViewModels
         INavigationService _navigationService;
 
         public ObservableCollection<StaffModel> _ChatList;
-        public ObservableCollection<StaffModel> _searchChatList;
-        public ObservableCollection<StaffModel> _newsearchChatList;
+        public ObservableCollection<StaffModel> _AllStaff;
+        public ObservableCollection<StaffModel> _StaffToSearch;
 
         string _SearchString;
-        string TestKeyword;
+        string SearchKeyword;
 
         readonly string BaseURl = BaseURL.BaseAPIURL;
 
@@ -59,15 +59,15 @@ namespace SeldaLio.ViewModels
             get { return _ChatList; }
             set { SetProperty(ref _ChatList, value); }
         }
-        public ObservableCollection<StaffModel> searchChatList
+        public ObservableCollection<StaffModel> AllStaff
         {
-            get { return _searchChatList; }
-            set { SetProperty(ref _searchChatList, value); }
+            get { return _AllStaff; }
+            set { SetProperty(ref _AllStaff, value); }
         }
-        public ObservableCollection<StaffModel> newsearchChatList
+        public ObservableCollection<StaffModel> StaffToSearch
         {
-            get { return _newsearchChatList; }
-            set { SetProperty(ref _newsearchChatList, value); }
+            get { return _StaffToSearch; }
+            set { SetProperty(ref _StaffToSearch, value); }
         }
 
         public string SearchString
@@ -84,7 +84,7 @@ namespace SeldaLio.ViewModels
                     _SearchString = value;
                     // This call is not awaited. Errors raised inside the search are caught there
                     // and never reach the setter.
-                    SearchCityWord();
+                    SearchStaffByName();
                 }
             }
         }
@@ -94,26 +94,26 @@ namespace SeldaLio.ViewModels
         /// whitespace text restores the full list. If nothing matches, a toast is shown and
         /// ChatList is set to null.
         /// </summary>
-        public async Task SearchCityWord()
+        public async Task SearchStaffByName()
         {
             try
             {
                 if (SearchString != null)
                 {
-                    TestKeyword = SearchString.ToUpper();
-                    if (string.IsNullOrWhiteSpace(TestKeyword))
+                    SearchKeyword = SearchString.ToUpper();
+                    if (string.IsNullOrWhiteSpace(SearchKeyword))
                     {
-                        ChatList = searchChatList;
+                        ChatList = AllStaff;
                         return;
                     }
 
                     // If the list has not loaded yet, or an item's Name is null, this throws. The
                     // catch below then reports it as "No result found".
-                    var aa = newsearchChatList.Where(name => name.Name.ToLower().Contains(TestKeyword.ToLower())).ToList();
+                    var matches = StaffToSearch.Where(name => name.Name.ToLower().Contains(SearchKeyword.ToLower())).ToList();
 
-                    if (aa.Count() > 0)
+                    if (matches.Count() > 0)
                     {
-                        ChatList = new ObservableCollection<StaffModel>(aa);
+                        ChatList = new ObservableCollection<StaffModel>(matches);
                     }
                     else
                     {
@@ -137,10 +137,10 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                List<StaffModel> Chatnewlist = new List<StaffModel>();
+                List<StaffModel> staffList = new List<StaffModel>();
                 ObservableCollection<StaffModel> lists = await RestService.For<IAPIServices>(BaseURl).GetChatListMobUsers(Settings.TypeID);
 
-                // An empty result leaves searchChatList and newsearchChatList unset, so any later
+                // An empty result leaves AllStaff and StaffToSearch unset, so any later
                 // search ends in the catch.
                 if (lists.Count() == 0)
                 {
@@ -160,13 +160,13 @@ namespace SeldaLio.ViewModels
                         data.StaffVis = true;
                         data.NoStaffVis = false;
                     }
-                    Chatnewlist.Add(data);
+                    staffList.Add(data);
                 }
-                ChatList = new ObservableCollection<StaffModel>(Chatnewlist);
+                ChatList = new ObservableCollection<StaffModel>(staffList);
                 // All three properties point to the same collection instance. Search never edits
                 // it; it only swaps ChatList to a new collection or back to this one.
-                searchChatList = ChatList;
-                newsearchChatList = ChatList;
+                AllStaff = ChatList;
+                StaffToSearch = ChatList;
             }
             catch (Exception)
             {
