@@ -34,7 +34,7 @@ namespace SeldaLio.ViewModels
 
         public Command cancelLeaveCommand
         {
-            get { return new Command<NotificationModel>(cancelLeaveCommandfunc); }
+            get { return new Command<NotificationModel>(deleteNotificationCommandFunc); }
         }
         readonly string BaseURl = BaseURL.BaseAPIURL;
 
@@ -55,7 +55,7 @@ namespace SeldaLio.ViewModels
         /// The selected ID is passed through Settings.StoreVID rather than as an argument. A second
         /// tap before the first delete finishes can overwrite it.
         /// </summary>
-        public async void cancelLeaveCommandfunc(NotificationModel Model)
+        public async void deleteNotificationCommandFunc(NotificationModel Model)
         {
             Settings.StoreVID = Model.ID;
             // This call is not awaited. Because DeleteNotificationByID is async void, its
