@@ -76,7 +76,7 @@ namespace SeldaLio.ViewModels
             {
 
                 // Each read of this property creates a new Command instance.
-                return new Command<ChatModel>(onGroupTappedCommandFuncAsync);
+                return new Command<ChatModel>(onGroupTappedCommandFunc);
             }
 
 
@@ -86,7 +86,7 @@ namespace SeldaLio.ViewModels
         /// Stores the group's ID, name and photo in Settings before navigating, so the chat page
         /// can read them there.
         /// </summary>
-        public void onGroupTappedCommandFuncAsync(ChatModel model)
+        public void onGroupTappedCommandFunc(ChatModel model)
         {
            // A null model throws here, since the command passes its parameter straight through.
            if(model.Joined)
