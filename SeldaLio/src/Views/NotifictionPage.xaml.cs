@@ -43,10 +43,10 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.ShowLoading();
 
                 var client = RestService.For<IAPIServices>(BaseURl);
-                var GetNotificationMobileData = await client.GetNotificationMobile(Settings.UserID);
+                var notifications = await client.GetNotificationMobile(Settings.UserID);
                 // A null result would throw here and be reported by the catch as a load failure,
                 // not as an empty list.
-                if (GetNotificationMobileData.Count == 0)
+                if (notifications.Count == 0)
                 {
                     NotificationList.ItemsSource = null;
                     UserDialogs.Instance.Toast("No New Notifications");
@@ -59,7 +59,7 @@ namespace SeldaLio.Views
                     // Records the notifications as seen only when at least one came back; an empty
                     // result leaves this setting unchanged.
                     Settings.StoreNotiSeenID = 1;
-                    NotificationList.ItemsSource = GetNotificationMobileData;
+                    NotificationList.ItemsSource = notifications;
                     UserDialogs.Instance.HideLoading();
                     UserDialogs.Instance.HideLoading();
                 }
