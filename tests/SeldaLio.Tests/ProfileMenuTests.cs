@@ -83,7 +83,7 @@ namespace SeldaLio.Tests
             (await Menu()).OnSupportRequestTappedCommand(null, EventArgs.Empty);
             var support = Assert.IsType<SupportPage>(Popup);
             var types = support.FindByName<Picker>("SupportList");
-            await Until(() => support.List1 != null);
+            await Until(() => support.IssueTypes != null);
             support.FindByName<Editor>("Issue").Text = "AC not cooling";
             var save = Find<Button>(support, b => b.Text == "SAVE");
             save.SendClicked();

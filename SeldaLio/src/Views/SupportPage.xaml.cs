@@ -31,29 +31,29 @@ namespace SeldaLio.Views
             Building.Text = Settings.StoreBuildingText;
             // This is not awaited, so the constructor returns before the issue types arrive and
             // the picker fills in later. A failure is reported inside the method.
-            GetPriorityType();
+            GetSupportIssueTypes();
             // The attachment sheet overlays the whole page, so it has to start hidden.
             // OnPicbuttonclicked shows it again.
             UploadSinglePhotoVis.IsVisible = false;
         }
 
-        public ObservableCollection<SupportModel> List1
+        public ObservableCollection<SupportModel> IssueTypes
         {
             get; private set;
         }
 
         string BaseURl = BaseURL.BaseAPIURL;
-        public async Task GetPriorityType()
+        public async Task GetSupportIssueTypes()
         {
             try
             {
                 List<SupportModel> newlist = new List<SupportModel>();
-                var GetPriorityType = RestService.For<IAPIServices>(BaseURl);
-                var mGetPriorityType  = await GetPriorityType.GetSupportIssueType();
+                var api = RestService.For<IAPIServices>(BaseURl);
+                var issueTypes  = await api.GetSupportIssueType();
 
-                // An empty result clears the picker and returns before List1 is assigned, so List1
+                // An empty result clears the picker and returns before IssueTypes is assigned, so IssueTypes
                 // stays null for the life of the page.
-                if (mGetPriorityType.Count() == 0)
+                if (issueTypes.Count() == 0)
                 {
                     //Support List Records Count
                     SupportList.ItemsSource = null;
@@ -61,17 +61,17 @@ namespace SeldaLio.Views
                     UserDialogs.Instance.HideLoading();
                     return;
                 }
-                foreach (SupportModel LeaveTyp in mGetPriorityType)
+                foreach (SupportModel issueType in issueTypes)
                 {
                     // Support List Record is more than 0 
-                    Picker LfPicker = new Picker();
-                    LfPicker.Title = "Select ID";
-                    LfPicker.TitleColor = Color.Red;
-                    LfPicker.Items.Add(LeaveTyp.Short);
-                    newlist.Add(LeaveTyp);
+                    Picker picker = new Picker();
+                    picker.Title = "Select ID";
+                    picker.TitleColor = Color.Red;
+                    picker.Items.Add(issueType.Short);
+                    newlist.Add(issueType);
                 }
                 SupportList.ItemsSource = new ObservableCollection<SupportModel>(newlist);
-                List1 = new ObservableCollection<SupportModel>(newlist);
+                IssueTypes = new ObservableCollection<SupportModel>(newlist);
                 UserDialogs.Instance.HideLoading();
             }
 
@@ -83,27 +83,27 @@ namespace SeldaLio.Views
         }
 
 
-        private void SelectLeaveCommand(object sender, EventArgs e)
+        private void SelectIssueTypeCommand(object sender, EventArgs e)
         {
-            var LeaveItem = (Picker)sender;
-            var LeaveItemIndex = LeaveItem.SelectedIndex;
+            var picker = (Picker)sender;
+            var selectedIndex = picker.SelectedIndex;
             // SelectedIndex is -1 when nothing is selected, including when ItemsSource is reset.
-            // Skipping it keeps LeaveTypeID at its last value, which is null if no type was ever
+            // Skipping it keeps IssueTypeShort at its last value, which is null if no type was ever
             // picked.
-            if (LeaveItemIndex != -1)
+            if (selectedIndex != -1)
             {
-                // List1 is built from the same list, in the same order, as
+                // IssueTypes is built from the same list, in the same order, as
                 // SupportList.ItemsSource, so the picker's SelectedIndex maps straight onto it. If
                 // the two sources ever differ in order or content, the wrong Short value is sent.
-                // List1 stays null until the load succeeds.
-                LeaveTypeID = List1[LeaveItemIndex].Short;
+                // IssueTypes stays null until the load succeeds.
+                IssueTypeShort = IssueTypes[selectedIndex].Short;
             }
 
         }
        
-        public string LeaveTypeID;
+        public string IssueTypeShort;
         
-        #region Pick55 a Photo
+        #region Pick a Photo
         byte[] ImageByteCode = null;
 
         public string _FileName;
@@ -173,10 +173,10 @@ namespace SeldaLio.Views
                 // The bytes are copied out here so the upload does not depend on the media file
                 // staying readable. A new photo replaces the earlier bytes, and only one photo is
                 // ever kept.
-                using (MemoryStream Ms = new MemoryStream())
+                using (MemoryStream memory = new MemoryStream())
                 {
-                    file.GetStream().CopyTo(Ms);
-                    ImageByteCode = Ms.ToArray();
+                    file.GetStream().CopyTo(memory);
+                    ImageByteCode = memory.ToArray();
                 }
                 // The delegate is re-run whenever the image source is loaded. Each run asks the
                 // media file for a new stream, independent of the copy made above.
@@ -217,10 +217,10 @@ namespace SeldaLio.Views
                     UserDialogs.Instance.HideLoading();
                     return;
                 }
-                using (MemoryStream Ms = new MemoryStream())
+                using (MemoryStream memory = new MemoryStream())
                 {
-                    file.GetStream().CopyTo(Ms);
-                    ImageByteCode = Ms.ToArray();
+                    file.GetStream().CopyTo(memory);
+                    ImageByteCode = memory.ToArray();
                 }
                 ShareSinglePhotoNew = ImageSource.FromStream(() =>
                 {
@@ -247,31 +247,31 @@ namespace SeldaLio.Views
         #region Save Button Click
         public void Onbuttonclicked(object sender, System.EventArgs e)
         {
-            OnLoginTappedCommandFunc();
+            SaveSupportRequest();
         }
 
-        public async void OnLoginTappedCommandFunc()
+        public async void SaveSupportRequest()
         {
             try
             {
                 // The timestamp is used as the file name, for example 20240105093012 for 09:30:12
                 // on 5 January 2024. Two saves within the same second get the same name.
-                var StoreCode = DateTime.Now.ToString("yyyyMMddHHmmss");
+                var fileName = DateTime.Now.ToString("yyyyMMddHHmmss");
             
-                var mCheckIn = new SupportModel
+                var request = new SupportModel
                 {
-                    Short = LeaveTypeID,
+                    Short = IssueTypeShort,
                     BuildingID = Settings.StoreBuildingID,
                     CityID = 1,
                     UserID = Settings.UserID,
                     Description = Issue.Text,
                     ImageByteCode = ImageByteCode == null ? null : ImageByteCode,
-                    FileName = StoreCode
+                    FileName = fileName
                 };
                 UserDialogs.Instance.ShowLoading();
-                var MSupport = RestService.For<IAPIServices>(BaseURl);
+                var api = RestService.For<IAPIServices>(BaseURl);
                 // A result of 0 is treated as a failed save and any other value as success.
-                var Result = await MSupport.InsertSupportMob(mCheckIn);
+                var Result = await api.InsertSupportMob(request);
 
                 if (Result == 0)
                 {
