@@ -23,7 +23,7 @@ namespace SeldaLio.ViewModels
     {
         INavigationService _navigationService;
         private string BaseURl = BaseURL.BaseAPIURL;
-        private LoginModel loginobj = new LoginModel();
+        private LoginModel loginResult = new LoginModel();
         Services.INotificationManager notificationManager;
 
         public LoginPageViewModel(INavigationService navigationService)
@@ -90,33 +90,33 @@ namespace SeldaLio.ViewModels
         /// </summary>
         public async void LoginCommandfunc()
         {
-            LoginModel LoginLN = new LoginModel();
+            LoginModel loginRequest = new LoginModel();
             try
             {
                 UserDialogs.Instance.ShowLoading();
 
-                // LoginLN is sent as the body of the login request, so the password stays out of
+                // loginRequest is sent as the body of the login request, so the password stays out of
                 // the address.
-                LoginLN.UserName = UserName;
-                LoginLN.Password = Password;
+                loginRequest.UserName = UserName;
+                loginRequest.Password = Password;
 
 
 
                 // A null reply means the credentials were not accepted; a thrown ApiException or
                 // network error lands in the catches instead.
-                loginobj = await RestService.For<IAPIServices>(BaseURl).GetIDAUserDetails(LoginLN);
-                if (loginobj != null)
+                loginResult = await RestService.For<IAPIServices>(BaseURl).GetIDAUserDetails(loginRequest);
+                if (loginResult != null)
                 {
                     //in setting settings Variables are stored. Later,it is been called accross the app
                     Settings.IsAuthenticated = true;
-                    Settings.UserID = loginobj.ID;
-                    Settings.UserName = loginobj.Name;
-                    Settings.StoreApproverNameText = loginobj.Approver;
-                    Settings.StoreApproverID = loginobj.ApproverID;
-                    Settings.StoreUserPhoneNo = loginobj.PhoneNo;
-                    Settings.StoreBuildingText = loginobj.BuildingName;
-                    Settings.StoreBuildingID = loginobj.Building;
-                    Settings.StoreAnyText = loginobj.Attachment;
+                    Settings.UserID = loginResult.ID;
+                    Settings.UserName = loginResult.Name;
+                    Settings.StoreApproverNameText = loginResult.Approver;
+                    Settings.StoreApproverID = loginResult.ApproverID;
+                    Settings.StoreUserPhoneNo = loginResult.PhoneNo;
+                    Settings.StoreBuildingText = loginResult.BuildingName;
+                    Settings.StoreBuildingID = loginResult.Building;
+                    Settings.StoreAnyText = loginResult.Attachment;
                     notificationManager.SendNotification($"digiOffice", "Welcome, Thank you for logging into digiOffice..");
                     await GetTokenForNotification();
                     // Not awaited, so HideLoading below can run before the profile call finishes;
@@ -181,24 +181,22 @@ namespace SeldaLio.ViewModels
 
                 UserDialogs.Instance.ShowLoading();
 
-                var r = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
-                HomeModel user1 = new HomeModel();
-                user1 = r;
+                var profile = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
 
 
 
                 #region
                 // Navigation happens only when a profile was returned; otherwise the user stays on
                 // the login page with a toast.
-                if (user1 == null)
+                if (profile == null)
                 {
                     UserDialogs.Instance.Toast($"No User Details yet");
                 }
                 else
                 {
-                    Name = user1.Name;
-                    Settings.TypeID = user1.Type;
-                    Settings.StoreStaffID = user1.StaffID;
+                    Name = profile.Name;
+                    Settings.TypeID = profile.Type;
+                    Settings.StoreStaffID = profile.StaffID;
                     // Not awaited, so HideLoading below may run before navigation completes.
                     GoHome();
 
