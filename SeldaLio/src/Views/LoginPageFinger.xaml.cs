@@ -24,7 +24,7 @@ namespace SeldaLio.Views
         /// Tapped handler for both the fingerprint image and its label; each tap starts a new
         /// check.
         /// </summary>
-        public void AuthButton_ClickedCommand(object sender, System.EventArgs ar)
+        public void AuthButton_ClickedCommand(object sender, System.EventArgs e)
         {
             FingerPrint();
         }
