@@ -17,14 +17,14 @@ namespace SeldaLio.ViewModels
         {
             // Not awaited, so Address stays unset until location and geocoding finish; failures
             // are swallowed inside.
-            GetPostalCode();
+            GetCurrentAddress();
         }
 
         public string Address { get => _Address; set => SetProperty(ref _Address, value); }
 
       
 
-        public async Task GetPostalCode()
+        public async Task GetCurrentAddress()
         {
             try
             {
