@@ -33,7 +33,7 @@ namespace SeldaLio.Tests
         {
             var page = new UploadTimeSheetsPage();
             await page.Navigation.PushPopupAsync(page);
-            await Until(() => page.List1 != null && page.newsearchChatList != null);
+            await Until(() => page.ProjectTasks != null && page.ProjectsToSearch != null);
             return page;
         }
 
@@ -41,11 +41,11 @@ namespace SeldaLio.Tests
         static async Task Add(UploadTimeSheetsPage page, int task, string hours)
         {
             var tasks = Named<Picker>(page, "TaskList");
-            var before = page.List1;
+            var before = page.ProjectTasks;
             tasks.SelectedIndex = task;
             Named<Entry>(page, "NoOfHrs").Text = hours;
             Find<Button>(page, b => b.Text == "Add").SendClicked();
-            await Until(() => page.List1 != before);
+            await Until(() => page.ProjectTasks != before);
         }
 
         /// <summary>Stores an entry of today for the user, as an earlier upload would have.</summary>

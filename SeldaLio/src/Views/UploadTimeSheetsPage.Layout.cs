@@ -393,7 +393,7 @@ namespace SeldaLio.Views
             };
             Grid.SetRow(popupCloseImage, 0);
             Grid.SetColumn(popupCloseImage, 1);
-            OnTap(popupCloseImage, closeSignUpNewUserPopupVis);
+            OnTap(popupCloseImage, CloseProjectListPopup);
 
             var popupDivider = new BoxView
             {

@@ -16,7 +16,7 @@ namespace SeldaLio.Views
     {
         private bool MatchesKeyword(LocatorModel name)
         {
-            return name.ProjectName.ToLower().Contains(PackageKeyword.ToLower());
+            return name.ProjectName.ToLower().Contains(SearchKeyword.ToLower());
         }
 
         private async void ModifyCart_Clicked(object sender, EventArgs e)
@@ -48,18 +48,18 @@ namespace SeldaLio.Views
             try
             {
                 // A null search string gives a null keyword, which the next check handles.
-                PackageKeyword = SearchString?.ToUpper();
+                SearchKeyword = SearchString?.ToUpper();
                 // An empty or whitespace-only search restores the full project list and hides the
                 // search bar.
-                if (string.IsNullOrWhiteSpace(PackageKeyword))
+                if (string.IsNullOrWhiteSpace(SearchKeyword))
                 {
-                    this.ProjectList.ItemsSource = searchChatList;
+                    this.ProjectList.ItemsSource = AllProjects;
                     this.SearchBarVis = false;
                     return;
                 }
                 // Both sides are lowered, so matching ignores case, e.g. "tower" matches "North
                 // Tower".
-                var r = newsearchChatList.Where(name => name.ProjectName.ToLower().Contains(PackageKeyword.ToLower())).ToList();
+                var r = ProjectsToSearch.Where(name => name.ProjectName.ToLower().Contains(SearchKeyword.ToLower())).ToList();
                 if (r.Count() > 0)
                 {
                     ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(r);

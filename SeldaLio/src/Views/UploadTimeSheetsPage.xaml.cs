@@ -62,7 +62,7 @@ namespace SeldaLio.Views
 
         private List<TimeSheetModel> list3 = new List<TimeSheetModel>();
 
-        private string PackageKeyword;
+        private string SearchKeyword;
 
         public bool _SearchList;
 
@@ -81,24 +81,24 @@ namespace SeldaLio.Views
         public async Task OnSearchTappedCommand(string SearchString)
         {
 
-            PackageKeyword = SearchString;
+            SearchKeyword = SearchString;
             // An empty search text leaves the last filtered list on screen instead of restoring
             // the full list.
-            if (PackageKeyword.Length > 0)
+            if (SearchKeyword.Length > 0)
             {
-                newsearchChatList.Clear();
-                foreach (var node in searchChatList.Select((value, i) => new { i, value }))
+                ProjectsToSearch.Clear();
+                foreach (var node in AllProjects.Select((value, i) => new { i, value }))
                 {
                     
                     
                     // Matching ignores case, and projects with no name never match.
-                    if ((node.value.ProjectName == null ? false : node.value.ProjectName.ToLower().Contains(PackageKeyword.ToLower())))
+                    if ((node.value.ProjectName == null ? false : node.value.ProjectName.ToLower().Contains(SearchKeyword.ToLower())))
                     {
-                        newsearchChatList.Add(node.value);
+                        ProjectsToSearch.Add(node.value);
                     }
 
                 }
-                ProjectList.ItemsSource = newsearchChatList;
+                ProjectList.ItemsSource = ProjectsToSearch;
             }
         }
         public bool _SearchBarVis;
@@ -125,12 +125,12 @@ namespace SeldaLio.Views
             NameProject.Text = locatorModel.ProjectName ;
             ProjectListPopupVis.IsVisible = false;
         }
-        public void closeSignUpNewUserPopupVis(object sender, EventArgs e)
+        public void CloseProjectListPopup(object sender, EventArgs e)
         {
             ProjectListPopupVis.IsVisible = false;
         }
-        public ObservableCollection<LocatorModel> newsearchChatList { get; private set; }
-        public ObservableCollection<LocatorModel> searchChatList { get; private set; }
+        public ObservableCollection<LocatorModel> ProjectsToSearch { get; private set; }
+        public ObservableCollection<LocatorModel> AllProjects { get; private set; }
 
 
         public ObservableCollection<LocatorModel> List2 { get; private set; }
@@ -159,8 +159,8 @@ namespace SeldaLio.Views
                 else
                 {
                     ProjectList.ItemsSource = newList;
-                    searchChatList = newList;
-                    newsearchChatList = new ObservableCollection<LocatorModel>();
+                    AllProjects = newList;
+                    ProjectsToSearch = new ObservableCollection<LocatorModel>();
 
                     UserDialogs.Instance.HideLoading();
                 }
@@ -185,7 +185,7 @@ namespace SeldaLio.Views
 
 
         }
-        public ObservableCollection<TimeSheetModel> List1 { get; private set; }
+        public ObservableCollection<TimeSheetModel> ProjectTasks { get; private set; }
 
         public async Task GetProjectTasks()
         {
@@ -222,7 +222,7 @@ namespace SeldaLio.Views
                     }
                     TaskList.ItemsSource = new ObservableCollection<TimeSheetModel>(newIFeelingSickRequestListModel);
 
-                    List1 = new ObservableCollection<TimeSheetModel>(newIFeelingSickRequestListModel);
+                    ProjectTasks = new ObservableCollection<TimeSheetModel>(newIFeelingSickRequestListModel);
 
 
                     UserDialogs.Instance.HideLoading();
@@ -245,9 +245,9 @@ namespace SeldaLio.Views
             var selectedIndex = ((Picker)sender).SelectedIndex;
             if (selectedIndex != -1)
             {
-                // The picker index maps straight into List1 because TaskList is filled from the
+                // The picker index maps straight into ProjectTasks because TaskList is filled from the
                 // same items in the same order.
-                TaskID = List1[selectedIndex].Task;
+                TaskID = ProjectTasks[selectedIndex].Task;
             }
         }
         public string TaskID;
