@@ -14,9 +14,9 @@ namespace SeldaLio.Views
 {
     public partial class UploadTimeSheetsPage : PopupPage
     {
-        private bool MatchesKeyword(LocatorModel name)
+        private bool MatchesKeyword(LocatorModel project)
         {
-            return name.ProjectName.ToLower().Contains(SearchKeyword.ToLower());
+            return project.ProjectName.ToLower().Contains(SearchKeyword.ToLower());
         }
 
         private async void ModifyCart_Clicked(object sender, EventArgs e)
@@ -27,13 +27,13 @@ namespace SeldaLio.Views
                 string pk = str.CommandParameter.ToString();
                 // The button's CommandParameter is parsed as a 16-bit row index. The value -30
                 // means no row is removed.
-                MID = Convert.ToInt16(pk);
-                if (MID != -30)
+                rowIndex = Convert.ToInt16(pk);
+                if (rowIndex != -30)
                 {
-                    // A new ObservableCollection is built from list3 so the list view shows the
+                    // A new ObservableCollection is built from pendingEntries so the list view shows the
                     // row removal.
-                    list3.RemoveAt(MID);
-                    CartItemsList.ItemsSource = new ObservableCollection<TimeSheetModel>(list3);
+                    pendingEntries.RemoveAt(rowIndex);
+                    CartItemsList.ItemsSource = new ObservableCollection<TimeSheetModel>(pendingEntries);
                 }
             }
             catch (Exception)
@@ -59,10 +59,10 @@ namespace SeldaLio.Views
                 }
                 // Both sides are lowered, so matching ignores case, e.g. "tower" matches "North
                 // Tower".
-                var r = ProjectsToSearch.Where(name => name.ProjectName.ToLower().Contains(SearchKeyword.ToLower())).ToList();
-                if (r.Count() > 0)
+                var matches = ProjectsToSearch.Where(project => project.ProjectName.ToLower().Contains(SearchKeyword.ToLower())).ToList();
+                if (matches.Count() > 0)
                 {
-                    ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(r);
+                    ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(matches);
                 }
                 else
                 {

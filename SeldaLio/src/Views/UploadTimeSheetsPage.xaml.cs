@@ -60,7 +60,7 @@ namespace SeldaLio.Views
         }
         private string baseURl = BaseURL.BaseAPIURL;
 
-        private List<TimeSheetModel> list3 = new List<TimeSheetModel>();
+        private List<TimeSheetModel> pendingEntries = new List<TimeSheetModel>();
 
         private string SearchKeyword;
 
@@ -114,10 +114,10 @@ namespace SeldaLio.Views
         }
         public void onProjectTappedCommand(object sender, ItemTappedEventArgs e)
         {
-            var list = e.Item as LocatorModel;
+            var project = e.Item as LocatorModel;
             LocatorModel locatorModel = new LocatorModel
             {
-                ProjectName = list.ProjectName
+                ProjectName = project.ProjectName
             };
             // The chosen project is kept in Settings, and that is the value read back when an
             // entry is saved.
@@ -141,7 +141,7 @@ namespace SeldaLio.Views
 
             try
             {
-                List<LocatorModel> newIFeelingSickRequestListModel = new List<LocatorModel>();
+                List<LocatorModel> projects = new List<LocatorModel>();
 
                 UserDialogs.Instance.ShowLoading(null);
 
@@ -193,7 +193,7 @@ namespace SeldaLio.Views
 
             try
             {
-                List<TimeSheetModel> newIFeelingSickRequestListModel = new List<TimeSheetModel>();
+                List<TimeSheetModel> tasks = new List<TimeSheetModel>();
 
                 UserDialogs.Instance.ShowLoading(null);
 
@@ -212,17 +212,17 @@ namespace SeldaLio.Views
                     {
 
 
-                        Picker picker1 = new Picker()
+                        Picker picker = new Picker()
                         {
                             Title = "Select ID",
                             TitleColor = Color.Red
                         };
-                        picker1.Items.Add(item.Task);
-                        newIFeelingSickRequestListModel.Add(item);
+                        picker.Items.Add(item.Task);
+                        tasks.Add(item);
                     }
-                    TaskList.ItemsSource = new ObservableCollection<TimeSheetModel>(newIFeelingSickRequestListModel);
+                    TaskList.ItemsSource = new ObservableCollection<TimeSheetModel>(tasks);
 
-                    ProjectTasks = new ObservableCollection<TimeSheetModel>(newIFeelingSickRequestListModel);
+                    ProjectTasks = new ObservableCollection<TimeSheetModel>(tasks);
 
 
                     UserDialogs.Instance.HideLoading();
@@ -271,30 +271,30 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.Alert("Please Enter All Mandatory Fields", null, null);
                 return;
             }
-            if ((list3.Count == 0))
+            if ((pendingEntries.Count == 0))
             {
-                iTEMid = 0;
+                newEntryId = 0;
             }
             else
             {
                 // The ID is one more than the highest listed ID, so it stays unique after a removal.
-                iTEMid = list3.Max(x => x.ID) + 1;
+                newEntryId = pendingEntries.Max(x => x.ID) + 1;
             }
             // StartTime and EndTime are offsets added to today's midnight, so 09:30 becomes today
             // at 09:30 whatever date is picked in DatePic.
-            DateTime StartTimem = date.Add(StartTime);
-            DateTime EndTimen = date.Add(EndTime);
-            TimeSheetModel timeSheetModel2 = new TimeSheetModel
+            DateTime startDateTime = date.Add(StartTime);
+            DateTime endDateTime = date.Add(EndTime);
+            TimeSheetModel entry = new TimeSheetModel
             {
-                ID = iTEMid,
+                ID = newEntryId,
                 UserID = Settings.UserID,
                 Floor = Floor.Text,
                 Project = Settings.StoreProjectNameText,
                 Task = TaskID,
                 NewDate = date.ToString("yyyy-MM-dd"),
                 Date = DatePic.Date.ToString("yyyy-MM-dd"),
-                StartTime = StartTimem,
-                EndTime = EndTimen,
+                StartTime = startDateTime,
+                EndTime = endDateTime,
                 NoOfHrs = (float)Convert.ToDecimal(NoOfHrs.Text),
                 Supervisor = Settings.StoreApproverNameText,
                 Comments = Comments.Text == null ? "NA" : Comments.Text
@@ -302,18 +302,18 @@ namespace SeldaLio.Views
             };
             // Equal start and end times pass this check; only an end time strictly before the
             // start time is refused.
-            if (timeSheetModel2.EndTime < timeSheetModel2.StartTime)
+            if (entry.EndTime < entry.StartTime)
             {
                 UserDialogs.Instance.Alert("END TIME must be greater than START TIME !!!!!", null, null);
                 return; 
             }
-            list3.Add(timeSheetModel2);
+            pendingEntries.Add(entry);
 
 
-            var basketCart = list3;
+            var basketCart = pendingEntries;
             // A new collection is built on each change so the list view always shows the current
-            // contents of list3.
-            CartItemsList.ItemsSource = new ObservableCollection<TimeSheetModel>(list3);
+            // contents of pendingEntries.
+            CartItemsList.ItemsSource = new ObservableCollection<TimeSheetModel>(pendingEntries);
             TestandPackagePriceVis.IsVisible = true;
             // Both lists are fetched again after every save, so each save shows the loading dialog
             // again.
@@ -330,17 +330,17 @@ namespace SeldaLio.Views
 
 
             var button = Sender as Xamarin.Forms.Button;
-            var label = button?.BindingContext as TimeSheetModel;
+            var rowEntry = button?.BindingContext as TimeSheetModel;
             // Entries are found by ID, which is unique within the list.
-            var item2 = list3.SingleOrDefault(x => x.ID == label.ID);
+            var entryToRemove = pendingEntries.SingleOrDefault(x => x.ID == rowEntry.ID);
 
-            list3.Remove(item2);
-            CartItemsList.ItemsSource = new ObservableCollection<TimeSheetModel>(list3);
+            pendingEntries.Remove(entryToRemove);
+            CartItemsList.ItemsSource = new ObservableCollection<TimeSheetModel>(pendingEntries);
 
 
         }
-        long iTEMid;
-        int MID;
+        long newEntryId;
+        int rowIndex;
         public async void OnSendItemsCommand(object Sender, EventArgs argsl)
         {
 
@@ -360,7 +360,7 @@ namespace SeldaLio.Views
                 {
                     bool accepted = false;
 
-                    foreach (var item in list3)
+                    foreach (var item in pendingEntries)
                     {
 
                         // Each entry is posted on its own, in list order, and a result of 0 is
