@@ -15,9 +15,9 @@ namespace SeldaLio.Views
                 var frame = new global::Xamarin.Forms.Frame();
                 var tapGestureRecognizer = new global::Xamarin.Forms.TapGestureRecognizer();
                 var grid = new global::Xamarin.Forms.Grid();
-                var label = new global::Xamarin.Forms.Label();
-                var label_1 = new global::Xamarin.Forms.Label();
-                var label_2 = new global::Xamarin.Forms.Label();
+                var projectLabel = new global::Xamarin.Forms.Label();
+                var taskLabel = new global::Xamarin.Forms.Label();
+                var hoursLabel = new global::Xamarin.Forms.Label();
                 var button = new global::Xamarin.Forms.Button();
 
                 stackLayout.Padding = new global::Xamarin.Forms.Thickness(5);
@@ -46,44 +46,44 @@ namespace SeldaLio.Views
                 grid.ColumnDefinitions.Add(new global::Xamarin.Forms.ColumnDefinition { Width = new global::Xamarin.Forms.GridLength(50) });
                 grid.ColumnDefinitions.Add(new global::Xamarin.Forms.ColumnDefinition { Width = new global::Xamarin.Forms.GridLength(20) });
 
-                label.MaxLines = 1;
-                global::Xamarin.Forms.Grid.SetRow(label, 0);
-                global::Xamarin.Forms.Grid.SetColumn(label, 0);
-                label.Margin = new global::Xamarin.Forms.Thickness(5, 0, 0, 0);
-                label.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("Project"));
-                label.VerticalOptions = global::Xamarin.Forms.LayoutOptions.CenterAndExpand;
-                label.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Start;
-                label.LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
-                label.TextColor = global::Xamarin.Forms.Color.Black;
-                label.FontSize = 12d;
-                grid.Children.Add(label);
+                projectLabel.MaxLines = 1;
+                global::Xamarin.Forms.Grid.SetRow(projectLabel, 0);
+                global::Xamarin.Forms.Grid.SetColumn(projectLabel, 0);
+                projectLabel.Margin = new global::Xamarin.Forms.Thickness(5, 0, 0, 0);
+                projectLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("Project"));
+                projectLabel.VerticalOptions = global::Xamarin.Forms.LayoutOptions.CenterAndExpand;
+                projectLabel.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Start;
+                projectLabel.LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
+                projectLabel.TextColor = global::Xamarin.Forms.Color.Black;
+                projectLabel.FontSize = 12d;
+                grid.Children.Add(projectLabel);
 
                 // Task is the only field allowed to wrap, up to 4 lines, because its star column
                 // is the only one that can grow in height meaningfully. The others keep to 1 line
                 // to fit their fixed widths.
-                label_1.MaxLines = 4;
-                global::Xamarin.Forms.Grid.SetRow(label_1, 0);
-                global::Xamarin.Forms.Grid.SetColumn(label_1, 1);
-                label_1.Margin = new global::Xamarin.Forms.Thickness(5, 0, 0, 0);
-                label_1.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("Task"));
-                label_1.VerticalOptions = global::Xamarin.Forms.LayoutOptions.CenterAndExpand;
-                label_1.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
-                label_1.LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
-                label_1.TextColor = global::Xamarin.Forms.Color.Black;
-                label_1.FontSize = 12d;
-                grid.Children.Add(label_1);
+                taskLabel.MaxLines = 4;
+                global::Xamarin.Forms.Grid.SetRow(taskLabel, 0);
+                global::Xamarin.Forms.Grid.SetColumn(taskLabel, 1);
+                taskLabel.Margin = new global::Xamarin.Forms.Thickness(5, 0, 0, 0);
+                taskLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("Task"));
+                taskLabel.VerticalOptions = global::Xamarin.Forms.LayoutOptions.CenterAndExpand;
+                taskLabel.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+                taskLabel.LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
+                taskLabel.TextColor = global::Xamarin.Forms.Color.Black;
+                taskLabel.FontSize = 12d;
+                grid.Children.Add(taskLabel);
 
-                label_2.MaxLines = 1;
-                global::Xamarin.Forms.Grid.SetRow(label_2, 0);
-                global::Xamarin.Forms.Grid.SetColumn(label_2, 2);
-                label_2.Margin = new global::Xamarin.Forms.Thickness(5, 0, 0, 0);
-                label_2.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("NoOfHrs"));
-                label_2.VerticalOptions = global::Xamarin.Forms.LayoutOptions.CenterAndExpand;
-                label_2.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
-                label_2.LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
-                label_2.TextColor = global::Xamarin.Forms.Color.Black;
-                label_2.FontSize = 12d;
-                grid.Children.Add(label_2);
+                hoursLabel.MaxLines = 1;
+                global::Xamarin.Forms.Grid.SetRow(hoursLabel, 0);
+                global::Xamarin.Forms.Grid.SetColumn(hoursLabel, 2);
+                hoursLabel.Margin = new global::Xamarin.Forms.Thickness(5, 0, 0, 0);
+                hoursLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("NoOfHrs"));
+                hoursLabel.VerticalOptions = global::Xamarin.Forms.LayoutOptions.CenterAndExpand;
+                hoursLabel.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+                hoursLabel.LineBreakMode = global::Xamarin.Forms.LineBreakMode.TailTruncation;
+                hoursLabel.TextColor = global::Xamarin.Forms.Color.Black;
+                hoursLabel.FontSize = 12d;
+                grid.Children.Add(hoursLabel);
 
                 // The button raises a Clicked event into the page's own handler rather than
                 // running a bound command. Because of that, the CommandParameter set below reaches
