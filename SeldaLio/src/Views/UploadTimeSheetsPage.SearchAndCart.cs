@@ -23,11 +23,9 @@ namespace SeldaLio.Views
         {
             try
             {
-                var str = sender as Button;
-                string pk = str.CommandParameter.ToString();
                 // The button's CommandParameter is parsed as a 16-bit row index. The value -30
                 // means no row is removed.
-                rowIndex = Convert.ToInt16(pk);
+                rowIndex = Convert.ToInt16((sender as Button).CommandParameter.ToString());
                 if (rowIndex != -30)
                 {
                     // A new ObservableCollection is built from pendingEntries so the list view shows the

@@ -329,8 +329,7 @@ namespace SeldaLio.Views
         {
 
 
-            var button = Sender as Xamarin.Forms.Button;
-            var rowEntry = button?.BindingContext as TimeSheetModel;
+            var rowEntry = (Sender as Xamarin.Forms.Button)?.BindingContext as TimeSheetModel;
             // Entries are found by ID, which is unique within the list.
             var entryToRemove = pendingEntries.SingleOrDefault(x => x.ID == rowEntry.ID);
 
