@@ -22,7 +22,7 @@ namespace SeldaLio.Views
     public partial class EditTimeSheet : PopupPage
     {
         public bool _SearchList;
-        string PackageKeyword;
+        string SearchKeyword;
         public bool _SearchBarVis;
 
         public EditTimeSheet()
@@ -77,24 +77,24 @@ namespace SeldaLio.Views
             {
                 if (SearchString != null)
                 {
-                    PackageKeyword = SearchString.ToUpper();
+                    SearchKeyword = SearchString.ToUpper();
 
                     // An empty or whitespace-only search puts back the full project list rather
                     // than filtering by an empty string.
-                    if (string.IsNullOrWhiteSpace(PackageKeyword))
+                    if (string.IsNullOrWhiteSpace(SearchKeyword))
                     {
-                        ProjectList.ItemsSource = searchChatList;
+                        ProjectList.ItemsSource = AllProjects;
                         SearchBarVis = false;
                     }
                     else
                     {
                         // Both sides are lowercased here, so the match ignores case and finds the
                         // keyword anywhere in the name, e.g. "ops" matches "DevOps Portal".
-                        var fd = newsearchChatList.Where(name => name.ProjectName.ToLower().Contains(PackageKeyword.ToLower())).ToList();
+                        var matches = ProjectsToSearch.Where(project => project.ProjectName.ToLower().Contains(SearchKeyword.ToLower())).ToList();
                         // When nothing matches, the list is cleared and a toast is shown, instead
                         // of keeping the previous results.
-                        if (fd.Count() > 0)
-                            ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(fd);
+                        if (matches.Count() > 0)
+                            ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(matches);
                         else
                         {
                             UserDialogs.Instance.Toast("No result found");
@@ -126,11 +126,11 @@ namespace SeldaLio.Views
 
         public void onProjectTappedCommand(object sender, ItemTappedEventArgs e)
         {
-            var labelname = e.Item as LocatorModel;
+            var project = e.Item as LocatorModel;
 
             var myitem = new LocatorModel()
             {
-                ProjectName = labelname.ProjectName,
+                ProjectName = project.ProjectName,
             };
 
 
@@ -145,14 +145,14 @@ namespace SeldaLio.Views
         }
 
 
-        public void closeSignUpNewUserPopupVis(object sender, EventArgs e)
+        public void CloseProjectListPopup(object sender, EventArgs e)
         {
 
             ProjectListPopupVis.IsVisible = false;
         }
 
-        public ObservableCollection<LocatorModel> newsearchChatList { get; private set; }
-        public ObservableCollection<LocatorModel> searchChatList { get; private set; }
+        public ObservableCollection<LocatorModel> ProjectsToSearch { get; private set; }
+        public ObservableCollection<LocatorModel> AllProjects { get; private set; }
 
 
         public ObservableCollection<LocatorModel> List2 { get; private set; }
@@ -180,8 +180,8 @@ namespace SeldaLio.Views
                     ProjectList.ItemsSource = getData;
                     // Both search lists point to the same fetched collection, so the full list and
                     // the filter source never differ.
-                    searchChatList = fetcher;
-                    newsearchChatList = fetcher;
+                    AllProjects = fetcher;
+                    ProjectsToSearch = fetcher;
                     UserDialogs.Instance.HideLoading();
                 }
 
@@ -206,7 +206,7 @@ namespace SeldaLio.Views
         #endregion
 
 
-        public ObservableCollection<TimeSheetModel> List1 { get; private set; }
+        public ObservableCollection<TimeSheetModel> ProjectTasks { get; private set; }
           
         public async Task GetProjectTasks()
         {
@@ -228,21 +228,21 @@ namespace SeldaLio.Views
                 {
                     foreach (var newItem in getData)
                     {
-                        Picker Default = new Picker();
+                        Picker picker = new Picker();
 
-                        Default.Title = "Select ID";
-                        Default.TitleColor = Color.Red;
+                        picker.Title = "Select ID";
+                        picker.TitleColor = Color.Red;
 
-                        Default.Items.Add(newItem.Task);
+                        picker.Items.Add(newItem.Task);
                      
                         newlist.Add(newItem);
                     }
 
 
-                    // TaskList and List1 are built from the same newlist, so a picker index maps
-                    // to the same task in List1.
+                    // TaskList and ProjectTasks are built from the same newlist, so a picker index maps
+                    // to the same task in ProjectTasks.
                     TaskList.ItemsSource = (new ObservableCollection<TimeSheetModel>(newlist));
-                    List1 = new ObservableCollection<TimeSheetModel>(newlist);
+                    ProjectTasks = new ObservableCollection<TimeSheetModel>(newlist);
 
                     UserDialogs.Instance.HideLoading();
                 }
@@ -260,11 +260,11 @@ namespace SeldaLio.Views
             var task = (Picker)sender;
             int selectedIndex = task.SelectedIndex;
 
-            // SelectedIndex is -1 when nothing is selected, which would be out of range for List1.
+            // SelectedIndex is -1 when nothing is selected, which would be out of range for ProjectTasks.
             if (selectedIndex != -1)
             {
                 
-                TaskID = List1[selectedIndex].Task;             
+                TaskID = ProjectTasks[selectedIndex].Task;             
             }
         }
 
@@ -282,24 +282,24 @@ namespace SeldaLio.Views
             {
                 // Date is today, not the picker date, so start and end times are anchored to
                 // today. The picker date is sent separately as text.
-                var StartTimeINT = Date.Add(StartTime);
-                var EndTimeINT = Date.Add(EndTime);
+                var startDateTime = Date.Add(StartTime);
+                var endDateTime = Date.Add(EndTime);
                 var myitem = new TimeSheetModel()
                 {
                     ID = Settings.StoreAnnID,
                     Date = DatePic.Date.ToString("yyyy-MM-dd"),
                     Project = NameProject.Text,
                     Task = TaskID,
-                    StartTime = StartTimeINT,
-                    EndTime = EndTimeINT,
+                    StartTime = startDateTime,
+                    EndTime = endDateTime,
                     NoOfHrs =(float)Convert.ToDecimal(NoOfHrs.Text),
                     
 
                 };
-                var postData = await RestService.For<IAPIServices>(BaseURl).UpdateTimeSheets(myitem);
+                var updateResult = await RestService.For<IAPIServices>(BaseURl).UpdateTimeSheets(myitem);
 
                 // A result of zero or below counts as a failed update.
-                if (postData <= 0)
+                if (updateResult <= 0)
                 {
                     UserDialogs.Instance.Alert("Error");
                 }
