@@ -166,10 +166,9 @@ namespace SeldaLio.Views
 
                 UserDialogs.Instance.ShowLoading();
                 var getData = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
-                var fetcher = getData;
 
                 // An empty result clears the list and leaves both search lists unset.
-                if (fetcher.Count() == 0)
+                if (getData.Count() == 0)
                 {
                     ProjectList.ItemsSource = null;
                     UserDialogs.Instance.HideLoading();
@@ -180,8 +179,8 @@ namespace SeldaLio.Views
                     ProjectList.ItemsSource = getData;
                     // Both search lists point to the same fetched collection, so the full list and
                     // the filter source never differ.
-                    AllProjects = fetcher;
-                    ProjectsToSearch = fetcher;
+                    AllProjects = getData;
+                    ProjectsToSearch = getData;
                     UserDialogs.Instance.HideLoading();
                 }
 
@@ -216,9 +215,8 @@ namespace SeldaLio.Views
 
                 UserDialogs.Instance.ShowLoading();
                 var getData = await RestService.For<IAPIServices>(BaseURl).GetProjectTasks();
-                var fetcher = getData;
 
-                if (fetcher.Count() == 0)
+                if (getData.Count() == 0)
                 {
                     TaskList.ItemsSource = null;
                     UserDialogs.Instance.HideLoading();
@@ -257,8 +255,7 @@ namespace SeldaLio.Views
 
         void SelectTaskCommand(object sender, EventArgs e)
         {
-            var task = (Picker)sender;
-            int selectedIndex = task.SelectedIndex;
+            int selectedIndex = ((Picker)sender).SelectedIndex;
 
             // SelectedIndex is -1 when nothing is selected, which would be out of range for ProjectTasks.
             if (selectedIndex != -1)
