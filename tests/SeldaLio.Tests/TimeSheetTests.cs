@@ -132,7 +132,7 @@ namespace SeldaLio.Tests
             Settings.StoreBaseAPIURLText = Server.Url + "/down";
             var dashboard = new TimeSheetDashBoard();
             await Shown.Navigation.PushPopupAsync(dashboard);
-            dashboard.OnLogoutTappedCommand(new Button { CommandParameter = kept }, EventArgs.Empty);
+            dashboard.OnDeleteTappedCommand(new Button { CommandParameter = kept }, EventArgs.Empty);
             await Until(() => UserDialogs.LastToast == "Please Try Again");
             Assert.Single(Server.Store.Table("TimeSheets"));
         }

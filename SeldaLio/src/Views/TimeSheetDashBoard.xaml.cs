@@ -83,14 +83,14 @@ namespace SeldaLio.Views
 
         public void TapCliente(object sender, ItemTappedEventArgs e)
         {
-            TimeSheetModel ipst = e.Item as TimeSheetModel;
+            TimeSheetModel tappedEntry = e.Item as TimeSheetModel;
             TimeSheetModel timesheetModel = new TimeSheetModel
             {
-                ID = ipst.ID,
-                Project = ipst.Project,
-                Task = ipst.Task,
-                Date1 = ipst.Date1,
-                NoOfHrs = ipst.NoOfHrs
+                ID = tappedEntry.ID,
+                Project = tappedEntry.Project,
+                Task = tappedEntry.Task,
+                Date1 = tappedEntry.Date1,
+                NoOfHrs = tappedEntry.NoOfHrs
             };
             // These Settings values carry the tapped entry to EditTimeSheet, so they must be
             // written before that popup is pushed.
@@ -104,7 +104,7 @@ namespace SeldaLio.Views
             // entry from Settings rather than receiving it as an argument.
             Navigation.PushPopupAsync(new EditTimeSheet(), true);
         }
-        public void OnLogoutTappedCommand(Object Sender, EventArgs args)
+        public void OnDeleteTappedCommand(Object Sender, EventArgs args)
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
@@ -119,10 +119,10 @@ namespace SeldaLio.Views
                         // here as text and parsed; a value that does not parse throws and ends, as a
                         // failed request does, in the retry message below.
                         int ID = (int)Convert.ToInt64(idParam.ToString());
-                        var confirm = await RestService.For<IAPIServices>(BaseURl).DeleteTimeSheet(ID);
+                        var deleteResult = await RestService.For<IAPIServices>(BaseURl).DeleteTimeSheet(ID);
                         // Only a nonzero result from the delete call triggers a reload; with zero the
                         // list stays as it was.
-                        if (confirm != 0)
+                        if (deleteResult != 0)
                         {
                             GetTimeSheetsMobile();
                         }
