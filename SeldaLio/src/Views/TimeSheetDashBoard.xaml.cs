@@ -113,8 +113,7 @@ namespace SeldaLio.Views
                 {
                     try
                     {
-                        var currentButton = (Button)Sender;
-                        var idParam = currentButton.CommandParameter;
+                        var idParam = ((Button)Sender).CommandParameter;
                         // The button's CommandParameter is bound to the entry's ID, so it is read back
                         // here as text and parsed; a value that does not parse throws and ends, as a
                         // failed request does, in the retry message below.
