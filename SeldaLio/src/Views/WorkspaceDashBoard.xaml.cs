@@ -74,16 +74,16 @@ namespace SeldaLio.Views
         public void TapCliente(object sender, ItemTappedEventArgs e)
         {
             
-            var Items = e.Item as WorkplaceRequestModel;
+            var request = e.Item as WorkplaceRequestModel;
             WorkplaceRequestModel Data = new WorkplaceRequestModel();
-            Data.ID = Items.ID;
-            Data.WorkStationID = Items.WorkStationID;
+            Data.ID = request.ID;
+            Data.WorkStationID = request.WorkStationID;
             Device.BeginInvokeOnMainThread(async () => {
                 var action = await DisplayAlert("Cancel Woprkplace Request!", "Do you really want to cancel the Request you have applied ", "Yes", "No");
                 if (action == true)
                 {
                     // The service call needs both the request ID and its WorkStationID.
-                    CancelWorkplaceRequest(Items.ID, Items.WorkStationID);
+                    CancelWorkplaceRequest(request.ID, request.WorkStationID);
                 }
             });
 
