@@ -34,7 +34,7 @@ namespace SeldaLio.Tests
             var rooms = Find<Picker>(page, p => true);
             if (roomsLoad)
             {
-                await Until(() => page.List1 != null);
+                await Until(() => page.Rooms != null);
                 rooms.SelectedIndex = room;
             }
             Find<DatePicker>(page, p => true).Date = Day;

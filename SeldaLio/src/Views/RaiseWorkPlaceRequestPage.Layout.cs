@@ -327,7 +327,7 @@ namespace SeldaLio.Views
         {
         }
 
-        public void SelectLeaveCommand(object sender, EventArgs e)
+        public void SelectRoomCommand(object sender, EventArgs e)
         {         
         }
 
@@ -537,7 +537,7 @@ namespace SeldaLio.Views
 #if WORKPLACE_NATIVE_API
             RoomList.SelectedIndexChanged += Room_Picked_cs;
 #else
-            RoomList.SelectedIndexChanged += SelectLeaveCommand;
+            RoomList.SelectedIndexChanged += SelectRoomCommand;
 #endif
             RoomList.SetBinding(Picker.ItemsSourceProperty, "RoomList");
             RoomList.ItemDisplayBinding = new Binding("WorkSpaceID");

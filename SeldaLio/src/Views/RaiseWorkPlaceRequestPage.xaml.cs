@@ -20,7 +20,7 @@ namespace SeldaLio.Views
     public partial class RaiseWorkPlaceRequestPage : PopupPage
     {
         INotificationManager notificationManager;
-        public long LeaveTypeID;
+        public long SelectedWorkStationID;
         string BaseURl = BaseURL.BaseAPIURL;
 
 
@@ -91,7 +91,7 @@ namespace SeldaLio.Views
             // Tapping reloads the requester's bookings, showing any change since the page opened.
             GetWorkSpaceBookingDetails();
         }
-        public ObservableCollection<WorkplaceRequestModel> List1 { get; private set; }
+        public ObservableCollection<WorkplaceRequestModel> Rooms { get; private set; }
         public async Task GetWorkStationTypeMaster()
         {
             try
@@ -101,9 +101,9 @@ namespace SeldaLio.Views
 
                 var apiService = RestService.For<IAPIServices>(BaseURl);
                 // The three zeros are passed straight to the service. The result fills RoomList
-                // and List1, and SelectLeaveCommand resolves picker indexes against List1.
-                var leaveTypes = await apiService.GetWorkspaceMasterMobile(0,0, 0);
-                if (leaveTypes.Count() == 0)
+                // and Rooms, and SelectRoomCommand resolves picker indexes against Rooms.
+                var rooms = await apiService.GetWorkspaceMasterMobile(0,0, 0);
+                if (rooms.Count() == 0)
                 {
                     RoomList.ItemsSource = null;
                     // This alert appears when the service returns no rooms.
@@ -112,7 +112,7 @@ namespace SeldaLio.Views
                 }
                 else
                 {
-                    foreach (var req in leaveTypes)
+                    foreach (var req in rooms)
                     {
                         Picker picker = new Picker();
                         picker.Title = "Select ID";
@@ -120,10 +120,10 @@ namespace SeldaLio.Views
                         picker.Items.Add(req.WorkSpaceID);
                         newlist.Add(req);
                     }
-                    // RoomList and List1 get separate collections built from the same items, in
+                    // RoomList and Rooms get separate collections built from the same items, in
                     // the same order.
                     RoomList.ItemsSource = new ObservableCollection<WorkplaceRequestModel>(newlist);
-                    List1 = new ObservableCollection<WorkplaceRequestModel>(newlist);
+                    Rooms = new ObservableCollection<WorkplaceRequestModel>(newlist);
                     UserDialogs.Instance.HideLoading();
 
                 }
@@ -135,17 +135,17 @@ namespace SeldaLio.Views
             }
         }
 
-        void SelectLeaveCommand(object sender, EventArgs e)
+        void SelectRoomCommand(object sender, EventArgs e)
         {
             var picker = (Picker)sender;
             int selectedIndex = picker.SelectedIndex;
             if (selectedIndex != -1)
             {
-                // The index is taken as a position in List1, which holds the master list in the
+                // The index is taken as a position in Rooms, which holds the master list in the
                 // order the service returned it. The picker's items must therefore follow the same
                 // order for the ID to be correct.
-                LeaveTypeID = List1[selectedIndex].ID;
-                Settings.StoreFloor = List1[selectedIndex].FloorID;
+                SelectedWorkStationID = Rooms[selectedIndex].ID;
+                Settings.StoreFloor = Rooms[selectedIndex].FloorID;
 
             }
         }
@@ -163,20 +163,20 @@ namespace SeldaLio.Views
 
                
                 var apiService = RestService.For<IAPIServices>(BaseURl);
-                // LeaveTypeID stays 0 until a picker selection sets it, so this query and the
+                // SelectedWorkStationID stays 0 until a picker selection sets it, so this query and the
                 // submitted WorkStationID use 0 when nothing was chosen.
-                var leaveTypes = await apiService.GetWorkplaceBookingsBit(StartDate.Date, LeaveTypeID);
+                var bookings = await apiService.GetWorkplaceBookingsBit(StartDate.Date, SelectedWorkStationID);
                 // With no bookings for the day and workstation there is nothing to check against,
                 // so the request goes straight to submission.
-                if (leaveTypes.Count() == 0)
+                if (bookings.Count() == 0)
                 {
-                    OnLoginTappedCommandFunc();
+                    SaveWorkplaceRequest();
                 }
                 else
                 {
-                    int Value = 0;
+                    int clash = 0;
 
-                    foreach (var item in leaveTypes)
+                    foreach (var item in bookings)
                     {
 
                         // Overlap test against each booking returned for the day: a clash is a
@@ -185,7 +185,7 @@ namespace SeldaLio.Views
                         // requested time.
                         if (item.StartTime < StartTime.Time && StartTime.Time < (item.EndTime))
                         {
-                            Value = 1;
+                            clash = 1;
                             UserDialogs.Instance.Alert("You Cannot Book Meeting Room on these selected days!!! As the room is already booked");
                             // The master list is reloaded. The return stops the loop at the first
                             // clash, so only one alert is shown.
@@ -194,24 +194,24 @@ namespace SeldaLio.Views
                         }
                         else if (item.StartTime < EndTime.Time && EndTime.Time < (item.EndTime))
                         {
-                            Value = 1;
+                            clash = 1;
                             UserDialogs.Instance.Alert("You Cannot Book Meeting Room on these selected days!!! As the room is already booked");
                             GetWorkStationTypeMaster();
                             return;
                         }
                         else if (((item.StartTime == StartTime.Time) || (item.EndTime == EndTime.Time)) || (StartTime.Time < item.StartTime && item.EndTime < EndTime.Time))
                         {
-                            Value = 1;
+                            clash = 1;
                             UserDialogs.Instance.Alert("You Cannot Book Meeting Room on these selected days!!! As the room is already booked");
                             GetWorkStationTypeMaster();
                             return;
                         }
                     }
-                    // Value stays 0 only when no booking clashed, since every clash returns first.
+                    // clash stays 0 only when no booking clashed, since every clash returns first.
                     // Submission then happens once, after the whole list has been checked.
-                    if (Value == 0)
+                    if (clash == 0)
                     {
-                        OnLoginTappedCommandFunc();
+                        SaveWorkplaceRequest();
                     }
                 }
             }
@@ -221,7 +221,7 @@ namespace SeldaLio.Views
             }
         }
 
-        public async void OnLoginTappedCommandFunc()
+        public async void SaveWorkplaceRequest()
         {
             if (CrossConnectivity.Current.IsConnected)
 
@@ -256,7 +256,7 @@ namespace SeldaLio.Views
                                     {
                                         RaisedBy = Settings.UserID,
                                         WorkSpaceMasterID = 2,
-                                        WorkStationID = LeaveTypeID,
+                                        WorkStationID = SelectedWorkStationID,
                                         StartDate = StartDate.Date.ToString("yyyy-MM-dd"),
                                         StartTime = StartTime.Time.ToString().Substring(0, 5),
                                         EndTime = EndTime.Time.ToString().Substring(0, 5),
@@ -272,12 +272,12 @@ namespace SeldaLio.Views
                                     };
 
                                     var apiService = RestService.For<IAPIServices>(BaseURl);
-                                    long lstworkspace = await apiService.InsertWorkplaceRequestTest(Work_Space);
+                                    long insertResult = await apiService.InsertWorkplaceRequestTest(Work_Space);
 
                                     // The service returns 0 when it rejects the insert, and this
                                     // is shown as a room conflict. Any other value counts as a
                                     // successful booking.
-                                    if (lstworkspace == 0)
+                                    if (insertResult == 0)
                                     {
                                         UserDialogs.Instance.Alert("You Cannot Book Meeting Room on these selected days!!! As the room is already booked");
 
@@ -291,7 +291,7 @@ namespace SeldaLio.Views
                                         // read Request, StartDate and the time pickers from this
                                         // page after it has been popped.
                                         Navigation.PopPopupAsync(false);
-                                        InsertNotification1();
+                                        InsertApproverNotification();
                                         InsertNotification();
                                         UserDialogs.Instance.Alert("Your Workplace Request has been Booked Successfully");
 
@@ -377,7 +377,7 @@ namespace SeldaLio.Views
         /// Notification for the approver: UserID and ToUser come from the stored approver settings.
         /// InsertNotification sends the matching one to the requester.
         /// </summary>
-        public async void InsertNotification1()
+        public async void InsertApproverNotification()
         {
             try
             {
