@@ -137,8 +137,7 @@ namespace SeldaLio.Views
 
         void SelectRoomCommand(object sender, EventArgs e)
         {
-            var picker = (Picker)sender;
-            int selectedIndex = picker.SelectedIndex;
+            int selectedIndex = ((Picker)sender).SelectedIndex;
             if (selectedIndex != -1)
             {
                 // The index is taken as a position in Rooms, which holds the master list in the
