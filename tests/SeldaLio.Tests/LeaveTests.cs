@@ -45,7 +45,7 @@ namespace SeldaLio.Tests
             var page = new RaiseLeaveRequestPage();
             await App.MainPage.Navigation.PushPopupAsync(page);
             var types = page.FindByName<Picker>("LeaveTypeList");
-            await Until(() => page.List1 != null);
+            await Until(() => page.LeaveTypes != null);
             types.SelectedIndex = type;
             page.FindByName<DatePicker>("SDateOfLeave").Date = DateTime.Today.AddDays(fromDay);
             page.FindByName<DatePicker>("EDateOfLeave").Date = DateTime.Today.AddDays(toDay);

@@ -26,7 +26,7 @@ namespace SeldaLio.Views
     {
         INotificationManager notificationManager;
         public long LeaveTypeID=0;
-        public string AMPMID;
+        public string SelectedAMPM;
 
         public RaiseLeaveRequestPage()
         {
@@ -54,7 +54,7 @@ namespace SeldaLio.Views
         }
 
         private long IDPDF = 0;
-        private long Staffid = 0;
+        private long LeaveRequestID = 0;
         private byte[] ImageByteCode = null;
         private byte[] filearray;
         Plugin.FilePicker.Abstractions.FileData filedata = new Plugin.FilePicker.Abstractions.FileData();
@@ -92,14 +92,14 @@ namespace SeldaLio.Views
             else
             {
                 HalfBit.IsToggled = false;
-                // Switching half day off hides the AM/PM choice but keeps the last AMPMID, which
+                // Switching half day off hides the AM/PM choice but keeps the last SelectedAMPM, which
                 // is still sent with the request.
                 AmPmVis.IsVisible = false;
             }
         }
 
-        public ObservableCollection<LeaveModel> List1 { get; private set; }
-        public ObservableCollection<LeaveModel> List2 { get; private set; }
+        public ObservableCollection<LeaveModel> LeaveTypes { get; private set; }
+        public ObservableCollection<LeaveModel> AMPMOptions { get; private set; }
 
        
         public async Task GetLeaveType()
@@ -133,9 +133,9 @@ namespace SeldaLio.Views
                     }
 
                     LeaveTypeList.ItemsSource = new ObservableCollection<LeaveModel>(newlist);
-                    // List1 must hold the same items in the same order as the picker, because
+                    // LeaveTypes must hold the same items in the same order as the picker, because
                     // SelectLeaveCommand reads it by index.
-                    List1 = new ObservableCollection<LeaveModel>(newlist);
+                    LeaveTypes = new ObservableCollection<LeaveModel>(newlist);
 
                     UserDialogs.Instance.HideLoading();
 
@@ -178,7 +178,7 @@ namespace SeldaLio.Views
                         newlist.Add(model);
                     }
                     AMPMList.ItemsSource = new ObservableCollection<LeaveModel>(newlist);
-                    List2 = new ObservableCollection<LeaveModel>(newlist);
+                    AMPMOptions = new ObservableCollection<LeaveModel>(newlist);
                     UserDialogs.Instance.HideLoading();
                 }
                 UserDialogs.Instance.HideLoading();
@@ -194,14 +194,14 @@ namespace SeldaLio.Views
         
         void SelectLeaveCommand(object sender, EventArgs e)
         {
-            // A SelectedIndex of -1 means nothing is selected. Otherwise the index matches List1,
-            // because both the picker items and List1 were built from the same list in the same
+            // A SelectedIndex of -1 means nothing is selected. Otherwise the index matches LeaveTypes,
+            // because both the picker items and LeaveTypes were built from the same list in the same
             // order.
             var selectedIndex = ((Picker)sender).SelectedIndex;
             if (selectedIndex != -1)
             {
                 
-                LeaveTypeID = List1[selectedIndex].ID;
+                LeaveTypeID = LeaveTypes[selectedIndex].ID;
                 if (LeaveTypeID == 5)
                 {
                     PicVis.IsVisible = true;
@@ -219,7 +219,7 @@ namespace SeldaLio.Views
             {
                 // This keeps the Short text of the chosen option, not its ID, and sends it as
                 // AMPMText.
-                AMPMID = List2[selectedIndex].Short;
+                SelectedAMPM = AMPMOptions[selectedIndex].Short;
             }
         }
 
@@ -229,10 +229,10 @@ namespace SeldaLio.Views
         }
         public void Onbuttonclicked(object sender, EventArgs e)
         {
-            OnLoginTappedCommandFunc();
+            SaveLeaveRequest();
         }
        
-        public async Task OnLoginTappedCommandFunc()
+        public async Task SaveLeaveRequest()
         {
 
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
@@ -279,7 +279,7 @@ namespace SeldaLio.Views
                             Building = Settings.StoreBuildingID,
                             NoOfDays = 0,
                             HalfDayBit = HalfBit.IsToggled,
-                            AMPMText = AMPMID,
+                            AMPMText = SelectedAMPM,
                             LeaveReason = Reason.Text,
                             PaidBit = PaidBit.IsToggled,
                             CoveringStaff = CoveringStaff.Text,
@@ -312,14 +312,14 @@ namespace SeldaLio.Views
                             {
                                 UserDialogs.Instance.ShowLoading();
                                 var result = await RestService.For<IAPIServices>(BaseURl).InsertStaffLeaves(model);
-                                Staffid = result;
-                                Settings.StoreAnnID = Staffid;
+                                LeaveRequestID = result;
+                                Settings.StoreAnnID = LeaveRequestID;
 
                                 // A result of zero or less means the server refused the dates
                                 // because they overlap leave already applied for. The result is
                                 // still written to Settings.StoreAnnID before this check, so a
                                 // refused request leaves that value there too.
-                                if (Staffid <= 0)
+                                if (LeaveRequestID <= 0)
                                 {
                                     UserDialogs.Instance.Alert("You Cannot apply leaves on these selected days!!! As You have already applied leave", null, null);
                                     UserDialogs.Instance.HideLoading();                                   
@@ -330,7 +330,7 @@ namespace SeldaLio.Views
                                     // uploaded only when one was picked. The upload sends the
                                     // multipart content built when the file was picked, not a
                                     // fresh read.
-                                    if ((FileName!=null)&& (result!=0) && !await InsertLeadDocumentsVideoMobile())
+                                    if ((FileName!=null)&& (result!=0) && !await UploadLeaveDocument())
                                     {
                                         // The upload is awaited so it finishes before the popup
                                         // closes. A failed upload leaves the leave without its
@@ -347,7 +347,7 @@ namespace SeldaLio.Views
                                     // awaited. They keep reading Reason and the date pickers after
                                     // this popup has been popped.
                                     InsertNotification();
-                                    InsertNotification1();
+                                    InsertApproverNotification();
                                     // The form popup is closed without animation before the
                                     // dashboard is pushed, so only one of the two popups is
                                     // animated.
@@ -367,10 +367,10 @@ namespace SeldaLio.Views
                                 UserDialogs.Instance.ShowLoading();
                                 var result = await RestService.For<IAPIServices>(BaseURl).InsertStaffLeaves(model);
                
-                                Staffid = result;
-                                Settings.StoreAnnID = Staffid;
+                                LeaveRequestID = result;
+                                Settings.StoreAnnID = LeaveRequestID;
 
-                                if (Staffid <= 0)
+                                if (LeaveRequestID <= 0)
                                 {
                                     UserDialogs.Instance.Alert("You Cannot apply leaves on these selected days!!! As You have already applied leave", null, null);
                                     UserDialogs.Instance.HideLoading();
@@ -379,7 +379,7 @@ namespace SeldaLio.Views
                                 }
                                 else
                                 {
-                                    if ((FileName != null) && (result != 0) && !await InsertLeadDocumentsVideoMobile())
+                                    if ((FileName != null) && (result != 0) && !await UploadLeaveDocument())
                                     {
                                         UserDialogs.Instance.Alert("Please check your Internet Connection", null, null);
                                     }
@@ -390,7 +390,7 @@ namespace SeldaLio.Views
                                     }
                                    
                                     InsertNotification();
-                                    InsertNotification1();
+                                    InsertApproverNotification();
                                     Navigation.PopPopupAsync(false);
                                     Navigation.PushPopupAsync(new LeaveDashBoard(),true);
                                 }
@@ -539,7 +539,7 @@ namespace SeldaLio.Views
             try
             {
                 string TimeandDate = DateTime.Now.ToString("yyyyMMddHHmmss");
-                NotificationModel itemModel = new NotificationModel
+                NotificationModel notification = new NotificationModel
                 {
                     UserID = Settings.UserID,
                     VendorID=0,
@@ -554,7 +554,7 @@ namespace SeldaLio.Views
                     Building = Settings.StoreBuildingText
                 };
                 UserDialogs.Instance.ShowLoading();
-                var result = await RestService.For<IAPIServices>(BaseURl).InsertNotification(itemModel);
+                var result = await RestService.For<IAPIServices>(BaseURl).InsertNotification(notification);
                 // Both results only hide the loading dialog, so a zero result is not reported.
                 if (result == 0)
                 {
@@ -572,12 +572,12 @@ namespace SeldaLio.Views
             }
         }
 
-        public async void InsertNotification1()
+        public async void InsertApproverNotification()
         {
             try
             {
                 string TimeandDate = DateTime.Now.ToString("yyyyMMddHHmmss");
-                NotificationModel itemModel = new NotificationModel
+                NotificationModel notification = new NotificationModel
                 {
                     UserID = Settings.StoreApproverID,
                     VendorID = 0,
@@ -592,7 +592,7 @@ namespace SeldaLio.Views
                     Building = Settings.StoreBuildingText
                 };
                 UserDialogs.Instance.ShowLoading();
-                var result = await RestService.For<IAPIServices>(BaseURl).InsertNotification(itemModel);
+                var result = await RestService.For<IAPIServices>(BaseURl).InsertNotification(notification);
                 if (result == 0)
                 {
                     UserDialogs.Instance.HideLoading();
@@ -619,8 +619,8 @@ namespace SeldaLio.Views
                 var result = await FilePicker.PickAsync(options);
                 if (result != null)
                 {
-                    var stream = await GetStreamSizeAsync(result);
-                    Text = $"File Name: {result.FileName} ({stream:0.00} KB)";
+                    var sizeKb = await GetStreamSizeAsync(result);
+                    Text = $"File Name: {result.FileName} ({sizeKb:0.00} KB)";
 
                     var fn = result.FullPath;
                     FileName = result.FileName;
@@ -651,7 +651,7 @@ namespace SeldaLio.Views
             }
         }
 
-        private async Task<bool> InsertLeadDocumentsVideoMobile()
+        private async Task<bool> UploadLeaveDocument()
         {
             try
             {
@@ -662,10 +662,9 @@ namespace SeldaLio.Views
                 // InsertStaffLeaves has returned a positive value. The file name is escaped
                 // because it goes into the query string.
                 var response = await client.PostAsync(
-                    url + "/MobileUser/UpdateLeavesPDF?ID=" + Staffid + "&FileName=" + Uri.EscapeDataString(FileName),
+                    url + "/MobileUser/UpdateLeavesPDF?ID=" + LeaveRequestID + "&FileName=" + Uri.EscapeDataString(FileName),
                     content);
-                bool success = response.IsSuccessStatusCode;
-                return success;
+                return response.IsSuccessStatusCode;
             }
             catch (Exception) { return false; }
         }
