@@ -38,10 +38,10 @@ namespace SeldaLio.Views
                 // Hides any loading indicator left open by the page that opened this popup.
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 List<LeaveModel> newlist = new List<LeaveModel>();
-                ObservableCollection<LeaveModel> ss = await RestService.For<IAPIServices>(BaseURl).GetLeavesListMob(Settings.UserID);                
+                ObservableCollection<LeaveModel> leaves = await RestService.For<IAPIServices>(BaseURl).GetLeavesListMob(Settings.UserID);                
                 // An empty list clears ItemsSource, so nothing is left over from an earlier load,
                 // for example after the last request is cancelled.
-                if (ss.Count <= 0)
+                if (leaves.Count <= 0)
                 {
                     LeavesList.ItemsSource = null;
                     Acr.UserDialogs.UserDialogs.Instance.Toast("No Leaves Applied");
@@ -52,7 +52,7 @@ namespace SeldaLio.Views
                 // model. Only one of ApproveYellow, ApproveGreen and ApproveRed is set in each
                 // branch, so a row shows a single status icon. A status that matches no branch
                 // keeps whatever flag values it arrived with and is still added.
-                foreach (LeaveModel item in ss)
+                foreach (LeaveModel item in leaves)
                 {
                     // Pending requests get the yellow icon and can be cancelled.
                     if(item.ApprovalStatus == "Not Yet Approved")
@@ -171,12 +171,12 @@ namespace SeldaLio.Views
         /// </summary>
         public void TapCliente(object sender, ItemTappedEventArgs e)
         {
-            LeaveModel Items = (e.Item as LeaveModel);
+            LeaveModel tappedLeave = (e.Item as LeaveModel);
             LeaveModel leavemodel = new LeaveModel();
-            leavemodel.ID = Items.ID;
-            leavemodel.NoOfDays = Items.NoOfDays;
-            leavemodel.LeaveTypeID = Items.LeaveTypeID;
-            leavemodel.Status = Items.Status;
+            leavemodel.ID = tappedLeave.ID;
+            leavemodel.NoOfDays = tappedLeave.NoOfDays;
+            leavemodel.LeaveTypeID = tappedLeave.LeaveTypeID;
+            leavemodel.Status = tappedLeave.Status;
             // Runs on the UI thread because DisplayAlert shows a modal dialog.
             Device.BeginInvokeOnMainThread(async () =>
             {
@@ -184,7 +184,7 @@ namespace SeldaLio.Views
                 if (result == true)
                 {
                     // Passes the values of the tapped item. The copy made just above is not used.
-                    CancelLeave(Items.ID, Items.NoOfDays, Items.LeaveTypeID, Items.Status);
+                    CancelLeave(tappedLeave.ID, tappedLeave.NoOfDays, tappedLeave.LeaveTypeID, tappedLeave.Status);
                 }
             });
         }
