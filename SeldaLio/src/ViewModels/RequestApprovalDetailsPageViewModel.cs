@@ -124,17 +124,17 @@ namespace SeldaLio.ViewModels
                 var newlist = new List<MasterModel>();
                 // StoreStaffID comes from the profile loaded at login; the second argument is
                 // passed as 1.
-                ObservableCollection<MasterModel> LeaveApprovalLists1 = await RestService.For<IAPIServices>(BaseURl).GetStaffLeavesMobile(Settings.StoreStaffID, 1);
+                ObservableCollection<MasterModel> leaveRequests = await RestService.For<IAPIServices>(BaseURl).GetStaffLeavesMobile(Settings.StoreStaffID, 1);
                 // A null reply throws here and is reported like a failed request; the list stays
                 // unchanged.
-                if (LeaveApprovalLists1.Count == 0)
+                if (leaveRequests.Count == 0)
                 {
                     UserDialogs.Instance.Alert("No New Requests To Approve");
 
                 }
                 else
                 {
-                foreach (var item in LeaveApprovalLists1)
+                foreach (var item in leaveRequests)
                 {
                     // Exactly one row flag is set per status: Rejected shows HideReject, Approved
                     // shows HideAccept, and Not Yet Approved shows both action buttons. Any other
@@ -190,20 +190,20 @@ namespace SeldaLio.ViewModels
             
             try
             {
-                MasterModel getdata = model as MasterModel;
-                MasterModel mastmodel = new MasterModel()
+                MasterModel request = model as MasterModel;
+                MasterModel statusUpdate = new MasterModel()
                 {
-                    ID = getdata.ID,
+                    ID = request.ID,
                     LeaveReason = "Leave Approved",
                     Status1 = "Approved",
-                    SDateOfLeave = getdata.SDateOfLeave,
-                    EDateOfLeave = getdata.EDateOfLeave
+                    SDateOfLeave = request.SDateOfLeave,
+                    EDateOfLeave = request.EDateOfLeave
                 };
 
-                var actresult = await RestService.For<IAPIServices>(BaseURl).UpdateStaffLeaves(mastmodel);
+                var result = await RestService.For<IAPIServices>(BaseURl).UpdateStaffLeaves(statusUpdate);
                 // A nonzero result counts as success. On zero no message is shown; a failed request
                 // is reported by the catch below.
-                if (actresult != 0)
+                if (result != 0)
                 {
                      // Reloads the list so the row's flags reflect the new status; not awaited, so the
                      // alert can appear before the list refreshes.
@@ -224,18 +224,18 @@ namespace SeldaLio.ViewModels
 
             try
             {
-                MasterModel getdata = model as MasterModel;
-                MasterModel mastmodel = new MasterModel()
+                MasterModel request = model as MasterModel;
+                MasterModel statusUpdate = new MasterModel()
                 {
-                    ID = getdata.ID,
+                    ID = request.ID,
                     LeaveReason = "Leave Rejected",
                     Status1 = "Rejected",
-                    SDateOfLeave = getdata.SDateOfLeave,
-                    EDateOfLeave = getdata.EDateOfLeave
+                    SDateOfLeave = request.SDateOfLeave,
+                    EDateOfLeave = request.EDateOfLeave
                 };
 
-                var actresult = await RestService.For<IAPIServices>(BaseURl).UpdateStaffLeaves(mastmodel);
-                if (actresult != 0)
+                var result = await RestService.For<IAPIServices>(BaseURl).UpdateStaffLeaves(statusUpdate);
+                if (result != 0)
                 {
                     GetStaffLeavesMobile();                
                     UserDialogs.Instance.Alert("Leave Request Rejected Successfully");
