@@ -39,7 +39,7 @@ namespace SeldaLio.Tests
             await Shown.Navigation.PushPopupAsync(page);
             var types = page.FindByName<BorderlessPicker>("ExpenseTypeList");
             var projects = page.FindByName<ListView>("ProjectList");
-            await Until(() => page.List1 != null && page.List2 != null);
+            await Until(() => page.ExpenseTypes != null && page.List2 != null);
             Tap(page.FindByName<Label>("NameProject"));
             projects.NotifyRowTapped(project, null);
             types.SelectedIndex = type;

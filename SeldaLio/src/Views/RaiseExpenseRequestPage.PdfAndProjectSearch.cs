@@ -50,22 +50,22 @@ namespace SeldaLio.Views
             {
                 if (SearchString != null)
                 {
-                    PackageKeyword = SearchString.ToUpper();
+                    SearchKeyword = SearchString.ToUpper();
 
                     // The check runs after upper-casing, so whitespace-only input also counts as
                     // blank and resets the list.
-                    if (string.IsNullOrWhiteSpace(PackageKeyword))
+                    if (string.IsNullOrWhiteSpace(SearchKeyword))
                     {
-                        ProjectList.ItemsSource = searchChatList;
+                        ProjectList.ItemsSource = AllProjects;
                         SearchBarVis = false;
                         return;
                     }
-                    // Matches are taken from newsearchChatList, while the reset uses
-                    // searchChatList.
-                    var nameSearched = newsearchChatList.Where(name => MatchesKeyword(name)).ToList();
-                    if (nameSearched.Count() > 0)
+                    // Matches are taken from ProjectsToSearch, while the reset uses
+                    // AllProjects.
+                    var matchingProjects = ProjectsToSearch.Where(project => MatchesKeyword(project)).ToList();
+                    if (matchingProjects.Count() > 0)
                     {
-                        ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(nameSearched);
+                        ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(matchingProjects);
                     }
                     else
                     {
@@ -87,12 +87,12 @@ namespace SeldaLio.Views
         }
 
         /// <summary>
-        /// Both sides are lower-cased, so the match ignores case whatever PackageKeyword holds.
+        /// Both sides are lower-cased, so the match ignores case whatever SearchKeyword holds.
         /// </summary>
-        private bool MatchesKeyword(LocatorModel name)
+        private bool MatchesKeyword(LocatorModel project)
         {
-            return name.ProjectName.ToLower()
-                .Contains(PackageKeyword.ToLower());
+            return project.ProjectName.ToLower()
+                .Contains(SearchKeyword.ToLower());
         }
     }
 }

@@ -30,7 +30,7 @@ namespace SeldaLio.Views
 
         INotificationManager notificationManager;
         public bool _SearchList;
-        string PackageKeyword;
+        string SearchKeyword;
         public bool _SearchBarVis;
         public long ExpenceTypeID;
         public string _FileName;
@@ -107,31 +107,31 @@ namespace SeldaLio.Views
         public void onProjectTappedCommand(Object sender,ItemTappedEventArgs e)
         {
             LocatorModel itemSelected = e.Item as LocatorModel;
-            var LocatorModel = new LocatorModel
+            var selectedProject = new LocatorModel
             {
                 ProjectName = itemSelected.ProjectName
             };
 
-            Settings.StoreProjectNameText = LocatorModel.ProjectName;
-            NameProject.Text = LocatorModel.ProjectName;
+            Settings.StoreProjectNameText = selectedProject.ProjectName;
+            NameProject.Text = selectedProject.ProjectName;
             ProjectListPopupVis.IsVisible = false;
             
         }
 
-        public void closeSignUpNewUserPopupVis(Object sender, EventArgs e)
+        public void CloseProjectListPopup(Object sender, EventArgs e)
         {
             ProjectListPopupVis.IsVisible = false;
         }
-        public ObservableCollection<LocatorModel> newsearchChatList { get; private set; }
-        public ObservableCollection<LocatorModel> searchChatList { get; private set; }
+        public ObservableCollection<LocatorModel> ProjectsToSearch { get; private set; }
+        public ObservableCollection<LocatorModel> AllProjects { get; private set; }
         public ObservableCollection<LocatorModel> List2 { get; private set; }
         public async Task GetProjectMaster()
         {
             try
             {
                 List<LocatorModel> newlist = new List<LocatorModel>();
-                var getreg = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
-                if (getreg.Count() == 0)
+                var projects = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
+                if (projects.Count() == 0)
                 {
                     ProjectList.ItemsSource = null;
                     return;
@@ -139,9 +139,9 @@ namespace SeldaLio.Views
                 else
                 {
 
-                    ProjectList.ItemsSource = getreg;
-                    searchChatList = getreg;
-                    newsearchChatList = getreg;
+                    ProjectList.ItemsSource = projects;
+                    AllProjects = projects;
+                    ProjectsToSearch = projects;
                     List2 = new ObservableCollection<LocatorModel>(newlist);
                 }
             }
@@ -155,22 +155,22 @@ namespace SeldaLio.Views
             Navigation.PopPopupAsync();
         }
 
-        public ObservableCollection<ExpenseRequestModel> List1 { get; private set; }
+        public ObservableCollection<ExpenseRequestModel> ExpenseTypes { get; private set; }
         public async Task GetExpensesMaster()
         {
             try
             {
                 List<ExpenseRequestModel> newlist = new List<ExpenseRequestModel>();
 
-                var getleadstatus = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
-                if (getleadstatus == null)
+                var expenseTypes = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
+                if (expenseTypes == null)
                 {
                     ExpenseTypeList.ItemsSource = null;
                     return;
                 }
                 else
                 {
-                    foreach (var item in getleadstatus)
+                    foreach (var item in expenseTypes)
                     {
                         Picker picker = new Picker();
 
@@ -181,7 +181,7 @@ namespace SeldaLio.Views
                         newlist.Add(item);
                     }
                     ExpenseTypeList.ItemsSource = new ObservableCollection<ExpenseRequestModel>(newlist);
-                    List1 = new ObservableCollection<ExpenseRequestModel>(newlist);
+                    ExpenseTypes = new ObservableCollection<ExpenseRequestModel>(newlist);
 
                 }
             }
@@ -195,7 +195,7 @@ namespace SeldaLio.Views
             int selectedIndex = ((Picker)sender).SelectedIndex;
             if (selectedIndex != -1)
             {
-                ExpenceTypeID = this.List1[selectedIndex].ID;
+                ExpenceTypeID = this.ExpenseTypes[selectedIndex].ID;
                 Settings.StoreExpencesID = ExpenceTypeID;
                 if (Settings.StoreExpencesID == 3)
                 {
@@ -212,7 +212,7 @@ namespace SeldaLio.Views
        
         public void OnbuttonSaveclicked(Object Sender, EventArgs args)
         {
-            OnLoginTappedCommandFunc();
+            SaveExpenseRequest();
         }
 
         public void Onbuttonclicked(Object Sender, EventArgs args)
@@ -276,8 +276,8 @@ namespace SeldaLio.Views
                 var result = await FilePicker.PickAsync(options);
                 if (result != null)
                 {
-                    var kbdelement = await GetStreamSizeAsync(result);
-                    Text = $"File Name: {result.FileName} ({string.Format("{0:0.00} KB", kbdelement)})";
+                    var sizeKb = await GetStreamSizeAsync(result);
+                    Text = $"File Name: {result.FileName} ({string.Format("{0:0.00} KB", sizeKb)})";
                     var path = result.FullPath;
                     var filename = result.FileName;
                     string extension = System.IO.Path.GetExtension(result.FileName).ToLowerInvariant();
@@ -420,7 +420,7 @@ namespace SeldaLio.Views
             UploadSinglePhotoVis.IsVisible = false;
         }
 
-        public async void OnLoginTappedCommandFunc()
+        public async void SaveExpenseRequest()
         {
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected == true)
             {
@@ -458,9 +458,9 @@ namespace SeldaLio.Views
                             StatusID = 3;
                         }
 
-                        var FileName = DateTime.Now.ToString("yyyyMMddHHmmss");
+                        var timestampFileName = DateTime.Now.ToString("yyyyMMddHHmmss");
 
-                        var ExpenseRequestModel = new ExpenseRequestModel
+                        var expenseRequest = new ExpenseRequestModel
                         {
                             UserID = Settings.UserID,
                             ExpenceType = Settings.StoreExpencesID,
@@ -476,10 +476,10 @@ namespace SeldaLio.Views
                             ApprovalStatus = ApprovalStatus,
                             StatusID = StatusID,
                             ImageByteCode = ImageByteCode == null ? null : ImageByteCode,
-                            FileName = FileName
+                            FileName = timestampFileName
                         };
 
-                        result = await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(ExpenseRequestModel);
+                        result = await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(expenseRequest);
 
                         ID = result;
                         var uploaded = true;
@@ -487,7 +487,7 @@ namespace SeldaLio.Views
                         {
                             if (result != 0)
                             {
-                                uploaded = await InsertLeadDocumentsVideoMobile();
+                                uploaded = await UploadExpenseDocument();
 
                             }
                         }
@@ -503,7 +503,7 @@ namespace SeldaLio.Views
                             Navigation.PopPopupAsync(false);
 
                             InsertNotification();
-                            InsertNotification1();
+                            InsertApproverNotification();
                             Settings.StoreProjectNameText = null;
                             Settings.StoreExpencesID = 0;
                         }
@@ -539,8 +539,8 @@ namespace SeldaLio.Views
                             ApprovalStatus = "Not Yet Approved";
                             StatusID = 3;
                         }
-                        var FileName = DateTime.Now.ToString("yyyyMMddHHmmss");
-                        var ExpenseRequestModel = new ExpenseRequestModel
+                        var timestampFileName = DateTime.Now.ToString("yyyyMMddHHmmss");
+                        var expenseRequest = new ExpenseRequestModel
                         {
                             UserID = Settings.UserID,
                             ExpenceType = Settings.StoreExpencesID,
@@ -557,10 +557,10 @@ namespace SeldaLio.Views
                             StatusID = StatusID,
                             OverTime = OverTime.Text,
                             ImageByteCode = ImageByteCode == null ? null : ImageByteCode,
-                            FileName = FileName
+                            FileName = timestampFileName
                         };
 
-                        result = await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(ExpenseRequestModel);
+                        result = await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(expenseRequest);
 
                         ID = result;
                         var uploaded = true;
@@ -568,7 +568,7 @@ namespace SeldaLio.Views
                         {
                             if (result != 0)
                             {
-                                uploaded = await InsertLeadDocumentsVideoMobile();
+                                uploaded = await UploadExpenseDocument();
 
                             }
                         }
@@ -584,7 +584,7 @@ namespace SeldaLio.Views
                             Navigation.PopPopupAsync(false);
 
                             InsertNotification();
-                            InsertNotification1();
+                            InsertApproverNotification();
                             Settings.StoreProjectNameText = null;
                             Settings.StoreExpencesID = 0;
                         }
@@ -607,15 +607,14 @@ namespace SeldaLio.Views
             }
         }
 
-        private async Task<bool> InsertLeadDocumentsVideoMobile()
+        private async Task<bool> UploadExpenseDocument()
         {
             try
             {
-                var baseurl = BaseURl;
-                var fileurl = baseurl +"/MobileUser/UpdateExpensePDF?ID="+ID.ToString()+"&FileName="+Uri.EscapeDataString(FileName);
+                var fileurl = BaseURl +"/MobileUser/UpdateExpensePDF?ID="+ID.ToString()+"&FileName="+Uri.EscapeDataString(FileName);
 
-                HttpClient _client = new HttpClient();
-                var response = await _client.PostAsync(fileurl, content);
+                HttpClient client = new HttpClient();
+                var response = await client.PostAsync(fileurl, content);
                 return response.IsSuccessStatusCode;
             }
             catch (Exception)
@@ -631,7 +630,7 @@ namespace SeldaLio.Views
             {
                 var date = DateTime.Now.ToString("yyyyMMddHHmmss");
 
-                var NotificationModel = new NotificationModel
+                var notification = new NotificationModel
                 {
                     UserID = Settings.UserID,
                     VendorID = 0,
@@ -647,7 +646,7 @@ namespace SeldaLio.Views
 
                 };
 
-                await RestService.For<IAPIServices>(BaseURl).InsertNotification(NotificationModel);
+                await RestService.For<IAPIServices>(BaseURl).InsertNotification(notification);
             }
             catch (Exception)
             {
@@ -656,13 +655,13 @@ namespace SeldaLio.Views
         }
 
 
-        public async void InsertNotification1()
+        public async void InsertApproverNotification()
         {
             try
             {
                 var date = DateTime.Now.ToString("yyyyMMddHHmmss");
 
-                var NotificationModel = new NotificationModel
+                var notification = new NotificationModel
                 {
                     UserID = Settings.StoreApproverID,
                     VendorID = 0,
@@ -678,7 +677,7 @@ namespace SeldaLio.Views
 
                 };
 
-                await RestService.For<IAPIServices>(BaseURl).InsertNotification(NotificationModel);
+                await RestService.For<IAPIServices>(BaseURl).InsertNotification(notification);
             }
             catch (Exception)
             {
