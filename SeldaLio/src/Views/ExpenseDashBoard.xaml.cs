@@ -37,8 +37,7 @@ namespace SeldaLio.Views
         {
             // CommandParameter comes from the row binding; the Uri constructor throws if the value
             // is not an absolute URI.
-            var abc = ((Button)Sender).CommandParameter.ToString();
-            Device.OpenUri(new Uri(abc));
+            Device.OpenUri(new Uri(((Button)Sender).CommandParameter.ToString()));
         }
 
         
@@ -142,7 +141,7 @@ namespace SeldaLio.Views
                     UserDialogs.Instance.HideLoading();
                 }
             }
-            catch (Exception ewe)
+            catch (Exception ex)
             {
                 UserDialogs.Instance.Alert("Please check your Internet connection");
                 UserDialogs.Instance.HideLoading();
@@ -152,10 +151,9 @@ namespace SeldaLio.Views
 
         public void OnbuttonclickedOnDel(object Sender, EventArgs args)
         {
-            var abc = ((Button)Sender).CommandParameter.ToString();
             // The Cancel button binds its CommandParameter to ID, so the text must parse as a long
             // or this throws before any dialog is shown.
-            var med1 = long.Parse(abc);
+            var expenseId = long.Parse(((Button)Sender).CommandParameter.ToString());
             var client = RestService.For<IAPIServices>(BaseURl);
 
             // The confirmation dialog runs on the main thread, and the request is sent only after
@@ -164,19 +162,18 @@ namespace SeldaLio.Views
             {
                 if (await DisplayAlert("Cancel Expence Request!", "Do you really want to cancel the Request you have applied ", "Yes", "No"))
                 {
-                    await CancelLocatorRequest(med1);
+                    await CancelExpenseRequest(expenseId);
                 }
             });
         }
 
-        public async Task CancelLocatorRequest(long ID)
+        public async Task CancelExpenseRequest(long ID)
         {
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                long lbID = ID;
                 var dbid = new LocatorModel();
-                dbid.ID = lbID;
+                dbid.ID = ID;
                 var client = RestService.For<IAPIServices>(BaseURl);
                 var response = await client.CancelExpenseRequest(ID);
                 // A zero response is treated as not cancelled, so the list reloads only for a
