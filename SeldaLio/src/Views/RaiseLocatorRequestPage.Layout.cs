@@ -24,7 +24,7 @@ namespace SeldaLio.Views {
         /// <summary>
         /// Loads a project row for ProjectList's template: the cell of CreateProjectItemTemplate.
         /// </summary>
-        private sealed class dk {
+        private sealed class ProjectTemplateLoader {
             internal object[] parentValues;
             internal RaiseLocatorRequestPage root;
             internal object LoadDataTemplate() => root.CreateProjectItemTemplate().CreateContent();
@@ -321,7 +321,7 @@ namespace SeldaLio.Views {
             Grid.SetRow(closePopupImage, 0);
             Grid.SetColumn(closePopupImage, 1);
             var closePopupTap = new TapGestureRecognizer();
-            closePopupTap.Tapped += closeSignUpNewUserPopupVis;
+            closePopupTap.Tapped += CloseProjectListPopup;
             closePopupImage.GestureRecognizers.Add(closePopupTap);
 
             var separator = new BoxView {
@@ -401,7 +401,7 @@ namespace SeldaLio.Views {
 
             var rootLayout = new AbsoluteLayout { BackgroundColor = Color.White };
 
-            var projectTemplateLoader = new dk { root = this };
+            var projectTemplateLoader = new ProjectTemplateLoader { root = this };
             var projectTemplate = new DataTemplate(projectTemplateLoader.LoadDataTemplate);
             projectTemplateLoader.parentValues = new object[] {
                 projectTemplate,

@@ -33,21 +33,21 @@ namespace SeldaLio.Views
                 }
 
                 // Both sides are lowered in the Where, so the case applied here does not change
-                // matching; the upper-cased keyword stays in PackageKeyword.
-                PackageKeyword = SearchString.ToUpper();
+                // matching; the upper-cased keyword stays in SearchKeyword.
+                SearchKeyword = SearchString.ToUpper();
 
-                // Blank or whitespace-only text restores searchChatList and hides the search bar
+                // Blank or whitespace-only text restores AllProjects and hides the search bar
                 // instead of filtering.
-                if (string.IsNullOrWhiteSpace(PackageKeyword))
+                if (string.IsNullOrWhiteSpace(SearchKeyword))
                 {
-                    ProjectList.ItemsSource = searchChatList;
+                    ProjectList.ItemsSource = AllProjects;
                     SearchBarVis = false;
                     return;
                 }
 
-                // Matches by substring against newsearchChatList, not the list restored for blank
+                // Matches by substring against ProjectsToSearch, not the list restored for blank
                 // text, so "ab" matches "Lab Move".
-                List<LocatorModel> result = newsearchChatList.Where(name => name.ProjectName != null && name.ProjectName.ToLower().Contains(PackageKeyword.ToLower())).ToList();
+                List<LocatorModel> result = ProjectsToSearch.Where(name => name.ProjectName != null && name.ProjectName.ToLower().Contains(SearchKeyword.ToLower())).ToList();
                 if (result.Count() > 0)
                 {
                     ProjectList.ItemsSource = new ObservableCollection<LocatorModel>(result);

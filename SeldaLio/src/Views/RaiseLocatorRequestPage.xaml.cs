@@ -22,7 +22,7 @@ namespace SeldaLio.Views
         private INotificationManager notificationManager;
         public bool _SearchList;
         String BaseURl = BaseURL.BaseAPIURL;
-        string PackageKeyword;
+        string SearchKeyword;
         public bool _SearchBarVis;
         public string LeaveTypeID;
         public string LeaveTypeID1;
@@ -106,12 +106,12 @@ namespace SeldaLio.Views
             ProjectListPopupVis.IsVisible = false;
 
         }
-        public void closeSignUpNewUserPopupVis(object sender, EventArgs e)
+        public void CloseProjectListPopup(object sender, EventArgs e)
         {
             ProjectListPopupVis.IsVisible = false;
         }
-        public ObservableCollection<LocatorModel> newsearchChatList { get; private set; }
-        public ObservableCollection<LocatorModel> searchChatList { get; private set; }
+        public ObservableCollection<LocatorModel> ProjectsToSearch { get; private set; }
+        public ObservableCollection<LocatorModel> AllProjects { get; private set; }
 
         public ObservableCollection<LocatorModel> List2 { get; private set; }
         public async Task GetProjectMaster()
@@ -137,8 +137,8 @@ namespace SeldaLio.Views
 
                     // Both search lists point to the same collection the ListView shows, not
                     // copies.
-                    searchChatList = resukt;
-                    newsearchChatList = resukt;
+                    AllProjects = resukt;
+                    ProjectsToSearch = resukt;
                     UserDialogs.Instance.HideLoading();
                 }
 
