@@ -42,7 +42,7 @@ namespace SeldaLio.Tests
         {
             var page = new RaiseLocatorRequestPage();
             await Shown.Navigation.PushPopupAsync(page);
-            await Until(() => page.List2?.Count == 3 && page.ProjectsToSearch != null);
+            await Until(() => page.TransportTypes?.Count == 3 && page.ProjectsToSearch != null);
             return page;
         }
 

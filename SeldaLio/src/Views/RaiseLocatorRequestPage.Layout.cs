@@ -188,7 +188,7 @@ namespace SeldaLio.Views {
                 FontFamily = (OnPlatform<string>)resources["FontAvenir"],
                 Title = "Select Transportation Type *"
             };
-            TransportList.SelectedIndexChanged += SelectLeaveCommand1;
+            TransportList.SelectedIndexChanged += SelectTransportTypeCommand;
             TransportList.SetBinding(Picker.ItemsSourceProperty, new Binding("TransportList"));
             TransportList.ItemDisplayBinding = new Binding("Name");
             TransportList.SetBinding(Picker.SelectedItemProperty, new Binding("Name"));

@@ -25,7 +25,7 @@ namespace SeldaLio.Views
         string SearchKeyword;
         public bool _SearchBarVis;
         public string LeaveTypeID;
-        public string LeaveTypeID1;
+        public string SelectedTransportType;
         public RaiseLocatorRequestPage()
         {
             InitializeComponent();
@@ -113,7 +113,7 @@ namespace SeldaLio.Views
         public ObservableCollection<LocatorModel> ProjectsToSearch { get; private set; }
         public ObservableCollection<LocatorModel> AllProjects { get; private set; }
 
-        public ObservableCollection<LocatorModel> List2 { get; private set; }
+        public ObservableCollection<LocatorModel> TransportTypes { get; private set; }
         public async Task GetProjectMaster()
         {
             try
@@ -164,7 +164,7 @@ namespace SeldaLio.Views
 
             try
             {
-                List<LocatorModel> newlist = new List<LocatorModel>() { };
+                List<LocatorModel> transportTypes = new List<LocatorModel>() { };
                 UserDialogs.Instance.ShowLoading();
 
                 var resukt = await RestService.For<IAPIServices>(BaseURl).GetTransportRequestType();
@@ -177,20 +177,20 @@ namespace SeldaLio.Views
                 }
                 else
                 {
-                    // Each Picker built here is never added to the page. Only newlist feeds both
-                    // TransportList and List2, in service order.
+                    // Each Picker built here is never added to the page. Only the local transportTypes
+                    // list feeds both TransportList and TransportTypes, in service order.
                     foreach (LocatorModel item in resukt)
                     {
                         Picker picker = new Picker { Title = "Select ID", TitleColor = Color.Red };
                         picker.Items.Add(item.Name);
 
-                        newlist.Add(item);
+                        transportTypes.Add(item);
                     }
-                    TransportList.ItemsSource = new ObservableCollection<LocatorModel>(newlist);
+                    TransportList.ItemsSource = new ObservableCollection<LocatorModel>(transportTypes);
 
-                    // SelectLeaveCommand1 looks up List2 by the picker's SelectedIndex, so List2
-                    // must keep the same order as TransportList.ItemsSource.
-                    List2 = new ObservableCollection<LocatorModel>(newlist);
+                    // SelectTransportTypeCommand looks up TransportTypes by the picker's SelectedIndex,
+                    // so TransportTypes must keep the same order as TransportList.ItemsSource.
+                    TransportTypes = new ObservableCollection<LocatorModel>(transportTypes);
                     UserDialogs.Instance.HideLoading();
                 }
 
@@ -220,15 +220,15 @@ namespace SeldaLio.Views
                 LeaveTypeID = List1[selectedIndex].ProjectName; ;
             }
         }
-        private void SelectLeaveCommand1(object sender, EventArgs e)
+        private void SelectTransportTypeCommand(object sender, EventArgs e)
         {
             var selectedIndex = (sender as Picker).SelectedIndex;
 
             if (selectedIndex != -1)
             {
                 // Sets the transport type sent with the request. Until the user picks one,
-                // LeaveTypeID1 stays null and the submit check rejects the form.
-                LeaveTypeID1 = List2[selectedIndex].Name; ;
+                // SelectedTransportType stays null and the submit check rejects the form.
+                SelectedTransportType = TransportTypes[selectedIndex].Name; ;
             }
         }
         public void Onbuttonclicked(object sender, EventArgs e)
@@ -245,7 +245,7 @@ namespace SeldaLio.Views
                     // Each check here is a field the request cannot be sent without. DateTime is a
                     // value type, so Date1.Date is never null and that check never fails. A
                     // departure of 00:00 counts as not entered.
-                    if (UserName.Text == null || LeaveTypeID1 == null || Date1.Date == null || NameProject.Text == "Select Project" || Destination.Text == null || Purpose.Text == null || TimeOfDeparture.Time == TimeSpan.Zero || Settings.StoreApproverNameText == null)
+                    if (UserName.Text == null || SelectedTransportType == null || Date1.Date == null || NameProject.Text == "Select Project" || Destination.Text == null || Purpose.Text == null || TimeOfDeparture.Time == TimeSpan.Zero || Settings.StoreApproverNameText == null)
                     {
                         UserDialogs.Instance.Alert("Please Enter All Mandatory Fields", null, null);
 
@@ -273,7 +273,7 @@ namespace SeldaLio.Views
                         TimeOfDeparture = TimeOfDeparture.Time,
                         TimeOfReturn = TimeOfReturn.Time,
                         Supervisor = Approver.Text,
-                        TransportationType = LeaveTypeID1,
+                        TransportationType = SelectedTransportType,
                         ContactPerson = "NA",
                         ContactPhNo = "NA"
 
