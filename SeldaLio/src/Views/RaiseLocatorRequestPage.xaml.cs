@@ -233,9 +233,9 @@ namespace SeldaLio.Views
         }
         public void Onbuttonclicked(object sender, EventArgs e)
         {
-            OnLoginTappedCommandFunc();
+            SaveLocatorRequest();
         }
-        public async void OnLoginTappedCommandFunc()
+        public async void SaveLocatorRequest()
         {
             if (CrossConnectivity.Current.IsConnected)
             {
@@ -306,7 +306,7 @@ namespace SeldaLio.Views
                     // Both notification methods are async void and are not awaited. They run on
                     // past this line, so their loading indicators and this method's HideLoading
                     // can interleave, and their errors stay inside their own catch blocks.
-                    InsertNotification1();
+                    InsertApproverNotification();
                     InsertNotification();
                     // The notifications read Destination.Text, Date1 and TimeOfDeparture from this
                     // page after it starts closing. The values still hold because the page object
@@ -383,7 +383,7 @@ namespace SeldaLio.Views
 
         }
 
-        public async void InsertNotification1()
+        public async void InsertApproverNotification()
         {
             try
             {
