@@ -51,10 +51,10 @@ namespace SeldaLio.Views
             {
                 UserDialogs.Instance.ShowLoading();
                 List<LocatorModel> newlist = new List<LocatorModel>();
-                ObservableCollection<LocatorModel> Detail = await RestService.For<IAPIServices>(BaseURl).GetLocatorDashboardMob(Settings.UserID);
+                ObservableCollection<LocatorModel> locators = await RestService.For<IAPIServices>(BaseURl).GetLocatorDashboardMob(Settings.UserID);
                 // An empty result clears the list and shows a toast rather than keeping the cards
                 // from an earlier load.
-                if (Detail.Count() == 0)
+                if (locators.Count() == 0)
                 {
 
                     LocatorList.ItemsSource = null;
@@ -64,56 +64,56 @@ namespace SeldaLio.Views
                 else
                 {
 
-                    foreach (var ze in Detail)
+                    foreach (var locator in locators)
                     {
 
-                        if (ze.ApproveStatus == "Not Yet Approved")
+                        if (locator.ApproveStatus == "Not Yet Approved")
                         {
 
-                            ze.color = "#fc8105";
-                            ze.HoldVis = false;
-                            ze.NotesVis = false;
-                            ze.ClaimNotesVis = true;
+                            locator.color = "#fc8105";
+                            locator.HoldVis = false;
+                            locator.NotesVis = false;
+                            locator.ClaimNotesVis = true;
 
                         }
-                        else if (ze.ApproveStatus == "Approved")
+                        else if (locator.ApproveStatus == "Approved")
                         {
 
-                            ze.color = "#0e8c00";
-                            ze.HoldVis = false;
-                            ze.NotesVis = false;
-                            ze.ClaimNotesVis = true;
+                            locator.color = "#0e8c00";
+                            locator.HoldVis = false;
+                            locator.NotesVis = false;
+                            locator.ClaimNotesVis = true;
 
                         }
-                        else if (ze.ApproveStatus == "Rejected")
+                        else if (locator.ApproveStatus == "Rejected")
                         {
 
-                            ze.color = "#fc0000";
-                            ze.HoldVis = false;
-                            ze.NotesVis = true;
-                            ze.ClaimNotesVis = false;
+                            locator.color = "#fc0000";
+                            locator.HoldVis = false;
+                            locator.NotesVis = true;
+                            locator.ClaimNotesVis = false;
 
                         }
-                        else if (ze.ApproveStatus == "Hold")
+                        else if (locator.ApproveStatus == "Hold")
                         {
 
-                            ze.color = "#00d7fc";
-                            ze.HoldVis = true;
-                            ze.NotesVis = true;
-                            ze.ClaimNotesVis = true;
+                            locator.color = "#00d7fc";
+                            locator.HoldVis = true;
+                            locator.NotesVis = true;
+                            locator.ClaimNotesVis = true;
 
                         }
-                        else if (ze.ApproveStatus == "Closed")
+                        else if (locator.ApproveStatus == "Closed")
                         {
 
-                            ze.color = "#fc0000";
-                            ze.HoldVis = false;
-                            ze.NotesVis = false;
-                            ze.ClaimNotesVis = false;
+                            locator.color = "#fc0000";
+                            locator.HoldVis = false;
+                            locator.NotesVis = false;
+                            locator.ClaimNotesVis = false;
 
                         }
 
-                        newlist.Add(ze);
+                        newlist.Add(locator);
                         UserDialogs.Instance.HideLoading();
 
                     }
@@ -141,12 +141,11 @@ namespace SeldaLio.Views
         public void Onbuttonclicked(Object Sender, System.EventArgs args)
         {
             
-            var http = Sender as Button;
+            var button = Sender as Button;
             
-            string id = (http.CommandParameter).ToString();
             // CommandParameter is bound to the card's ID in the XAML, so its text form parses back
             // to the long ID.
-            var med1 = long.Parse(id);
+            var locatorId = long.Parse(button.CommandParameter.ToString());
             var api = RestService.For<IAPIServices>(BaseURl);
 
 
@@ -158,7 +157,7 @@ namespace SeldaLio.Views
                 bool answer = await this.DisplayAlert("Cancel Locator Request!", "Do you really want to cancel the Request you have applied ", "Yes", "No");
                 if (answer == true)
                 {
-                    await CancelLocatorRequest(med1);
+                    await CancelLocatorRequest(locatorId);
 
                 }
             });
@@ -168,17 +167,17 @@ namespace SeldaLio.Views
         public void TapCliente(Object sender, ItemTappedEventArgs e)
         {
 
-            LocatorModel clt = e.Item as LocatorModel;
+            LocatorModel tappedLocator = e.Item as LocatorModel;
             // Only these fields are copied from the tapped card. Fields such as Name, Purpose and
             // the status are not carried over.
-            LocatorModel cltgre = new LocatorModel()
+            LocatorModel selectedLocator = new LocatorModel()
             {
-                ID = clt.ID,
-                Project = clt.Project,
-                Destination = clt.Destination,
-                Supervisor = clt.Supervisor,
-                Date = clt.Date,
-                ExpenseTypeText = clt.ExpenseTypeText
+                ID = tappedLocator.ID,
+                Project = tappedLocator.Project,
+                Destination = tappedLocator.Destination,
+                Supervisor = tappedLocator.Supervisor,
+                Date = tappedLocator.Date,
+                ExpenseTypeText = tappedLocator.ExpenseTypeText
 
 
 
@@ -186,14 +185,14 @@ namespace SeldaLio.Views
 
             // These settings keep the last tapped request for its claim, which the claim page
             // reads when it is built. Each tap overwrites the previous values.
-            Settings.StoreLocatorID = cltgre.ID;
-            Settings.StoreAnyText = cltgre.ExpenseTypeText;
-            Settings.StoreLocatorDateText = cltgre.Date.ToString();
+            Settings.StoreLocatorID = selectedLocator.ID;
+            Settings.StoreAnyText = selectedLocator.ExpenseTypeText;
+            Settings.StoreLocatorDateText = selectedLocator.Date.ToString();
             // The "purpose" setting is filled from Supervisor, not from the Purpose property shown
             // on the card.
-            Settings.StoreLocatorPurposeText = cltgre.Supervisor;
-            Settings.StoreLocatorDestinationText = cltgre.Destination;
-            Settings.StoreProjectNameText = cltgre.Project;
+            Settings.StoreLocatorPurposeText = selectedLocator.Supervisor;
+            Settings.StoreLocatorDestinationText = selectedLocator.Destination;
+            Settings.StoreProjectNameText = selectedLocator.Project;
             Navigation.PopPopupAsync(false);
             Application.Current.MainPage.Navigation.PushAsync(new VendorScheduledCompletePage());
 
@@ -209,9 +208,8 @@ namespace SeldaLio.Views
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                long med1 = ID;
-                LocatorModel md = new LocatorModel();
-                md.ID = med1;
+                LocatorModel locator = new LocatorModel();
+                locator.ID = ID;
 
 
                 var api = RestService.For<IAPIServices>(BaseURl);
