@@ -67,34 +67,32 @@ namespace SeldaLio.Views
         {
             // CommandParameter is bound to the row's ID in the item template. long.Parse throws if
             // it is not numeric.
-            string A = ((Button)Sender).CommandParameter.ToString();
-            long ab = long.Parse(A);
+            long visitorId = long.Parse(((Button)Sender).CommandParameter.ToString());
             var api = RestService.For<IAPIServices>(BaseURl);
             Device.BeginInvokeOnMainThread(async () =>
             {
                 // Nothing is sent to the server unless the user taps "Yes".
                 if (await DisplayAlert("Cancel Visitor Request!", "Do you really want to cancel the Request you have applied ", "Yes", "No"))
                 {
-                    await CancelLocatorRequest(ab);
+                    await CancelVisitorRequest(visitorId);
                 }
             });
         }
 
-        public async Task CancelLocatorRequest(long ID)
+        public async Task CancelVisitorRequest(long ID)
         {
             try
             {
                 var api = RestService.For<IAPIServices>(BaseURl);
                 UserDialogs.Instance.ShowLoading();
 
-                long IDD = ID;
                 VisitorModel visitor = new VisitorModel();
-                visitor.ID = IDD;
+                visitor.ID = ID;
 
-                long b = await api.CancelVisitorRequest(ID);
+                long result = await api.CancelVisitorRequest(ID);
                 // A nonzero result counts as success and reloads the list. On zero the list is
                 // left as it is.
-                if (b != 0)
+                if (result != 0)
                 {
                     await GetVistorLists();
                 }
