@@ -44,9 +44,9 @@ namespace SeldaLio.Views
         public void Onbuttonclicked(object sender, EventArgs e)
         {
             if (!Sending)
-                OnLoginTappedCommandFunc();
+                SaveVisitorRequest();
         }
-        public async void OnLoginTappedCommandFunc()
+        public async void SaveVisitorRequest()
         {
             if (CrossConnectivity.Current.IsConnected)
             {
@@ -110,7 +110,7 @@ namespace SeldaLio.Views
                 {
                     UserDialogs.Instance.Alert("Please enter all the fields");
                 }
-                catch (Exception p)
+                catch (Exception ex)
                 {
                     UserDialogs.Instance.Alert("Please check your Internet Connection");
                 }
@@ -160,7 +160,7 @@ namespace SeldaLio.Views
                 UserDialogs.Instance.HideLoading();
                    
             }
-            catch (Exception p)
+            catch (Exception ex)
             {
                 UserDialogs.Instance.Toast("Please Try Again");
                 UserDialogs.Instance.HideLoading();
