@@ -388,7 +388,7 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                await GetFile1();
+                await PickFile();
             }
             catch (Exception e)
             {
@@ -424,7 +424,7 @@ namespace SeldaLio.ViewModels
         /// </summary>
         FileData filedata;
 
-        private async Task GetFile1()
+        private async Task PickFile()
         {
             try
             {
@@ -476,7 +476,7 @@ namespace SeldaLio.ViewModels
         /// the insert has stored that id. Success resets navigation to the dashboard. Failure
         /// re-enables Save so the user can retry. Returns whether the file was attached.
         /// </summary>
-        private async Task<bool> InsertLeadDocumentsVideoMobile()
+        private async Task<bool> UploadExpenseDocument()
         {
             MultipartFormDataContent Form = new MultipartFormDataContent();
             try
@@ -548,7 +548,7 @@ namespace SeldaLio.ViewModels
         }
         #endregion
 
-        #region UploadExpensesRequest.xaml
+        #region Save
 
         public DateTime _StartDate = Convert.ToDateTime(Settings.StoreServerDateTime);
         public DateTime StartDate
@@ -625,7 +625,7 @@ namespace SeldaLio.ViewModels
 + "||http://203.0.113.10/PromotionalNotificationImages/ArtistMaster/BalloonSculpting/login.png|&to_tag=" + Settings.StoreUserPhoneNo;
                     // The push response is not checked. The upload runs whatever it returns.
                     using var result = await client.PostAsync(apiurl, null);
-                    attached = await InsertLeadDocumentsVideoMobile();
+                    attached = await UploadExpenseDocument();
                     UserDialogs.Instance.HideLoading();
                 }
                 // Both calls run only once the report is stored with its file. InsertNotification is

@@ -56,7 +56,7 @@ namespace SeldaLio.ViewModels
             PdfVis = false;
         }
       
-        #region Commo9n
+        #region Common
        public bool _saveEnable;
         public bool saveEnable
         {
@@ -508,7 +508,7 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                await GetFile1();
+                await PickFile();
             }
             catch (Exception ec)
             {
@@ -538,7 +538,7 @@ namespace SeldaLio.ViewModels
                 SetProperty(ref _FileNameText, value);
             }
         }
-        private async Task GetFile1()
+        private async Task PickFile()
         {
             try
             {
@@ -594,7 +594,7 @@ namespace SeldaLio.ViewModels
         /// <summary>
         /// Returns whether the file was attached.
         /// </summary>
-        private async Task<bool> InsertLeadDocumentsVideoMobile()
+        private async Task<bool> UploadExpenseDocument()
         {
             var formContent = new MultipartFormDataContent();
             try
@@ -741,7 +741,7 @@ namespace SeldaLio.ViewModels
                         $"||http://203.0.113.10/PromotionalNotificationImages/ArtistMaster/BalloonSculpting/login.png|&to_tag={Settings.StoreUserPhoneNo}", null);
                     // This runs after StoreID is assigned, because the upload URL is built from
                     // that ID.
-                    attached = await InsertLeadDocumentsVideoMobile();
+                    attached = await UploadExpenseDocument();
                     UserDialogs.Instance.HideLoading();
                 }
                 // This runs only once the report is stored with its file. Because InsertNotification
