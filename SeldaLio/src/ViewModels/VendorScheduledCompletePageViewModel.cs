@@ -288,8 +288,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var Supervisors = await RestService.For<IAPIServices>(BaseURl).GetSupervisor(Settings.UserID);
-                SupervisorList = Supervisors;
+                var supervisors = await RestService.For<IAPIServices>(BaseURl).GetSupervisor(Settings.UserID);
+                SupervisorList = supervisors;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -303,8 +303,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var Projects = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
-                ProjectList = Projects;
+                var projects = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
+                ProjectList = projects;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -317,8 +317,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var Projects = await RestService.For<IAPIServices>(BaseURl).GetCurrencyMaster();
-                CurrencyList = Projects;
+                var currencies = await RestService.For<IAPIServices>(BaseURl).GetCurrencyMaster();
+                CurrencyList = currencies;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -331,8 +331,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var Payment = await RestService.For<IAPIServices>(BaseURl).GetPaymentType(Settings.StoreLanguageID);
-                PaymentList = Payment;
+                var paymentTypes = await RestService.For<IAPIServices>(BaseURl).GetPaymentType(Settings.StoreLanguageID);
+                PaymentList = paymentTypes;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -345,8 +345,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var Payment = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
-                ExpenceList = Payment;
+                var expenseTypes = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
+                ExpenceList = expenseTypes;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -364,9 +364,9 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var _userdetails = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
+                var userProfile = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
                 HomeModel _HomeModel = new HomeModel();
-                _HomeModel = _userdetails;
+                _HomeModel = userProfile;
                 Building = _HomeModel?.Building;
                 Name = _HomeModel?.Name;
 
@@ -432,16 +432,16 @@ namespace SeldaLio.ViewModels
                 FileData fileData = await CrossFilePicker.Current.PickFile();
                 // A null pick result makes this line throw, and the catch shows the error toast.
                 FileName = fileData.FileName;
-                string data = fileData.FilePath;
-                NewFile = Path.GetFileName(data);
-                string Extension = Path.GetExtension(data);
+                string path = fileData.FilePath;
+                NewFile = Path.GetFileName(path);
+                string Extension = Path.GetExtension(path);
                 // The type is the file name's extension in lower case, so "scan.PDF" and
                 // "photo.jpeg" are accepted.
                 FileFormat = Path.GetExtension(FileName).ToLowerInvariant();
                 if (FileFormat == ".jpg" || FileFormat == ".jpeg" || FileFormat == ".png")
                 {
                     filedata = fileData;
-                    FileNameText = Path.GetFileName(data);
+                    FileNameText = Path.GetFileName(path);
                     NoPicVis = false;
                     PicVis = true;
                     // These bytes are what the upload later sends.
@@ -509,12 +509,12 @@ namespace SeldaLio.ViewModels
                 // quoted in the content header.
                 Form.Add(new StreamContent(fileStream), "\"file\"", "\"" + FileName + "\"");
                 var BaseUrl = new BaseURL();
-                var url1 = Settings.StoreInsertURLText;
+                var uploadBaseUrl = Settings.StoreInsertURLText;
                 // Both query values are escaped. A null FileName is sent as an empty value.
-                var sendpost = url1 + "/MobileUser/UpdateExpensePDF?ID=" + Uri.EscapeDataString(Settings.StoreID.ToString()) + "&FileName=" + Uri.EscapeDataString(FileName ?? string.Empty);
-                using var client1 = new HttpClient();
+                var uploadUrl = uploadBaseUrl + "/MobileUser/UpdateExpensePDF?ID=" + Uri.EscapeDataString(Settings.StoreID.ToString()) + "&FileName=" + Uri.EscapeDataString(FileName ?? string.Empty);
+                using var client = new HttpClient();
                 // Send post data
-                using var response = await client1.PostAsync(sendpost, Form);
+                using var response = await client.PostAsync(uploadUrl, Form);
                 // Check status code
                 if (response.IsSuccessStatusCode)
                 {
@@ -582,11 +582,11 @@ namespace SeldaLio.ViewModels
                     return;
                 }
                 // Fourteen digits, from year down to second, in local time.
-                string photoname = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+                string timestamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
                 // Project, location and supervisor come from settings rather than bound
                 // properties. ExpenceType is always 1, whatever ExpenseType is selected. Start and
                 // end dates are always today.
-                ExpenseRequestModel _ExpenseRequestModel = new ExpenseRequestModel()
+                ExpenseRequestModel expenseRequest = new ExpenseRequestModel()
                 {
                     UserID = Settings.UserID,
                     ExpenceType = 1,
@@ -596,19 +596,19 @@ namespace SeldaLio.ViewModels
                     Supervisor = Settings.StoreLocatorPurposeText,
                     ExpenceAmount = ExpenceAmount,
                     ImageByteCode = (ImageByteCode == null) ? null : ImageByteCode,
-                    FileName = photoname,
+                    FileName = timestamp,
                     StartDate = DateTime.Today,
                     EndDate = DateTime.Today,
                     Currency = CurrencyType.Currency
                 };
                 UserDialogs.Instance.ShowLoading();
-                var expenseid = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(_ExpenseRequestModel);
+                var expenseId = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(expenseRequest);
                 // Stored before the zero check, so a rejected insert also leaves 0 here.
-                Settings.StoreID = expenseid;
-                ExpenceID = expenseid;
+                Settings.StoreID = expenseId;
+                ExpenceID = expenseId;
                 bool attached = false;
                 // Zero is treated as the server rejecting the report.
-                if (expenseid == 0)
+                if (expenseId == 0)
                 {
                     UserDialogs.Instance.Alert("Please enter all the fields", null, null);
                     UserDialogs.Instance.HideLoading();
@@ -655,9 +655,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading();
 
-                var _UpdateLocatorLink = await RestService.For<IAPIServices>(BaseURl).
+                var result = await RestService.For<IAPIServices>(BaseURl).
  UpdateLocatorLinkBit(Settings.StoreLocatorID);
-                if (_UpdateLocatorLink != 0)
+                if (result != 0)
                 {
                     UserDialogs.Instance.HideLoading();
                 }
@@ -674,8 +674,8 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                string photoname = System.DateTime.Now.ToString("yyyyMMddHHmmss");
-                BarrowLocatorModel _BarrowLocatorModel = new BarrowLocatorModel()
+                string timestamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+                BarrowLocatorModel invoice = new BarrowLocatorModel()
                 {
                     ExpenceID = ExpenceID,
                     ImageByteCode = (ImageByteCode == null) ? null : ImageByteCode,
@@ -683,7 +683,7 @@ namespace SeldaLio.ViewModels
                     FileName = Settings.UserID + System.DateTime.Now.ToString("yyyyMMddHHmmss")
                 };
                 UserDialogs.Instance.ShowLoading();
-                var id = await RestService.For<IAPIServices>(BaseURl).InsertExpencesInvoice(_BarrowLocatorModel);
+                var id = await RestService.For<IAPIServices>(BaseURl).InsertExpencesInvoice(invoice);
                 if (id == 0)
                 {
                     UserDialogs.Instance.Alert("Cannot Save", null, null);
@@ -707,8 +707,8 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                string photoname = System.DateTime.Now.ToString("yyyyMMddHHmmss");
-                NotificationModel _NotificationModel = new NotificationModel()
+                string timestamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+                NotificationModel notification = new NotificationModel()
                 {
                     UserID = Settings.UserID,
                     VendorID = 0,
@@ -722,7 +722,7 @@ namespace SeldaLio.ViewModels
                     Building = Building
                 };
                 UserDialogs.Instance.ShowLoading();
-                var id = await RestService.For<IAPIServices>(BaseURl).		    InsertNotification(_NotificationModel);
+                var id = await RestService.For<IAPIServices>(BaseURl).		    InsertNotification(notification);
                 if (id == 0)
                 {
                     UserDialogs.Instance.Alert("Cannot Save", null, null);

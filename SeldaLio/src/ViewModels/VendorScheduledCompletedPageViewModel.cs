@@ -392,9 +392,9 @@ namespace SeldaLio.ViewModels
 
                 // If the request fails, the catch hides the loading dialog and leaves the list as
                 // it was, with no message to the user.
-                ObservableCollection<MasterModel> lotres2 = await RestService.For<IAPIServices>(BaseURl).GetSupervisor(Settings.UserID);
+                ObservableCollection<MasterModel> supervisors = await RestService.For<IAPIServices>(BaseURl).GetSupervisor(Settings.UserID);
 
-                SupervisorList = lotres2;
+                SupervisorList = supervisors;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -410,9 +410,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                ObservableCollection<LocatorModel> lotres2 = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
+                ObservableCollection<LocatorModel> projects = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
 
-                ProjectList = lotres2;
+                ProjectList = projects;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -428,9 +428,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                ObservableCollection<MasterModel> lotres2 = await RestService.For<IAPIServices>(BaseURl).GetCurrencyMaster();
+                ObservableCollection<MasterModel> currencies = await RestService.For<IAPIServices>(BaseURl).GetCurrencyMaster();
 
-                CurrencyList = lotres2;
+                CurrencyList = currencies;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -445,9 +445,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                ObservableCollection<HallModel> lotres2 = await RestService.For<IAPIServices>(BaseURl).GetPaymentType(Settings.StoreLanguageID);
+                ObservableCollection<HallModel> paymentTypes = await RestService.For<IAPIServices>(BaseURl).GetPaymentType(Settings.StoreLanguageID);
 
-                PaymentList = lotres2;
+                PaymentList = paymentTypes;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -463,9 +463,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                ObservableCollection<ExpenseRequestModel> lotres2 = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
+                ObservableCollection<ExpenseRequestModel> expenseTypes = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
 
-                ExpenceList = lotres2;
+                ExpenceList = expenseTypes;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -483,9 +483,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                HomeModel lotres = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
+                HomeModel userProfile = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
                 HomeModel UserInformation = new HomeModel();
-                UserInformation = lotres;
+                UserInformation = userProfile;
                 Building = UserInformation?.Building;
                 Name = UserInformation?.Name;
                 // A null profile is shown as a toast. Building and Name are already set to null by
@@ -627,20 +627,20 @@ namespace SeldaLio.ViewModels
                     UserDialogs.Instance.ShowLoading("Uploading File....");
                 // filearray holds the bytes of the last accepted pick. Picking an unsupported file
                 // clears filedata but leaves filearray unchanged.
-                var s = new MemoryStream(filearray);
+                var fileStream = new MemoryStream(filearray);
                 // The part name and file name are wrapped in literal quotes so they appear quoted
                 // in the Content-Disposition header.
-                formContent.Add(new StreamContent(s), "\"file\"", $"\"{FileName}\"");
+                formContent.Add(new StreamContent(fileStream), "\"file\"", $"\"{FileName}\"");
                 BaseURL baseURL = new BaseURL();
-                string UploadBaseUrl = Settings.StoreInsertURLText;
+                string uploadBaseUrl = Settings.StoreInsertURLText;
 
                 // The ID query value is Settings.StoreID, which SaveExpenseRequest sets from the
                 // insert result just before calling this method. This upload must therefore run
                 // after a successful insert. The file name is escaped because it goes into the
                 // query string.
-                string URL = UploadBaseUrl + "/MobileUser/UpdateExpensePDF?ID=" +Settings.StoreID+ "&FileName="+ Uri.EscapeDataString(FileName ?? "");
+                string uploadUrl = uploadBaseUrl + "/MobileUser/UpdateExpensePDF?ID=" +Settings.StoreID+ "&FileName="+ Uri.EscapeDataString(FileName ?? "");
                 using var httpClient = new HttpClient();
-                using var response = await httpClient.PostAsync(URL, formContent);
+                using var response = await httpClient.PostAsync(uploadUrl, formContent);
                 if (response.IsSuccessStatusCode)
                 {
                     // The picked file's name is cleared after a successful upload, but filedata
@@ -693,10 +693,10 @@ namespace SeldaLio.ViewModels
 
                 // This gives a 14-digit timestamp with one-second resolution, for example year,
                 // month, day, hour, minute and second run together as yyyyMMddHHmmss.
-                string DocumentPath = DateTime.Now.ToString("yyyyMMddHHmmss");
+                string timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
                 // Project, location and supervisor come from stored Settings, not from the bound
                 // properties on this screen. ExpenceType is fixed at 1.
-                ExpenseRequestModel lead = new ExpenseRequestModel()
+                ExpenseRequestModel expenseRequest = new ExpenseRequestModel()
                 {
                     UserID = Settings.UserID,
                     ExpenceType = 1,
@@ -708,23 +708,23 @@ namespace SeldaLio.ViewModels
                     ImageByteCode = ImageByteCode == null
                         ? null
                         : ImageByteCode,
-                    FileName = DocumentPath,
+                    FileName = timestamp,
                     StartDate = DateTime.Today,
                     EndDate = DateTime.Today,
                     Currency = CurrencyType.Currency
                 };
                 UserDialogs.Instance.ShowLoading($"Loading...");
                 // A report stored by an earlier press whose upload failed is not inserted again.
-                long i = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl)
-                    .InsertExpensesMob(lead);
+                long expenseId = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl)
+                    .InsertExpensesMob(expenseRequest);
                 // StoreID is written before the zero check, so a failed insert still overwrites
                 // the stored value with 0.
-                Settings.StoreID = i;
-                ExpenceID = i;
+                Settings.StoreID = expenseId;
+                ExpenceID = expenseId;
                 bool attached = false;
                 // A zero ID is treated as the server rejecting the report. In that case no push
                 // notification or upload is sent.
-                if (i == 0)
+                if (expenseId == 0)
                 {
                     UserDialogs.Instance.Alert("Please enter all the fields");
                     UserDialogs.Instance.HideLoading();
@@ -770,12 +770,12 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading("Loading...");
 
-                long l = await RestService.For<IAPIServices>(BaseURl).UpdateLocatorLinkBit(Settings.StoreLocatorID);
+                long result = await RestService.For<IAPIServices>(BaseURl).UpdateLocatorLinkBit(Settings.StoreLocatorID);
 
 
                 // The loading dialog is hidden on both paths, and the returned value has no other
                 // effect.
-                if (l != 0)
+                if (result != 0)
                 {
                     UserDialogs.Instance.HideLoading();
                 }
@@ -791,18 +791,18 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                string DocumentPath = DateTime.Now.ToString("yyyyMMddHHmmss");
-                BarrowLocatorModel visit = new BarrowLocatorModel()
+                string timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
+                BarrowLocatorModel invoice = new BarrowLocatorModel()
                 {
                     ExpenceID= ExpenceID
                 };
-                visit.ImageByteCode = ImageByteCode == null ? null : ImageByteCode;
+                invoice.ImageByteCode = ImageByteCode == null ? null : ImageByteCode;
                 // The file name is the user ID followed directly by a yyyyMMddHHmmss timestamp.
-                visit.FileName = $"{Settings.UserID}{DateTime.Now.ToString("yyyyMMddHHmmss")}";
+                invoice.FileName = $"{Settings.UserID}{DateTime.Now.ToString("yyyyMMddHHmmss")}";
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                long lotres = await RestService.For<IAPIServices>(BaseURl).InsertExpencesInvoice(visit);
-                if (lotres == 0)
+                long id = await RestService.For<IAPIServices>(BaseURl).InsertExpencesInvoice(invoice);
+                if (id == 0)
                 {
                     UserDialogs.Instance.Alert("Cannot Save");
 
@@ -822,11 +822,11 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                string DocumentPath = DateTime.Now.ToString("yyyyMMddHHmmss");
+                string timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
                 // The notification is sent from the user named "Admin" to the current user, with a
                 // fixed type ID of 7 and vendor ID 0. Photo is the literal string "Null", not a
                 // null reference.
-                NotificationModel NotificationModel = new NotificationModel()
+                NotificationModel notification = new NotificationModel()
                 {
                     UserID = Settings.UserID,
                     VendorID = 0,
@@ -841,10 +841,10 @@ namespace SeldaLio.ViewModels
                 };
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                long lotres = await RestService.For<IAPIServices>(BaseURl).InsertNotification(NotificationModel);
+                long id = await RestService.For<IAPIServices>(BaseURl).InsertNotification(notification);
                 // A zero result means the notification was not stored. An alert is shown, but the
                 // report itself is already saved at this point.
-                if (lotres == 0)
+                if (id == 0)
                 {
                     UserDialogs.Instance.Alert("Cannot Save");
 
