@@ -288,8 +288,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var supervisors = await RestService.For<IAPIServices>(BaseURl).GetSupervisor(Settings.UserID);
-                SupervisorList = supervisors;
+                var Supervisors = await RestService.For<IAPIServices>(BaseURl).GetSupervisor(Settings.UserID);
+                SupervisorList = Supervisors;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -303,8 +303,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var projects = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
-                ProjectList = projects;
+                var Projects = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
+                ProjectList = Projects;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -317,8 +317,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var currencies = await RestService.For<IAPIServices>(BaseURl).GetCurrencyMaster();
-                CurrencyList = currencies;
+                var Currencies = await RestService.For<IAPIServices>(BaseURl).GetCurrencyMaster();
+                CurrencyList = Currencies;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -331,8 +331,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var paymentTypes = await RestService.For<IAPIServices>(BaseURl).GetPaymentType(Settings.StoreLanguageID);
-                PaymentList = paymentTypes;
+                var Payment = await RestService.For<IAPIServices>(BaseURl).GetPaymentType(Settings.StoreLanguageID);
+                PaymentList = Payment;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -345,8 +345,8 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var expenseTypes = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
-                ExpenceList = expenseTypes;
+                var ExpenseTypes = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
+                ExpenceList = ExpenseTypes;
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception e)
@@ -364,9 +364,9 @@ namespace SeldaLio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                var userProfile = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
+                var _userdetails = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
                 HomeModel _HomeModel = new HomeModel();
-                _HomeModel = userProfile;
+                _HomeModel = _userdetails;
                 Building = _HomeModel?.Building;
                 Name = _HomeModel?.Name;
 
@@ -509,12 +509,12 @@ namespace SeldaLio.ViewModels
                 // quoted in the content header.
                 Form.Add(new StreamContent(fileStream), "\"file\"", "\"" + FileName + "\"");
                 var BaseUrl = new BaseURL();
-                var uploadBaseUrl = Settings.StoreInsertURLText;
+                var UploadBaseUrl = Settings.StoreInsertURLText;
                 // Both query values are escaped. A null FileName is sent as an empty value.
-                var uploadUrl = uploadBaseUrl + "/MobileUser/UpdateExpensePDF?ID=" + Uri.EscapeDataString(Settings.StoreID.ToString()) + "&FileName=" + Uri.EscapeDataString(FileName ?? string.Empty);
+                var sendpost = UploadBaseUrl + "/MobileUser/UpdateExpensePDF?ID=" + Uri.EscapeDataString(Settings.StoreID.ToString()) + "&FileName=" + Uri.EscapeDataString(FileName ?? string.Empty);
                 using var client = new HttpClient();
                 // Send post data
-                using var response = await client.PostAsync(uploadUrl, Form);
+                using var response = await client.PostAsync(sendpost, Form);
                 // Check status code
                 if (response.IsSuccessStatusCode)
                 {
@@ -582,11 +582,11 @@ namespace SeldaLio.ViewModels
                     return;
                 }
                 // Fourteen digits, from year down to second, in local time.
-                string timestamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+                string photoname = System.DateTime.Now.ToString("yyyyMMddHHmmss");
                 // Project, location and supervisor come from settings rather than bound
                 // properties. ExpenceType is always 1, whatever ExpenseType is selected. Start and
                 // end dates are always today.
-                ExpenseRequestModel expenseRequest = new ExpenseRequestModel()
+                ExpenseRequestModel _ExpenseRequestModel = new ExpenseRequestModel()
                 {
                     UserID = Settings.UserID,
                     ExpenceType = 1,
@@ -596,19 +596,19 @@ namespace SeldaLio.ViewModels
                     Supervisor = Settings.StoreLocatorPurposeText,
                     ExpenceAmount = ExpenceAmount,
                     ImageByteCode = (ImageByteCode == null) ? null : ImageByteCode,
-                    FileName = timestamp,
+                    FileName = photoname,
                     StartDate = DateTime.Today,
                     EndDate = DateTime.Today,
                     Currency = CurrencyType.Currency
                 };
                 UserDialogs.Instance.ShowLoading();
-                var expenseId = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(expenseRequest);
+                var expenseid = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl).InsertExpensesMob(_ExpenseRequestModel);
                 // Stored before the zero check, so a rejected insert also leaves 0 here.
-                Settings.StoreID = expenseId;
-                ExpenceID = expenseId;
+                Settings.StoreID = expenseid;
+                ExpenceID = expenseid;
                 bool attached = false;
                 // Zero is treated as the server rejecting the report.
-                if (expenseId == 0)
+                if (expenseid == 0)
                 {
                     UserDialogs.Instance.Alert("Please enter all the fields", null, null);
                     UserDialogs.Instance.HideLoading();
@@ -655,9 +655,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading();
 
-                var result = await RestService.For<IAPIServices>(BaseURl).
+                var _UpdateLocatorLink = await RestService.For<IAPIServices>(BaseURl).
  UpdateLocatorLinkBit(Settings.StoreLocatorID);
-                if (result != 0)
+                if (_UpdateLocatorLink != 0)
                 {
                     UserDialogs.Instance.HideLoading();
                 }
@@ -674,8 +674,8 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                string timestamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
-                BarrowLocatorModel invoice = new BarrowLocatorModel()
+                string photoname = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+                BarrowLocatorModel _BarrowLocatorModel = new BarrowLocatorModel()
                 {
                     ExpenceID = ExpenceID,
                     ImageByteCode = (ImageByteCode == null) ? null : ImageByteCode,
@@ -683,7 +683,7 @@ namespace SeldaLio.ViewModels
                     FileName = Settings.UserID + System.DateTime.Now.ToString("yyyyMMddHHmmss")
                 };
                 UserDialogs.Instance.ShowLoading();
-                var id = await RestService.For<IAPIServices>(BaseURl).InsertExpencesInvoice(invoice);
+                var id = await RestService.For<IAPIServices>(BaseURl).InsertExpencesInvoice(_BarrowLocatorModel);
                 if (id == 0)
                 {
                     UserDialogs.Instance.Alert("Cannot Save", null, null);
@@ -707,8 +707,8 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                string timestamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
-                NotificationModel notification = new NotificationModel()
+                string photoname = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+                NotificationModel _NotificationModel = new NotificationModel()
                 {
                     UserID = Settings.UserID,
                     VendorID = 0,
@@ -722,7 +722,7 @@ namespace SeldaLio.ViewModels
                     Building = Building
                 };
                 UserDialogs.Instance.ShowLoading();
-                var id = await RestService.For<IAPIServices>(BaseURl).		    InsertNotification(notification);
+                var id = await RestService.For<IAPIServices>(BaseURl).		    InsertNotification(_NotificationModel);
                 if (id == 0)
                 {
                     UserDialogs.Instance.Alert("Cannot Save", null, null);

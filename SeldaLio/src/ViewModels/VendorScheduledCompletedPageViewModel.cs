@@ -392,9 +392,9 @@ namespace SeldaLio.ViewModels
 
                 // If the request fails, the catch hides the loading dialog and leaves the list as
                 // it was, with no message to the user.
-                ObservableCollection<MasterModel> supervisors = await RestService.For<IAPIServices>(BaseURl).GetSupervisor(Settings.UserID);
+                ObservableCollection<MasterModel> Supervisors = await RestService.For<IAPIServices>(BaseURl).GetSupervisor(Settings.UserID);
 
-                SupervisorList = supervisors;
+                SupervisorList = Supervisors;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -410,9 +410,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                ObservableCollection<LocatorModel> projects = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
+                ObservableCollection<LocatorModel> Projects = await RestService.For<IAPIServices>(BaseURl).GetProjectMasterList();
 
-                ProjectList = projects;
+                ProjectList = Projects;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -428,9 +428,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                ObservableCollection<MasterModel> currencies = await RestService.For<IAPIServices>(BaseURl).GetCurrencyMaster();
+                ObservableCollection<MasterModel> Currencies = await RestService.For<IAPIServices>(BaseURl).GetCurrencyMaster();
 
-                CurrencyList = currencies;
+                CurrencyList = Currencies;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -445,9 +445,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                ObservableCollection<HallModel> paymentTypes = await RestService.For<IAPIServices>(BaseURl).GetPaymentType(Settings.StoreLanguageID);
+                ObservableCollection<HallModel> Payment = await RestService.For<IAPIServices>(BaseURl).GetPaymentType(Settings.StoreLanguageID);
 
-                PaymentList = paymentTypes;
+                PaymentList = Payment;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -463,9 +463,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                ObservableCollection<ExpenseRequestModel> expenseTypes = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
+                ObservableCollection<ExpenseRequestModel> ExpenseTypes = await RestService.For<IAPIServices>(BaseURl).GetExpensesMaster();
 
-                ExpenceList = expenseTypes;
+                ExpenceList = ExpenseTypes;
 
                 UserDialogs.Instance.HideLoading();
             }
@@ -483,9 +483,9 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                HomeModel userProfile = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
+                HomeModel _userdetails = await RestService.For<IAPIServices>(BaseURl).GetUserProfile(Settings.UserID);
                 HomeModel UserInformation = new HomeModel();
-                UserInformation = userProfile;
+                UserInformation = _userdetails;
                 Building = UserInformation?.Building;
                 Name = UserInformation?.Name;
                 // A null profile is shown as a toast. Building and Name are already set to null by
@@ -632,15 +632,15 @@ namespace SeldaLio.ViewModels
                 // in the Content-Disposition header.
                 formContent.Add(new StreamContent(fileStream), "\"file\"", $"\"{FileName}\"");
                 BaseURL baseURL = new BaseURL();
-                string uploadBaseUrl = Settings.StoreInsertURLText;
+                string UploadBaseUrl = Settings.StoreInsertURLText;
 
                 // The ID query value is Settings.StoreID, which SaveExpenseRequest sets from the
                 // insert result just before calling this method. This upload must therefore run
                 // after a successful insert. The file name is escaped because it goes into the
                 // query string.
-                string uploadUrl = uploadBaseUrl + "/MobileUser/UpdateExpensePDF?ID=" +Settings.StoreID+ "&FileName="+ Uri.EscapeDataString(FileName ?? "");
+                string URL = UploadBaseUrl + "/MobileUser/UpdateExpensePDF?ID=" +Settings.StoreID+ "&FileName="+ Uri.EscapeDataString(FileName ?? "");
                 using var httpClient = new HttpClient();
-                using var response = await httpClient.PostAsync(uploadUrl, formContent);
+                using var response = await httpClient.PostAsync(URL, formContent);
                 if (response.IsSuccessStatusCode)
                 {
                     // The picked file's name is cleared after a successful upload, but filedata
@@ -693,10 +693,10 @@ namespace SeldaLio.ViewModels
 
                 // This gives a 14-digit timestamp with one-second resolution, for example year,
                 // month, day, hour, minute and second run together as yyyyMMddHHmmss.
-                string timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
+                string photoname = DateTime.Now.ToString("yyyyMMddHHmmss");
                 // Project, location and supervisor come from stored Settings, not from the bound
                 // properties on this screen. ExpenceType is fixed at 1.
-                ExpenseRequestModel expenseRequest = new ExpenseRequestModel()
+                ExpenseRequestModel _ExpenseRequestModel = new ExpenseRequestModel()
                 {
                     UserID = Settings.UserID,
                     ExpenceType = 1,
@@ -708,23 +708,23 @@ namespace SeldaLio.ViewModels
                     ImageByteCode = ImageByteCode == null
                         ? null
                         : ImageByteCode,
-                    FileName = timestamp,
+                    FileName = photoname,
                     StartDate = DateTime.Today,
                     EndDate = DateTime.Today,
                     Currency = CurrencyType.Currency
                 };
                 UserDialogs.Instance.ShowLoading($"Loading...");
                 // A report stored by an earlier press whose upload failed is not inserted again.
-                long expenseId = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl)
-                    .InsertExpensesMob(expenseRequest);
+                long expenseid = ExpenceID != 0 ? ExpenceID : await RestService.For<IAPIServices>(BaseURl)
+                    .InsertExpensesMob(_ExpenseRequestModel);
                 // StoreID is written before the zero check, so a failed insert still overwrites
                 // the stored value with 0.
-                Settings.StoreID = expenseId;
-                ExpenceID = expenseId;
+                Settings.StoreID = expenseid;
+                ExpenceID = expenseid;
                 bool attached = false;
                 // A zero ID is treated as the server rejecting the report. In that case no push
                 // notification or upload is sent.
-                if (expenseId == 0)
+                if (expenseid == 0)
                 {
                     UserDialogs.Instance.Alert("Please enter all the fields");
                     UserDialogs.Instance.HideLoading();
@@ -770,12 +770,12 @@ namespace SeldaLio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading("Loading...");
 
-                long result = await RestService.For<IAPIServices>(BaseURl).UpdateLocatorLinkBit(Settings.StoreLocatorID);
+                long _UpdateLocatorLink = await RestService.For<IAPIServices>(BaseURl).UpdateLocatorLinkBit(Settings.StoreLocatorID);
 
 
                 // The loading dialog is hidden on both paths, and the returned value has no other
                 // effect.
-                if (result != 0)
+                if (_UpdateLocatorLink != 0)
                 {
                     UserDialogs.Instance.HideLoading();
                 }
@@ -791,17 +791,17 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                string timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
-                BarrowLocatorModel invoice = new BarrowLocatorModel()
+                string photoname = DateTime.Now.ToString("yyyyMMddHHmmss");
+                BarrowLocatorModel _BarrowLocatorModel = new BarrowLocatorModel()
                 {
                     ExpenceID= ExpenceID
                 };
-                invoice.ImageByteCode = ImageByteCode == null ? null : ImageByteCode;
+                _BarrowLocatorModel.ImageByteCode = ImageByteCode == null ? null : ImageByteCode;
                 // The file name is the user ID followed directly by a yyyyMMddHHmmss timestamp.
-                invoice.FileName = $"{Settings.UserID}{DateTime.Now.ToString("yyyyMMddHHmmss")}";
+                _BarrowLocatorModel.FileName = $"{Settings.UserID}{DateTime.Now.ToString("yyyyMMddHHmmss")}";
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                long id = await RestService.For<IAPIServices>(BaseURl).InsertExpencesInvoice(invoice);
+                long id = await RestService.For<IAPIServices>(BaseURl).InsertExpencesInvoice(_BarrowLocatorModel);
                 if (id == 0)
                 {
                     UserDialogs.Instance.Alert("Cannot Save");
@@ -822,11 +822,11 @@ namespace SeldaLio.ViewModels
         {
             try
             {
-                string timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
+                string photoname = DateTime.Now.ToString("yyyyMMddHHmmss");
                 // The notification is sent from the user named "Admin" to the current user, with a
                 // fixed type ID of 7 and vendor ID 0. Photo is the literal string "Null", not a
                 // null reference.
-                NotificationModel notification = new NotificationModel()
+                NotificationModel _NotificationModel = new NotificationModel()
                 {
                     UserID = Settings.UserID,
                     VendorID = 0,
@@ -841,7 +841,7 @@ namespace SeldaLio.ViewModels
                 };
                 UserDialogs.Instance.ShowLoading($"Loading...");
 
-                long id = await RestService.For<IAPIServices>(BaseURl).InsertNotification(notification);
+                long id = await RestService.For<IAPIServices>(BaseURl).InsertNotification(_NotificationModel);
                 // A zero result means the notification was not stored. An alert is shown, but the
                 // report itself is already saved at this point.
                 if (id == 0)
